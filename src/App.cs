@@ -130,6 +130,24 @@ namespace AppNamespace
             LANDING_BONUS,
             PRESS_X_TO_BUY };
 
+        /// <summary>
+        /// Other names the enemy code uses for SoundManager.SFX slots.
+        /// </summary>
+        public static class SFXID
+        {
+            public const int BIKE = (int)SoundManager.SFX.JeepSound;
+            public const int BIKE2 = (int)SoundManager.SFX.EngineStartSound;
+            public const int BOSSBULLET = (int)SoundManager.SFX.BulletSound;
+            public const int BOSSCHARGE = (int)SoundManager.SFX.LaserSound;
+            public const int CRASH = (int)SoundManager.SFX.GroundExplodeSound;
+            public const int BIGEXPLODE = (int)SoundManager.SFX.LargeExplosionSound;
+            public const int BIGEXPLODE2 = (int)SoundManager.SFX.LargeExplosionSound;
+            public const int ROCKET = (int)SoundManager.SFX.MissileSound;
+            public const int PBALLSTART = (int)SoundManager.SFX.PinballReadySound;
+            public const int SHIELDBONG = (int)SoundManager.SFX.PinballBellSound1;
+            public const int PBALLEND = (int)SoundManager.SFX.PinballEndSound;
+        }
+
         public enum LANG { 
             ENGLISH,
             FRENCH,
@@ -385,7 +403,6 @@ namespace AppNamespace
 		public Effect SHAD_effect;
 		public EffectTechnique SHAD_CreateShadowTechnique;
 		public RenderTarget2D SHAD_shadowRenderTarget;
-		public DepthStencilBuffer SHAD_shadowDepthBuffer;
 		public Texture2D SHAD_shadowMap;
 
 		Vector3 lightDir = new Vector3(-1 / 3.0f, 2 / 3.0f, 2 / 3.0f);
@@ -569,7 +586,8 @@ namespace AppNamespace
             graphics				= new GraphicsDeviceManager(this);
 			graphics.PreferredBackBufferWidth = BackBufferWidth;
 			graphics.PreferredBackBufferHeight = BackBufferHeight;
-			graphics.PreferMultiSampling = true;
+			// MonoGame asks for 32 samples before a device exists and fails where fewer are offered.
+			graphics.PreferMultiSampling = false;
 			
 			Content.RootDirectory	= "Content";
 			
@@ -631,7 +649,7 @@ namespace AppNamespace
 
 		public static RenderTarget2D CloneRenderTarget(GraphicsDevice device, int numberLevels)
 		{
-			return new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, numberLevels, device.DisplayMode.Format, device.PresentationParameters.MultiSampleType, device.PresentationParameters.MultiSampleQuality);
+			return new RenderTarget2D(device, device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, numberLevels > 1, device.DisplayMode.Format, DepthFormat.None, device.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
 		}	
 
         public Vector2 MousePosition()
@@ -809,22 +827,21 @@ namespace AppNamespace
 			//
 			// Create render target used for rendering shadow map
 			//
-			SurfaceFormat format = SurfaceFormat.Unknown;
+			SurfaceFormat format = SurfaceFormat.Color;
 			// The shadow target uses a single 32-bit float where the hardware supports it,
-			// otherwise a 16-bit float. If neither is supported the format stays Unknown.
-			if (GraphicsAdapter.DefaultAdapter.CheckDeviceFormat(DeviceType.Hardware, GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Format, TextureUsage.Linear, QueryUsages.None, ResourceType.RenderTarget, SurfaceFormat.Single))
+			// otherwise a 16-bit float. If neither is supported the format stays Color.
+			if (GraphicsAdapter.DefaultAdapter.QueryRenderTargetFormat(GraphicsProfile.HiDef, SurfaceFormat.Single, DepthFormat.Depth24, 0, out SurfaceFormat f, out DepthFormat d, out int m))
 			{
 				format = SurfaceFormat.Single;
 			}
 			// xbox compatible format
-			else if (GraphicsAdapter.DefaultAdapter.CheckDeviceFormat(DeviceType.Hardware, GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Format, TextureUsage.Linear, QueryUsages.None, ResourceType.RenderTarget, SurfaceFormat.HalfSingle))
+			else if (GraphicsAdapter.DefaultAdapter.QueryRenderTargetFormat(GraphicsProfile.HiDef, SurfaceFormat.HalfSingle, DepthFormat.Depth24, 0, out f, out d, out m))
 			{
 				format = SurfaceFormat.HalfSingle;
 			}
-			SHAD_shadowRenderTarget = new RenderTarget2D(graphics.GraphicsDevice, shadowMapWidthHeight, shadowMapWidthHeight, 1, format);
-			SHAD_shadowDepthBuffer = new DepthStencilBuffer(graphics.GraphicsDevice, shadowMapWidthHeight, shadowMapWidthHeight, DepthFormat.Depth24);
+			SHAD_shadowRenderTarget = new RenderTarget2D(graphics.GraphicsDevice, shadowMapWidthHeight, shadowMapWidthHeight, false, format, DepthFormat.Depth24);
 
-			m_CelVdecl = new VertexDeclaration(this.graphics.GraphicsDevice, VertexPositionNormalTexture.VertexElements);
+			m_CelVdecl = VertexPositionNormalTexture.VertexDeclaration;
 
             Program.m_PlayerManager.m_Model[0] = Content.Load<Model>(@"Models\player");
             Program.m_PlayerManager.m_Model[1] = Content.Load<Model>(@"Models\player2");
@@ -943,6 +960,11 @@ namespace AppNamespace
 
         private void HandleInput()
         {
+            m_OldKeyboardState = m_KeyboardState;
+            m_OldMouseState = m_MouseState;
+            m_KeyboardState = Keyboard.GetState();
+            m_MouseState = Mouse.GetState();
+            m_MousePos = new Vector2(m_MouseState.X, m_MouseState.Y);
         }
 
 		public void SetLevelEnd()
@@ -1612,7 +1634,7 @@ namespace AppNamespace
 
         public void SaveLevel()
         {
-            string fileName = string.Format("Levels\\{0}.txt", m_Level);
+            string fileName = string.Format("Levels/{0}.txt", m_Level);
 			// The level trigger data is written to a fixed absolute path under the content
 			// project. LoadLevel reads level files from the title location instead, under a
 			// different name pattern.
@@ -1724,8 +1746,8 @@ namespace AppNamespace
                     break;
             }
 
-			string fileName = string.Format("Levels\\level{0}.dat", m_Level);
-            fileName = System.IO.Path.Combine(StorageContainer.TitleLocation, "Content\\" + fileName);
+			string fileName = string.Format("Levels/level{0}.dat", m_Level);
+            fileName = System.IO.Path.Combine(StorageContainer.TitleLocation, "Content/" + fileName);
 
             // A missing level file throws here. No fallback exists.
             var reader = new System.IO.StreamReader(fileName);
@@ -1872,7 +1894,7 @@ namespace AppNamespace
 			}
 			Color c = new Color(0.0f, 0.0f, 0.0f, m_fFadeAlpha);
 			
-			m_SpriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+			m_SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 			m_SpriteBatch.Draw(m_FadeTex, new Rectangle(0, 0, BackBufferWidth, BackBufferHeight), null, c, 0, new Vector2(0, 0), SpriteEffects.None, 0);
 			m_SpriteBatch.End();
 			
@@ -2490,10 +2512,9 @@ namespace AppNamespace
         private void RenderDefault()
         {
             GraphicsDevice g = this.graphics.GraphicsDevice;
-            RenderState rs = this.graphics.GraphicsDevice.RenderState;
-            rs.AlphaBlendEnable = false;
-            rs.AlphaTestEnable = false;
-            rs.DepthBufferEnable = true;
+            GraphicsDevice rs = this.graphics.GraphicsDevice;
+            rs.BlendState = BlendState.Opaque;
+            rs.DepthStencilState = DepthStencilState.Default;
 
 			Color clear = new Color(151, 185, 248);
 			g.Clear(clear);
@@ -2511,7 +2532,7 @@ namespace AppNamespace
 			Rectangle rect = new Rectangle(0, 0, m_SearchlightTexture.Width, m_SearchlightTexture.Height);
             Vector2 pivot = new Vector2(m_SearchlightTexture.Width / 2, m_SearchlightTexture.Height);
 
-            m_SpriteBatch.Begin(SpriteBlendMode.Additive);
+            m_SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 			m_SpriteBatch.Draw(m_SearchlightTexture, new Vector2(m_SearchlightPosition + 740,  720), rect,  Color.White, angle, pivot, 1, SpriteEffects.None, 0);
 			m_SpriteBatch.Draw(m_SearchlightTexture, new Vector2(m_SearchlightPosition + 540,  720), rect,  Color.White, -angle, pivot, 1, SpriteEffects.None, 0);
             m_SpriteBatch.End();
@@ -2532,34 +2553,24 @@ namespace AppNamespace
         private void RenderCelShadedModels()
         {
             GraphicsDevice g = this.graphics.GraphicsDevice;
-			RenderState rs = this.graphics.GraphicsDevice.RenderState;
-			rs.CullMode = CullMode.CullCounterClockwiseFace;
-            rs.AlphaBlendEnable = false;
-            rs.AlphaTestEnable = false;
-            rs.DepthBufferEnable = true;
-			base.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-			base.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
-			base.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-			base.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-			base.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
+			GraphicsDevice rs = this.graphics.GraphicsDevice;
+			rs.RasterizerState = RasterizerState.CullCounterClockwise;
+            rs.BlendState = BlendState.Opaque;
+            rs.DepthStencilState = DepthStencilState.Default;
+			base.GraphicsDevice.SamplerStates[0] = SamplerState.PointWrap;
 
 			// First pass: players and shadow-casting enemies are drawn into the 2048x2048 depth
-			// target, using their LOD models. The backbuffer depth buffer is swapped out and put
-			// back afterwards.
+			// target, using their LOD models.
 			if (m_bShadows)
 			{
-				RenderState server = this.graphics.GraphicsDevice.RenderState;
-				server.AlphaBlendEnable = false;
-				server.AlphaTestEnable = false;
-				server.DepthBufferEnable = true;
+				GraphicsDevice server = this.graphics.GraphicsDevice;
+				server.BlendState = BlendState.Opaque;
+				server.DepthStencilState = DepthStencilState.Default;
 
 				//
-				// Preserve the current render target and depth buffer
+				// Render into the shadow target, which has its own depth buffer
 				//
-				base.GraphicsDevice.SetRenderTarget(0, SHAD_shadowRenderTarget);
-
-				DepthStencilBuffer temp = base.GraphicsDevice.DepthStencilBuffer;
-				base.GraphicsDevice.DepthStencilBuffer = SHAD_shadowDepthBuffer;
+				base.GraphicsDevice.SetRenderTarget(SHAD_shadowRenderTarget);
 
 				//
 				// Clear everything as white (max depth)
@@ -2585,13 +2596,12 @@ namespace AppNamespace
                         DrawModelShadowCasters(Program.m_EnemyManager.m_Enemy[i]);
                     }
                 }				
-				base.GraphicsDevice.SetRenderTarget(0, null);
-				base.GraphicsDevice.DepthStencilBuffer = temp;
+				base.GraphicsDevice.SetRenderTarget(null);
 
 				// The shadow map must be taken after the target is unbound. DrawModelCelShaded
 				// reads it below. With m_bShadows off, the map from the last shadowed frame, or
 				// null, is used.
-				this.SHAD_shadowMap = SHAD_shadowRenderTarget.GetTexture();
+				this.SHAD_shadowMap = SHAD_shadowRenderTarget;
 			}
 			
             g.Clear(new Color(m_Fog));
@@ -2601,8 +2611,6 @@ namespace AppNamespace
 				m_Ocean.Draw(m_GameTime);
 			}
 
-
-			graphics.GraphicsDevice.VertexDeclaration = m_CelVdecl;
 
 			String s;
             if (TOON_Settings.EnableToonShading)
@@ -2614,11 +2622,8 @@ namespace AppNamespace
 				s = "Lambert";
             }
 
-            rs.AlphaTestEnable = false;
-            rs.DepthBufferEnable = true;
-            rs.AlphaBlendEnable = true;
-            rs.SourceBlend = Blend.SourceAlpha;
-            rs.DestinationBlend = Blend.InverseSourceAlpha;
+            rs.DepthStencilState = DepthStencilState.Default;
+            rs.BlendState = BlendState.NonPremultiplied;
 
 			if (m_BackgroundManager.m_Background[0].m_Model != null)
 			{
@@ -2638,10 +2643,8 @@ namespace AppNamespace
             m_SpriteBatch.Begin();
             Program.m_ParticleManager.Render();
             m_SpriteBatch.End();
-            RenderState rs2 = this.graphics.GraphicsDevice.RenderState;
-            rs2.DepthBufferEnable = true;
-
-			graphics.GraphicsDevice.VertexDeclaration = m_CelVdecl;
+            GraphicsDevice rs2 = this.graphics.GraphicsDevice;
+            rs2.DepthStencilState = DepthStencilState.Default;
 
 			if (m_bCelShaded)
 			{
@@ -2783,7 +2786,7 @@ namespace AppNamespace
 				{
 					if (!effectMapping.ContainsKey(oldEffect))
 					{
-						Effect newEffect = replacementEffect.Clone(replacementEffect.GraphicsDevice);
+						Effect newEffect = replacementEffect.Clone();
 
 						newEffect.Parameters["Texture"].SetValue(oldEffect.Texture);
 						newEffect.Parameters["TextureEnabled"].SetValue(oldEffect.TextureEnabled);
@@ -2844,9 +2847,6 @@ namespace AppNamespace
 
 		public void DrawModelShadowCasters(Actor gameobject)
 		{
-			SHAD_effect.Begin();
-			SHAD_effect.CurrentTechnique.Passes[0].Begin();
-
 			Matrix[] bones = gameobject.m_Transforms;
 			foreach (ModelMesh mesh in gameobject.m_ModelLOD.Meshes)
 			{
@@ -2876,21 +2876,17 @@ namespace AppNamespace
 
 				SHAD_effect.Parameters["World"].SetValue(wm);
 				SHAD_effect.Parameters["LightViewProj"].SetValue(SHAD_lightViewProjection);
-				SHAD_effect.CommitChanges();
+				SHAD_effect.CurrentTechnique.Passes[0].Apply();
 
 				// Render the mesh
 				foreach (ModelMeshPart meshpart in mesh.MeshParts)
 				{
-					this.GraphicsDevice.VertexDeclaration = meshpart.VertexDeclaration;
-					this.GraphicsDevice.Vertices[0].SetSource(mesh.VertexBuffer, 0, meshpart.VertexStride);
-					this.GraphicsDevice.Indices = mesh.IndexBuffer;
-					this.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, meshpart.BaseVertex, 0, meshpart.NumVertices, meshpart.StartIndex, meshpart.PrimitiveCount);
+					this.GraphicsDevice.SetVertexBuffer(meshpart.VertexBuffer);
+					this.GraphicsDevice.Indices = meshpart.IndexBuffer;
+					if (meshpart.PrimitiveCount > 0) this.GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, meshpart.VertexOffset, meshpart.StartIndex, meshpart.PrimitiveCount);
 
 				}
 			}
-
-			SHAD_effect.CurrentTechnique.Passes[0].End();
-			SHAD_effect.End();
 		}
 		
 		public void DrawMenuPlane(Vector2 pos)

@@ -10,6 +10,12 @@ namespace AppNamespace
     /// </summary>
     public class Bullet
     {
+        public enum ID
+        {
+            // Enemy bullets carry their firer's type, so they pass its own kind: the stuka's gun.
+            MACHINE_SINGLE_ENEMY = Trigger.OBJ.STUKA
+        }
+
         /// <summary>
         /// Shrinks each player's box by 20 on every side, so bullets must land well inside it to
         /// count.

@@ -154,7 +154,6 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.POPCORN:
                 case (int)Trigger.OBJ.MUSHROOM:
                 case (int)Trigger.OBJ.SNAIL:
-                case (int)Trigger.OBJ.DRWEEVIL:
                 case (int)Trigger.OBJ.DICE:
                 case (int)Trigger.OBJ.WEEVILGEN:
                 case (int)Trigger.OBJ.CUPCAKE:
@@ -181,7 +180,7 @@ namespace AppNamespace
                     UpdateMedal();
                     break;
 
-                case (int)Trigger.OBJ.WEEVIL:
+                case (int)Trigger.OBJ.DRWEEVIL:
                     CalcBounds2D(false, false);
                     UpdateDrWeevil();
                     break;
@@ -437,7 +436,7 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.TANK:
                     return TankTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.WEEVIL:
+                case (int)Trigger.OBJ.DRWEEVIL:
                     return DrWeevilTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.WEEVIL2:
@@ -1037,7 +1036,7 @@ namespace AppNamespace
 
                         // Bosses and the listed large enemies are not affected by ramming and keep
                         // going. Other enemies react to the collision.
-                        if (m_Type != (int)Trigger.OBJ.WEEVIL &&
+                        if (m_Type != (int)Trigger.OBJ.DRWEEVIL &&
                             m_Type != (int)Trigger.OBJ.THELI &&
                             m_Type != (int)Trigger.OBJ.THELI2 &&
                             m_Type != (int)Trigger.OBJ.WEEVIL2_L4 &&

@@ -87,7 +87,7 @@ public partial class Enemy : Actor
 							Vector2 bpos = new Vector2(m_ScreenPos.X - SHARK3_CURVE_RANGE, m_ScreenPos.Y+100);
 							bvel.X *= 0.6f;
 							bvel.Y *= 0.6f;
-							Program.m_BulletManager.Create(Bullet.TYPE.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
+							Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 							
 							m_NextFire = ctime+150;
 							Program.m_SoundManager.Play(App.SFXID.BOSSBULLET);

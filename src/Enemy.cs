@@ -1,17 +1,29 @@
-using AvatarCustomAnimation;
-using ColladaReader;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Media;
-using SkinnedModelWindows;
 using System;
 
 namespace AppNamespace
 {
     public partial class Enemy : Actor
     {
+        /// <summary>
+        /// The speakers SpeechManager looks for, by the Trigger.OBJ type they are.
+        /// </summary>
+        public enum EnemyType
+        {
+            Enemy_LTOWER = Trigger.OBJ.TOWER,
+            Enemy_UFO = Trigger.OBJ.TOWER2,
+            Enemy_LASERSHIP = Trigger.OBJ.DRWEEVIL,
+            Enemy_ASTEROIDSHIP = Trigger.OBJ.DRWEEVIL2,
+            Enemy_THELI = Trigger.OBJ.THELI,
+            Enemy_THELI2 = Trigger.OBJ.THELI2,
+            Enemy_JEEPBOSS = Trigger.OBJ.JEEPBOSS,
+            Enemy_HELIBOSS = Trigger.OBJ.HELIBOSS
+        }
+
         const float THELI_VELX = -0.0700f;
         const float THELI_VELY = 0.025f;
 
@@ -33,7 +45,6 @@ namespace AppNamespace
         const int SCREEN_LEFT = 150;
         const int SCREEN_RIGHT = 1050;
         const int SCREEN_TOP = 50;
-        const int SCREEN_BOTTOM = 350;
         const float CHARGE_SPEED = 0.3f;
         const float CHARGE_RETURN = 0.1f;
         const float VERT_MOVE_SPEED = 0.04f;
@@ -196,7 +207,6 @@ namespace AppNamespace
         const float HELIBOSSMISSILE_MAXVEL = 0.2f;
 
         // stuka
-        const float STUKA_VELX = -0.0700f;
         const float STUKA_VELY = 0.025f;
         const float CURVE_START = 1000.0f;
         const float CURVE_END = 280.0f;
@@ -258,7 +268,6 @@ namespace AppNamespace
         public int m_FrameCnt;
         public bool m_bDying;
 
-        public int m_MaxHealth;
 
         public bool m_bDiving;
         public bool m_bDead;

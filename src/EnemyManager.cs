@@ -14,6 +14,37 @@ namespace AppNamespace
 	class EnemyManager
 	{
 		public const int MAX_ENEMIES = 256;
+		public const int e_maxenemies = MAX_ENEMIES;
+		// No object of this game is a bullet-reflecting mini boss: a value no real type uses.
+		public const int ENEMY_MINIBOSS5 = (int)Trigger.OBJ.END + 40;
+
+		/// <summary>
+		/// Other names the enemy code uses for Trigger.OBJ types. Names with no object in this
+		/// game get values past Trigger.OBJ.END, so no real type matches them.
+		/// </summary>
+		public static class TYPE
+		{
+			public const int ENERGYSHIELD = (int)Trigger.OBJ.WEEVILSHIELD;
+			public const int WEEVILMISSILE = (int)Trigger.OBJ.WMISSILE;
+			public const int JEEP1 = (int)Trigger.OBJ.JEEP;
+			public const int BOMB = (int)Trigger.OBJ.BOMB;
+			public const int GENERATOR = (int)Trigger.OBJ.WEEVILGENERATOR;
+			public const int DRWEEVIL2 = (int)Trigger.OBJ.DRWEEVIL2;
+			public const int PINBALL = (int)Trigger.OBJ.PINBALL;
+			public const int WOODMINE = (int)Trigger.OBJ.END + 41;
+			public const int LANDTURRET = (int)Trigger.OBJ.END + 42;
+			public const int GUNTOWER = (int)Trigger.OBJ.END + 43;
+			public const int JEEP2 = (int)Trigger.OBJ.END + 44;
+			public const int BIKE1 = (int)Trigger.OBJ.END + 45;
+			public const int BIKE2 = (int)Trigger.OBJ.END + 46;
+			public const int FATBOMBER = (int)Trigger.OBJ.END + 47;
+			public const int BOMBER = (int)Trigger.OBJ.END + 48;
+			public const int JET1 = (int)Trigger.OBJ.END + 49;
+			public const int JET2 = (int)Trigger.OBJ.END + 50;
+			public const int JETTURRET = (int)Trigger.OBJ.END + 51;
+			public const int PYLON = (int)Trigger.OBJ.END + 52;
+			public const int FRUIT = (int)Trigger.OBJ.END + 53;
+		}
   		public Enemy[] m_Enemy;
   		public Vector2[] m_ModelSize2D;
 		public Vector3[] m_ModelSizeMax3D;
@@ -736,7 +767,7 @@ namespace AppNamespace
 				foreach (ModelMeshPart part in mesh.MeshParts)
 				{
 					// vertex size
-	                int elemSize = part.VertexStride;
+	                int elemSize = part.VertexBuffer.VertexDeclaration.VertexStride;
  
 	                // Number of vertices in part
 	                int numVertices = part.NumVertices;
@@ -747,7 +778,7 @@ namespace AppNamespace
 	                byte[] data = new byte[elemSize * numVertices];
  
 	                // Gets a copy of the vertex buffer data
-	                mesh.VertexBuffer.GetData<byte>(data);
+	                part.VertexBuffer.GetData<byte>(data);
 	                
 	                // Each vertex is read as three floats at byte offsets 0, 4 and 8 from the
 	                // start of its stride. This requires that every vertex begins with a float

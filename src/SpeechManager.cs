@@ -93,6 +93,15 @@ namespace AppNamespace
 		const int MAX_CONVS = 64;
 		const int LINE1_Y = 60;
 
+		/// <summary>
+		/// The screen the bubbles and letterbox bars are laid out on (the 1280x720 back buffer).
+		/// </summary>
+		class GC
+		{
+				public const int mWIDTH = 1280;
+				public const int mHEIGHT = 720;
+		}
+
 		//style flags		
 		const int SPEECH_LEFT  = 0x0001;
 		const int SPEECH_RIGHT = 0x0002;

@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using Skinned;
 using System.IO;
 
 namespace AppNamespace
@@ -128,7 +126,58 @@ namespace AppNamespace
             MAGNET,
             BAT,
             WEEVILBEAM,
-            END
+            // Other names the enemy code uses for the members above.
+            TANK = TANK_LEFT,
+            MEDAL = PICKUP_MEDAL,
+            WEEVIL2 = WMISSILE,
+            WEEVILGEN = WEEVILGENERATOR,
+            SAMBASE = MISSILE_BASE,
+            SAMMISSILE = BASE_MISSILE,
+            WEEVIL2_L4 = DIGGER,
+            MUD = MUDBOMB,
+            PINBALL_BALL = PBALL,
+            JEEPBOSSMISSILE = JEEPBOSS_MISSILE,
+            JEEPMISSILE = JEEP_MISSILE,
+            HELIBOSSMISSILE = HBMISSILE,
+            WEEVIL_L3 = DRWEEVIL2,
+            WEEVIL_L3_BEAM = WEEVILBEAM,
+            WEEVIL_L3_GENERATOR = WEEVILGENERATOR,
+            VIVRE_L2_HAMMER = PICKUP_HAMMER,
+            ROCKHOPPER_L2_GREEN_COIN = PICKUP_PTS2000,
+            ROCKHOPPER_L2_GOLD_COIN = PICKUP_PTS5000,
+            ROCKHOPPER_L2_RED_COIN = PICKUP_PTS9000,
+            ROCKHOPPER_L2_GOLD_MEDAL = PICKUP_MEDAL,
+            JEEP_BOSS = JEEPBOSS,
+            JEEP_SLIDE = LANDING,
+            SPHERE_OF_ANTI_GRAVITY = PICKUP_MAGNET,
+            SNOW_PICKUP = PICKUP_CLOUD,
+            FLUTTER_PICKUP = PICKUP_BAT,
+            COIN = PICKUP_PINBALL,
+            // Names with no object in this game: values past END, so they match no real type.
+            CANDLE = END + 1,
+            POPCORN = END + 2,
+            MUSHROOM = END + 3,
+            SNAIL = END + 4,
+            DICE = END + 5,
+            CUPCAKE = END + 6,
+            FSTAR = END + 7,
+            FAPTH = END + 8,
+            LAMP = END + 9,
+            BREAD = END + 10,
+            CARROT = END + 11,
+            DOOR = END + 12,
+            SAMPOD = END + 23,
+            TENNIS_RACKET = END + 13,
+            VIVRE_L2_COIN = END + 14,
+            BIKE_BOSS = END + 15,
+            FLUTTER_BULLET = END + 16,
+            DOGFIGHT_MISSILE = END + 17,
+            BIT_GHOST = END + 18,
+            BUBBLE0 = END + 19,
+            BITCOIN_BIG = END + 20,
+            BITCOIN_SMALL = END + 21,
+            BITCOIN_MED = END + 22,
+            END = WEEVILBEAM + 1
         };
 
         public int m_Id;
@@ -416,11 +465,34 @@ namespace AppNamespace
             return false;
         }
 
+        /// <summary>
+        /// One trigger a line: type, X in level pixels, Y in screen pixels, flags and the two path
+        /// links, separated by spaces.
+        /// </summary>
         public void Save(StreamWriter outFile)
         {
+            outFile.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4} {5}", m_Type, m_Position.X, m_Position.Y, m_Flags, m_LinkPrimId, m_LinkNodeId));
         }
+        /// <summary>
+        /// Reads the line Save writes; flags and links may be left off. Text after '#' is a
+        /// comment, and a line with no fields leaves m_Type at -1.
+        /// </summary>
         public void Load(StreamReader inFile)
         {
+            string[] field = inFile.ReadLine().Split('#')[0].Split((char[])null, System.StringSplitOptions.RemoveEmptyEntries);
+            if (field.Length == 0)
+            {
+                return;
+            }
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.InvariantCulture;
+            m_Type = int.Parse(field[0], culture);
+            m_Position = new Vector2(float.Parse(field[1], culture), float.Parse(field[2], culture));
+            if (field.Length > 3)
+            {
+                m_Flags = int.Parse(field[3], culture);
+                m_LinkPrimId = int.Parse(field[4], culture);
+                m_LinkNodeId = int.Parse(field[5], culture);
+            }
         }
     }
 }
