@@ -17,6 +17,7 @@ public class ParticleTests
 	bool InGame()
 	{
 		bool speech = true;
+		f.Until(() => f.App.m_State > App.STATE.LOADING);
 		f.Run(() =>
 		{
 			speech = Program.m_SpeechManager.m_DoSpeech;
@@ -102,6 +103,7 @@ public class ParticleTests
 	public void CrashWordIsDrawnInItsColour()
 	{
 		int yellowBefore = 0, yellowAfter = 0;
+		f.Until(() => f.App.m_State > App.STATE.LOADING);
 		f.Run(() =>
 		{
 			Program.m_ParticleManager.DeleteAll();
