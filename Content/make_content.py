@@ -236,11 +236,10 @@ def effect(name, techniques, params):
 	xnb(name, [CR + 'EffectReader'], s7(1) + i32(len(mgfx)) + mgfx)
 
 # ---------------------------------------------------------------- avatar animations
-ANIMS = {'sit': 2.0, 'flail': 1.0, 'wave1': 2.0, 'salute': 2.0, 'punch': 1.5, 'headbang': 2.0, 'cheer': 2.0}
+ANIMS = 'sit flail wave1 salute punch headbang cheer'.split()
 
-def anim(name, secs):
-	xnb('Anims/' + name, ['CustomAvatarAnimation.CustomAvatarAnimationDataReader, App'],
-		s7(1) + struct.pack('<q', int(secs * 10000000)))
+def anim(name):
+	xnb('Anims/' + name, ['CustomAvatarAnimation.CustomAvatarAnimationDataReader, App'], s7(1))
 
 if __name__ == '__main__':
 	for n, (w, h) in TEXTURES.items(): texture(n, w, h)
@@ -250,4 +249,4 @@ if __name__ == '__main__':
 	for n, (size, kind) in MODELS.items(): model(n, size, kind)
 	for n in LOD_MODELS: model(n)
 	for n, (techniques, params) in EFFECTS.items(): effect(n, techniques, params)
-	for n, secs in ANIMS.items(): anim(n, secs)
+	for n in ANIMS: anim(n)

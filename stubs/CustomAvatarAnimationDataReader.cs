@@ -1,6 +1,5 @@
-// Stand-in for the outside sample code's content reader: reads a CustomAvatarAnimationData
-// (its length in ticks) from the .xnb files that Content/make_content.py writes.
-using System;
+// Stand-in for the outside sample code's content reader: loads a CustomAvatarAnimationData from
+// the .xnb files that Content/make_content.py writes (the type reference alone, no data).
 using Microsoft.Xna.Framework.Content;
 
 namespace CustomAvatarAnimation
@@ -9,9 +8,7 @@ namespace CustomAvatarAnimation
 	{
 		protected override CustomAvatarAnimationData Read(ContentReader input, CustomAvatarAnimationData existingInstance)
 		{
-			CustomAvatarAnimationData anim = existingInstance ?? new CustomAvatarAnimationData();
-			anim.Length = new TimeSpan(input.ReadInt64());
-			return anim;
+			return existingInstance ?? new CustomAvatarAnimationData();
 		}
 	}
 }
