@@ -51,7 +51,7 @@ public class ParticleTests
 				words = Array.Find(Program.m_ParticleManager.m_Emitter, e => e.m_Id != -1 && e.m_Def.m_String == text);
 			});
 			Assert.NotNull(words);
-			f.Frames(1);
+			f.Until(() => words.m_Particle[0].m_bAlive, 10);
 			Vector2 start = words.m_Particle[0].m_Position;
 			f.Frames(5);
 			Assert.True(words.m_Particle[0].m_Position.Y < start.Y - 30, "the first word rises");
@@ -102,28 +102,62 @@ public class ParticleTests
 	[Fact]
 	public void CrashWordIsDrawnInItsColour()
 	{
-		int yellowBefore = 0, yellowAfter = 0;
+		int before = 0, after = 0;
 		f.Until(() => f.App.m_State > App.STATE.LOADING);
 		f.Run(() =>
 		{
 			Program.m_ParticleManager.DeleteAll();
 			Enemy enemy = new Enemy();
 			enemy.m_ScreenPos = new Vector3(640, 400, 0);
-			yellowBefore = YellowPixels();
+			before = Pixels(c => c.R > 128 && c.G > 128 && c.B < 64);
 			enemy.CreateCrashEmitter();
 			Program.m_ParticleManager.Update();
-			yellowAfter = YellowPixels();
+			after = Pixels(c => c.R > 128 && c.G > 128 && c.B < 64);
 			Program.m_ParticleManager.DeleteAll();
 		});
-		Assert.Equal(0, yellowBefore);
-		Assert.True(yellowAfter > 100, "yellow pixels: " + yellowAfter);
+		Assert.Equal(0, before);
+		Assert.True(after > 100, "yellow pixels: " + after);
+	}
+
+	[Fact]
+	public void ExplosionShowsTheFramesOfItsStripInTurn()
+	{
+		int red = 0, green = 0, redLater = 0, greenLater = 0;
+		f.Until(() => f.App.m_State > App.STATE.LOADING);
+		f.Run(() =>
+		{
+			// A strip of two square frames, red then green, in place of the yellow smoke.
+			Texture2D smoke = f.App.m_ToonSmokeYellowTexture;
+			Texture2D strip = new Texture2D(f.App.GraphicsDevice, 64, 32);
+			Color[] data = new Color[64 * 32];
+			for (int i = 0; i < data.Length; i++)
+				data[i] = (i % 64) < 32 ? Color.Red : Color.Lime;
+			strip.SetData(data);
+			f.App.m_ToonSmokeYellowTexture = strip;
+			Program.m_ParticleManager.DeleteAll();
+			Enemy enemy = new Enemy();
+			enemy.m_ScreenPos = new Vector3(640, 360, 0);
+			enemy.CreateSmallExplosion(Vector2.Zero);
+			f.App.m_ToonSmokeYellowTexture = smoke;
+
+			Program.m_ParticleManager.Update();
+			red = Pixels(c => c.R > 200 && c.G < 50);
+			green = Pixels(c => c.G > 200 && c.R < 50);
+			for (int i = 0; i < 4; i++)
+				Program.m_ParticleManager.Update();
+			redLater = Pixels(c => c.R > 200 && c.G < 50);
+			greenLater = Pixels(c => c.G > 200 && c.R < 50);
+			Program.m_ParticleManager.DeleteAll();
+		});
+		Assert.True(red > 500 && green == 0, "first frame: red " + red + ", green " + green);
+		Assert.True(greenLater > 500 && redLater == 0, "later: red " + redLater + ", green " + greenLater);
 	}
 
 	/// <summary>
 	/// Renders the particles over black into the back buffer, as App's Draw does, and counts the
-	/// yellow pixels.
+	/// pixels that match.
 	/// </summary>
-	static int YellowPixels()
+	static int Pixels(Predicate<Color> match)
 	{
 		GraphicsDevice device = Program.m_App.GraphicsDevice;
 		device.SetRenderTarget(null);
@@ -133,6 +167,6 @@ public class ParticleTests
 		Program.m_App.m_SpriteBatch.End();
 		Color[] pixels = new Color[device.PresentationParameters.BackBufferWidth * device.PresentationParameters.BackBufferHeight];
 		device.GetBackBufferData(pixels);
-		return Array.FindAll(pixels, c => c.R > 128 && c.G > 128 && c.B < 64).Length;
+		return Array.FindAll(pixels, match).Length;
 	}
 }
