@@ -16,11 +16,11 @@ namespace AppNamespace
 		public Color HIGHLIGHT_COL = Color.White;
 		public Color LOWLIGHT_COL = new Color(150, 150, 150);
 
-		public static Vector2 MENU_TOP = new Vector2(500.0f, 250.0f);
-		public static Vector2 MENU_OFFSET = new Vector2(0.0f, 75.0f);
+		private static Vector2 MENU_TOP = new Vector2(500.0f, 250.0f);
+		private static Vector2 MENU_OFFSET = new Vector2(0.0f, 75.0f);
 		public static Vector2 MENU_TOP_OFFSET = new Vector2(0.0f, 110.0f);
-		public static Vector2 FOOTER_POS = new Vector2(150.0f, 495.0f);
-		public static Vector2 SAVE_STATUS_POS = new Vector2(800.0f, 575.0f);
+		private static Vector2 FOOTER_POS = new Vector2(150.0f, 495.0f);
+		private static Vector2 SAVE_STATUS_POS = new Vector2(800.0f, 575.0f);
 
 		private App m_App;
 		private App.TEXTID m_SubMenuState = App.TEXTID.CONTINUE;
@@ -279,7 +279,7 @@ namespace AppNamespace
 		/// </summary>
 		public void DrawSaveStatus(bool bSaving)
 		{
-			Text text = m_App.m_GameText;
+			Text text = m_App.m_MenuText;
 			text.mColor = Color.Yellow;
 			text.Position = SAVE_STATUS_POS;
 			if (m_App.m_SaveErrorNoSpace)

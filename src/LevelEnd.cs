@@ -11,8 +11,8 @@ namespace AppNamespace
 	/// </summary>
 	public class LevelEnd
 	{
-		public static Vector2 RESULTS_TOP = new Vector2(200.0f, 180.0f);
-		public static Vector2 RESULTS_OFFSET = new Vector2(0.0f, 55.0f);
+		private static Vector2 RESULTS_TOP = new Vector2(200.0f, 180.0f);
+		private static Vector2 RESULTS_OFFSET = new Vector2(0.0f, 55.0f);
 
 		private App m_App;
 		private int m_FinishedLevel;
@@ -44,11 +44,7 @@ namespace AppNamespace
 
 		public void Stop()
 		{
-			// The level scores have been shown; the next level counts from 0.
-			for (int i = 0; i < 4; i++)
-			{
-				Program.m_PlayerManager.m_Player[i].m_LevelScore = 0;
-			}
+			m_bSaving = false;
 		}
 
 		public void Update()

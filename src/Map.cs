@@ -11,8 +11,8 @@ namespace AppNamespace
 	/// </summary>
 	public class Map
 	{
-		public static Vector2 MAP_TITLE_POS = new Vector2(140.0f, 70.0f);
-		public static Vector2 MAP_LEVEL_POS = new Vector2(900.0f, 70.0f);
+		private static Vector2 MAP_TITLE_POS = new Vector2(140.0f, 70.0f);
+		private static Vector2 MAP_LEVEL_POS = new Vector2(900.0f, 70.0f);
 
 		private App m_App;
 		private int m_Selected = 1;

@@ -19,7 +19,7 @@ namespace AppNamespace
 
 		public static Vector2 OPTIONS_TOP = new Vector2(420.0f, 320.0f);
 		public static Vector2 OPTIONS_OFFSET = new Vector2(0.0f, 60.0f);
-		public static Vector2 OPTIONS_TOP_OFFSET = new Vector2(0.0f, 110.0f);
+		public static Vector2 OPTIONS_TOP_OFFSET = new Vector2(0.0f, 130.0f);
 
 		public int m_MusicVol = 100;
 		public int m_SFXVol = 100;
