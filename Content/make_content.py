@@ -33,16 +33,17 @@ def lz4_len(n):
 	return bytes(out)
 
 def lz4(data):
-	# LZ4 sequences as MonoGame's Lz4DecoderStream reads them; only runs of one byte
-	# become matches (offset 1), which is all blank images and silence need.
+	# LZ4 sequences as MonoGame's Lz4DecoderStream reads them; only runs of one byte or of one
+	# 4-byte pixel become matches (offset 1 or 4), which is all blank images and silence need.
 	out = bytearray()
 	pos = 0
-	for m in re.finditer(rb'(.)\1{4,}', data, re.S):
-		lit = data[pos:m.start() + 1]
-		ml = m.end() - m.start() - 1 - 4
+	for m in re.finditer(rb'(.)\1{4,}|(.{4})\2{2,}', data, re.S):
+		period = 1 if m.group(1) is not None else 4
+		lit = data[pos:m.start() + period]
+		ml = m.end() - m.start() - period - 4
 		out.append((min(len(lit), 15) << 4) | min(ml, 15))
 		if len(lit) >= 15: out += lz4_len(len(lit) - 15)
-		out += lit + struct.pack('<H', 1)
+		out += lit + struct.pack('<H', period)
 		if ml >= 15: out += lz4_len(ml - 15)
 		pos = m.end()
 	lit = data[pos:]
@@ -86,8 +87,13 @@ TEXTURES = {
 	'SketchTexture': (1024, 1024), 'SketchTextureFade': (256, 256),
 }
 
+# The fade overlay is white (the game tints it black) and the backgrounds are opaque black, so that
+# fades and full-screen backgrounds cover what was drawn before them.
+OPAQUE = {'Overlays/fade': b'\xff\xff\xff\xff', 'Backgrounds/': b'\0\0\0\xff'}
+
 def texture(name, w, h):
-	xnb(name, [CR + 'Texture2DReader'], s7(1) + i32(0, w, h, 1, w * h * 4) + bytes(w * h * 4))
+	pixel = next((v for k, v in OPAQUE.items() if name.startswith(k)), bytes(4))
+	xnb(name, [CR + 'Texture2DReader'], s7(1) + i32(0, w, h, 1, w * h * 4) + pixel * (w * h))
 
 # ---------------------------------------------------------------- sounds (silence)
 SOUNDS = ['Sounds/switch5down', 'Sounds/switch5up', 'Sounds/select', 'Sounds/back', 'Sounds/mapmove'] + [
