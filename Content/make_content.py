@@ -153,7 +153,9 @@ def fonts():
 AIR, GROUND = 0, 1
 def sized(names, size, kind): return {n: (size, kind) for n in names.split()}
 MODELS = {}
-MODELS.update(sized('player player2 player3 player4 shark shark2 shark3 stuka stuka2 stuka3', (1.0, 0.5, 1.0), AIR))
+# The players' box must stay over 40 px high on screen: bullets and enemies shrink it by 20 px a side.
+MODELS.update(sized('player player2 player3 player4', (2.0, 1.2, 2.0), AIR))
+MODELS.update(sized('shark shark2 shark3 stuka stuka2 stuka3', (1.0, 0.5, 1.0), AIR))
 MODELS.update(sized('thelired theliyellow drweevil', (1.0, 0.7, 1.0), AIR))
 MODELS.update(sized('heliboss blimp blimp2 blimp3', (3.0, 1.4, 3.0), AIR))
 MODELS.update(sized('tank1 jeep catapult icecream sam generator', (1.0, 0.6, 1.0), GROUND))

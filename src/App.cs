@@ -927,8 +927,8 @@ namespace AppNamespace
 		}
 
         /// <summary>
-        /// True only on the frame the key goes down. It relies on m_OldKeyboardState, which is
-        /// updated only during INGAME.
+        /// True only on the frame the key goes down. It relies on m_OldKeyboardState, which
+        /// HandleInput rolls forward every update.
         /// </summary>
         public bool Debounce(Keys k)
         {
@@ -1306,9 +1306,8 @@ namespace AppNamespace
                     Program.m_BulletManager.Update();
                     Program.m_PlayerManager.Update();
 
-                    // The old keyboard and mouse states are only rolled forward in the INGAME
-                    // state. Key and mouse debounce in other states compares against whatever
-                    // state was last stored here.
+                    // HandleInput already rolled the old states forward this update; this keeps
+                    // them equal to the current ones.
                     m_OldKeyboardState = m_KeyboardState;
                     m_OldMouseState = m_MouseState;
 
