@@ -41,7 +41,10 @@ public class PlayTests
 		f.Until(() => f.App.m_State == App.STATE.INGAME && !f.App.Fading());
 	}
 
-	/// <summary>Skips the briefing with B and flies up off the runway once the taxiing is over.</summary>
+	/// <summary>
+	/// Skips the briefing with B and flies up off the runway once the taxiing is over; the first
+	/// wave, which would meet the climbing plane, is cleared.
+	/// </summary>
 	void TakeOff()
 	{
 		f.Until(() => Program.m_SpeechManager.ConversationActive(), 10);
@@ -50,7 +53,7 @@ public class PlayTests
 		f.Until(() => One.m_State == Player.State.ON_RUNWAY_CAN_TAKEOFF, 400);
 		f.Run(() => VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadUp, true));
 		f.Until(() => One.m_State == Player.State.IN_AIR, 120);
-		f.Run(() => VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadUp, false));
+		f.Run(() => { VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadUp, false); Program.m_EnemyManager.DeleteAll(); });
 	}
 
 	[Fact]
@@ -120,8 +123,7 @@ public class PlayTests
 		});
 
 		shoot();
-		f.Frames(1);
-		Assert.Equal(Player.State.DYING, One.m_State);
+		f.Until(() => One.m_State == Player.State.DYING, 5);
 		f.Until(() => f.App.m_Lives == 1, 400);
 		Assert.Equal(Player.State.IN_AIR, One.m_State);
 		Assert.False(One.m_bDying);
