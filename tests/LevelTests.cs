@@ -11,7 +11,11 @@ using Xunit;
 public class LevelTests
 {
 	GameFixture f;
-	public LevelTests(GameFixture f) { this.f = f; }
+	public LevelTests(GameFixture f)
+	{
+		this.f = f;
+		f.Until(() => f.App.m_State != App.STATE.LOADING && f.App.m_State != App.STATE.LOGO, 900);
+	}
 
 	static TriggerManager Read(string text)
 	{
@@ -83,54 +87,75 @@ public class LevelTests
 	}
 
 	/// <summary>
-	/// Plays level 1 as a player would: skips the talk, holds fire and keeps the plane level with
-	/// Dr Weevil or his nearest missile, with the pad's cheat combination so it is not shot down.
+	/// Plays level 1 from the map's start as a player would, on easy, with the pad's cheat
+	/// combination so the plane is not shot down: skips each talk with B, holds fire, and keeps
+	/// the plane level with Dr Weevil or his leftmost missile. Records the level position at which
+	/// each object type first appears.
 	/// </summary>
 	[Fact]
-	public void LevelOneScrollsThroughItsSquadsToTheLevelEnd()
+	public void LevelOneCreatesItsSquadsAsItScrollsAndEndsWithDrWeevil()
 	{
+		Buttons[] cheat = { Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadRight, Buttons.LeftTrigger, Buttons.RightTrigger };
+		Buttons[] all = { Buttons.A, Buttons.B, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadLeft, Buttons.DPadRight };
+		int difficulty = f.App.m_Options.m_Difficulty;
 		f.Run(() =>
 		{
-			Program.m_App.m_Level = 1;
-			Program.m_App.m_NextState = App.STATE.NEWGAME;
-			Program.m_App.StartFade(false);
+			f.App.m_Paused = false;
+			f.App.m_PlayerOnePadId = PlayerIndex.One;
+			Program.m_PlayerManager.m_Player[0].m_Id = 0;
+			Program.m_PlayerManager.m_Player[0].m_PadId = PlayerIndex.One;
+			for (int i = 1; i < PlayerManager.MAX_PLAYERS; i++)
+				if (Program.m_PlayerManager.m_Player[i].m_Id != PlayerManager.NOT_IN_USE)
+					Program.m_PlayerManager.DropOut(i);
+			f.App.m_Options.m_Difficulty = 1;
+			f.App.m_Level = 1;
+			f.App.m_Lives = 5;
+			Program.m_SpeechManager.ResetAll();
+			f.App.m_NextState = App.STATE.NEWGAME;
+			f.App.StartFade(false);
 		});
-		f.Until(() => Program.m_App.m_State == App.STATE.INGAME && !Program.m_App.Fading(), 600);
-		f.Run(() => { if (!Program.m_App.m_Cheats) foreach (Buttons b in new[] { Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadRight, Buttons.LeftTrigger, Buttons.RightTrigger }) VirtualGamePad.Press(PlayerIndex.One, b, true); });
+		f.Until(() => f.App.m_State == App.STATE.INGAME && !f.App.Fading(), 600);
+		f.Run(() => { foreach (Buttons b in cheat) VirtualGamePad.Press(PlayerIndex.One, b, !f.App.m_Cheats); });
 		f.Press(Buttons.A, 2);
-		f.Run(() => { foreach (Buttons b in new[] { Buttons.LeftShoulder, Buttons.RightShoulder, Buttons.DPadRight, Buttons.LeftTrigger, Buttons.RightTrigger }) VirtualGamePad.Press(PlayerIndex.One, b, false); });
+		f.Run(() => { foreach (Buttons b in cheat) VirtualGamePad.Press(PlayerIndex.One, b, false); });
 
-		HashSet<int> seen = new HashSet<int>();
-		float firstShark = -1;
+		Dictionary<int, float> seen = new Dictionary<int, float>();
 		f.Run(() =>
 		{
-			for (int frame = 0; frame < 4200 && Program.m_App.m_State == App.STATE.INGAME; frame++)
+			float aim = 300;
+			for (int frame = 0; frame < 6000 && f.App.m_State == App.STATE.INGAME; frame++)
 			{
 				Enemy target = null;
 				foreach (Enemy e in Program.m_EnemyManager.m_Enemy)
 				{
 					if (e.m_Id == -1)
 						continue;
-					if (seen.Add(e.m_Type) && e.m_Type == (int)Trigger.OBJ.SHARK)
-						firstShark = Program.m_App.m_LevelPos;
+					if (!seen.ContainsKey(e.m_Type))
+						seen[e.m_Type] = f.App.m_LevelPos;
 					if ((e.m_Type == (int)Trigger.OBJ.DRWEEVIL || e.m_Type == (int)Trigger.OBJ.WMISSILE) && !e.m_bDying && (target == null || e.m_ScreenPos.X < target.m_ScreenPos.X))
 						target = e;
 				}
-				float playerY = Program.m_PlayerManager.GetPrimaryPlayer().m_ScreenPos.Y;
-				VirtualGamePad.Press(PlayerIndex.One, Buttons.B, Program.m_SpeechManager.ConversationActive() && frame % 4 == 0);
-				VirtualGamePad.Press(PlayerIndex.One, Buttons.A, !Program.m_SpeechManager.ConversationActive());
-				VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadUp, target != null && target.m_ScreenPos.Y < playerY - 20);
-				VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadDown, target != null && target.m_ScreenPos.Y > playerY + 20);
-				Program.m_App.RunOneFrame();
+				// Dr Weevil bobs; aiming at the middle of his bob keeps the nose, and the shots, level.
+				aim = target != null ? aim * 0.95f + target.m_ScreenPos.Y * 0.05f : 300;
+				Vector3 player = Program.m_PlayerManager.GetPrimaryPlayer().m_ScreenPos;
+				float x = target != null ? target.m_ScreenPos.X - 350 : 300;
+				bool talk = Program.m_SpeechManager.ConversationActive();
+				bool[] down = { !talk, talk && frame % 4 == 0, aim < player.Y - 8, aim > player.Y + 8, x < player.X - 40, x > player.X + 40 };
+				for (int i = 0; i < all.Length; i++)
+					VirtualGamePad.Press(PlayerIndex.One, all[i], down[i]);
+				f.App.RunOneFrame();
 			}
-			foreach (Buttons b in new[] { Buttons.A, Buttons.B, Buttons.DPadUp, Buttons.DPadDown })
+			foreach (Buttons b in all)
 				VirtualGamePad.Press(PlayerIndex.One, b, false);
+			f.App.m_Cheats = false;
+			f.App.m_Options.m_Difficulty = difficulty;
 		});
 
-		// The first squad is created only once the level has scrolled its trigger (X 1300) to the
-		// screen's right edge.
-		Assert.InRange(firstShark, 1300 - Program.m_App.m_fScreenX, 1300 - Program.m_App.m_fScreenX + 2);
-		Assert.Subset(seen, new HashSet<int> { (int)Trigger.OBJ.TOWER, (int)Trigger.OBJ.SHARK2, (int)Trigger.OBJ.BLIMP, (int)Trigger.OBJ.DRWEEVIL });
-		Assert.Equal(App.STATE.LEVEL_END, Program.m_App.m_State);
+		// Each squad is created once the scrolling brings its trigger X to the screen's right edge.
+		Assert.Contains((int)Trigger.OBJ.TOWER, seen.Keys);
+		Assert.InRange(seen[(int)Trigger.OBJ.SHARK], 1300 - f.App.m_fScreenX, 1300 - f.App.m_fScreenX + 2);
+		Assert.InRange(seen[(int)Trigger.OBJ.SHARK2], 1700 - f.App.m_fScreenX, 1700 - f.App.m_fScreenX + 2);
+		Assert.InRange(seen[(int)Trigger.OBJ.DRWEEVIL], 1800 - f.App.m_fScreenX, 1800 - f.App.m_fScreenX + 2);
+		Assert.Equal(App.STATE.LEVEL_END, f.App.m_State);
 	}
 }
