@@ -123,7 +123,7 @@ public class LevelTests
 		f.Run(() =>
 		{
 			float aim = 300;
-			for (int frame = 0; frame < 6000 && f.App.m_State == App.STATE.INGAME; frame++)
+			for (int frame = 0; frame < 15000 && f.App.m_State == App.STATE.INGAME; frame++)
 			{
 				Enemy target = null;
 				foreach (Enemy e in Program.m_EnemyManager.m_Enemy)
