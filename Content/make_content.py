@@ -161,7 +161,9 @@ MODELS.update(sized('heliboss blimp blimp2 blimp3', (3.0, 1.4, 3.0), AIR))
 MODELS.update(sized('tank1 jeep catapult icecream sam generator', (1.0, 0.6, 1.0), GROUND))
 MODELS.update(sized('jeepboss digger', (2.5, 1.2, 2.0), GROUND))
 MODELS.update(sized('tower', (1.0, 3.0, 1.0), GROUND))
-MODELS.update(sized('runway', (6.0, 0.1, 2.0), GROUND))
+# A plane landing on the runway touches it only once their boxes overlap by more than the 20 px a side
+# and the 20% of the runway that the collisions shrink them by, so the box reaches above the plane's wheels.
+MODELS.update(sized('runway', (6.0, 1.0, 2.0), GROUND))
 MODELS.update(sized('house1 house1B house2 house2B house3 house3B house5 house5B', (1.5, 1.2, 1.5), GROUND))
 MODELS.update(sized('office1 office1B office2 office2B office3 office3B office4 office4B office5 office5B', (1.5, 2.5, 1.5), GROUND))
 MODELS.update(sized('skyscraper1 skyscraper1B skyscraper2 skyscraper2B skyscraper3 skyscraper3B skyscraper4 '
@@ -177,7 +179,8 @@ MODELS.update(sized('background1 background2 background3 background4', (318.0, 2
 LOD_MODELS = ['shark_lod', 'stuka_lod', 'tree1lod']  # shadow casters: no meshes
 # extra bones (name, parent index, translation) and meshes hung on them (name, bone, size)
 BONES = {
-	'digger': ([('Arm01', 0, (0.5, 0.8, 0)), ('Arm02', 1, (0.6, 0.3, 0)), ('Bucket01', 2, (0.5, -0.3, 0))],
+	# The digger holds its mud 0.9 below the bucket (Enemy.8.cs tipOffset), and mud below Y 0 is dead.
+	'digger': ([('Arm01', 0, (0.5, 1.8, 0)), ('Arm02', 1, (0.6, 0.3, 0)), ('Bucket01', 2, (0.5, -0.3, 0))],
 		[('Bucket01', 3, (0.4, 0.3, 0.4))]),
 	'pinball': ([('pinball', 0, (0, 0, 0.5))], []),
 }

@@ -132,4 +132,30 @@ public class PlayTests
 		f.Until(() => f.App.m_State == App.STATE.MAP, 600);
 		Assert.Equal(5, f.App.m_Lives);
 	}
+
+	[Fact]
+	public void APlaneFlyingDownOntoTheLandingRunwayLandsAndStops()
+	{
+		StartLevel1();
+		TakeOff();
+		f.Run(() =>
+		{
+			Trigger landing = new Trigger();
+			landing.m_Type = (int)Trigger.OBJ.LANDING;
+			landing.m_Position = new Vector2(f.App.m_LevelPos + One.m_ScreenPos.X + 150, 0);
+			landing.Activate();
+			VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadDown, true);
+		});
+		try
+		{
+			f.Until(() => One.m_State == Player.State.LANDING_ON_DESTINATION_RUNWAY, 120);
+			f.Until(() => One.m_State == Player.State.STOPPED_ON_DESTINATION_RUNWAY, 60);
+		}
+		finally
+		{
+			f.Run(() => VirtualGamePad.Press(PlayerIndex.One, Buttons.DPadDown, false));
+		}
+		Assert.False(f.App.m_bScroll);
+		f.Until(() => f.App.m_State == App.STATE.LEVEL_END, 400);
+	}
 }
