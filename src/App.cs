@@ -1634,10 +1634,9 @@ namespace AppNamespace
         public void SaveLevel()
         {
             string fileName = string.Format("Levels/{0}.txt", m_Level);
-			// The level trigger data is written to a fixed absolute path under the content
-			// project. LoadLevel reads level files from the title location instead, under a
-			// different name pattern.
-			fileName = System.IO.Path.Combine("E:\\Documents and Settings\\lornetia\\My Documents\\Visual Studio 2008\\Projects\\SpringsXNA\\Platformer1\\HighResolutionContent", fileName);
+			// The level trigger data is written beside the level files LoadLevel reads from the
+			// title location, under a different name pattern.
+			fileName = System.IO.Path.Combine(StorageContainer.TitleLocation, "Content/" + fileName);
 
             var writer = new System.IO.StreamWriter(fileName);
             Program.m_TriggerManager.Save(writer);
@@ -1969,8 +1968,8 @@ namespace AppNamespace
         public void StopPause()
         {
             m_Paused = false;
-			// This stops player one's jump from firing on the same A press that closed the menu.
-			Program.m_PlayerManager.m_Player[0].m_bDebounceJump = true;
+			// This stops the pausing player's jump from firing on the same A press that closed the menu.
+			Program.m_PlayerManager.m_Player[m_PauserId].m_bDebounceJump = true;
         }
 
         private void UpdatePaused()

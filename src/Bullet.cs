@@ -72,8 +72,12 @@ namespace AppNamespace
 
 			// Boundary check
             CheckBounds();
+            if (m_Id == -1)
+                return;
 
             CheckPlayerCollision();
+            if (m_Id == -1)
+                return;
 
             CheckEnemyCollision();
         }
@@ -263,6 +267,7 @@ namespace AppNamespace
                         }
                         // The bullet is freed on contact whether or not the damage was taken.
                         Remove();
+                        return;
                     }
                 }
             }

@@ -613,13 +613,14 @@ namespace AppNamespace
 					m_LinkId = Program.m_PlayerManager.NearPos( linkPos + new Vector2( 0.0f, 2.0f ), 4.0f );
 					if( m_LinkId != -1 )
 					{
-						// A player already carrying a bomb keeps m_LinkId here, so this bomb still
-						// follows that player without being registered or playing the sound.
+						// A player already carrying a bomb is not hooked, so this bomb drifts on with the ground.
 						if( Program.m_PlayerManager.m_Player[ m_LinkId ].m_BombId == -1 )
 						{
 							Program.m_PlayerManager.SetBombAttached( m_Id, m_LinkId );
 							Program.m_SoundManager.Play( Sounds.BOMBIN  );
 						}
+						else
+							m_LinkId = -1;
 					}
 				}
 			}
@@ -659,6 +660,8 @@ namespace AppNamespace
 		{
 			// Don't take power shot damage
 			if( damage < 5000 )
+				return true;
+			if( m_bDying )
 				return true;
 
 			m_Health = m_Health - damage;

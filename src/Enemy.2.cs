@@ -942,6 +942,8 @@ namespace AppNamespace
 
             if (m_Group == -1)
             {
+                if (m_SmokeTrailId != -1)
+                    Program.m_ParticleManager.ClrInfinite(m_SmokeTrailId);
                 return;
             }
 

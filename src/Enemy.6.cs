@@ -470,7 +470,7 @@ namespace AppNamespace
 
 							float extend = 1.1f;
 							Vector2 line = m_LineStart - m_LineEnd;
-							Vector2.Normalize(line);
+							line = Vector2.Normalize(line);
 
 							Vector2 end = m_LineEnd - (line * extend);
 							if (Program.m_EnemyManager.m_Enemy[id].m_Type == 65)

@@ -244,7 +244,10 @@ namespace AppNamespace
 					    m_Health = WEEVIL2_STAGE3_HEALTH;
 					    m_MaxHealth = WEEVIL2_STAGE3_HEALTH;
 					    if (m_ShieldId != -1)
+					    {
 						    Program.m_EnemyManager.Delete(m_ShieldId);
+						    m_ShieldId = -1;
+					    }
 					    if (m_DiveSoundInstance != null)
 						    m_DiveSoundInstance.Stop();
 					    Program.m_App.m_MaxScrollSpeed = 3f;

@@ -632,16 +632,25 @@ namespace AppNamespace
             Vector2 newPos = new Vector2(0, 1.8f);
 
             int _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance;
+            if (_ClassId != -1)
+            {
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance;
+            }
 
             _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance + 0.5f;
+            if (_ClassId != -1)
+            {
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance + 0.5f;
+            }
 
             _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos; ;
-            Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance - 0.5f;
+            if (_ClassId != -1)
+            {
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos; ;
+                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance - 0.5f;
+            }
 
         }
 

@@ -77,6 +77,7 @@ public class LoadSaveManager
                 }
                 catch (System.Exception)
                 {
+                    Program.m_App.m_SaveError = true;
                 }
             }
         }

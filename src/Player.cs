@@ -1221,9 +1221,10 @@ namespace AppNamespace
                     Program.m_EnemyManager.m_Enemy[m_Pinball_BallId].m_Position = m_Position + PINBALL_BALL_OFFSET3D;
                 }
             }
-            // The captured rest transform is translated using its own X and Y, with the animated
+            // The captured rest transform keeps its own X and Y translation, with the animated
             // slide on Z.
-            Matrix m = m_PinballTransform * Matrix.CreateTranslation(new Vector3(m_PinballTransform.Translation.X, m_PinballTransform.Translation.Y, m_PinballX));
+            Matrix m = m_PinballTransform;
+            m.Translation = new Vector3(m_PinballTransform.Translation.X, m_PinballTransform.Translation.Y, m_PinballX);
             modelbone.Transform = m;
             // The bone is changed after the model's absolute transforms were last copied, so they
             // are copied again or the draw would not show the slide.

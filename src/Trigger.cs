@@ -297,8 +297,11 @@ namespace AppNamespace
                     if (m_Position.X < 5000f)
                     {
                         int enemyId=Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, -1, -1);
-                        Program.m_EnemyManager.m_Enemy[enemyId].m_Rotation.Y=(((float)Program.m_App.m_Rand.NextDouble()) - 0.5f);
-                        Program.m_EnemyManager.m_Enemy[enemyId].m_ZDistance = -13f;
+                        if (enemyId != -1)
+                        {
+                            Program.m_EnemyManager.m_Enemy[enemyId].m_Rotation.Y=(((float)Program.m_App.m_Rand.NextDouble()) - 0.5f);
+                            Program.m_EnemyManager.m_Enemy[enemyId].m_ZDistance = -13f;
+                        }
                     }
                     m_State = TRIGGER_STATE.COMPLETED;
                     break;

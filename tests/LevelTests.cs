@@ -158,4 +158,60 @@ public class LevelTests
 		Assert.InRange(seen[(int)Trigger.OBJ.DRWEEVIL], 1800 - f.App.m_fScreenX, 1800 - f.App.m_fScreenX + 2);
 		Assert.Equal(App.STATE.LEVEL_END, f.App.m_State);
 	}
+
+	[Fact]
+	public void TowersAndMissileBasesTriggeredIntoAFullPoolCreateWhatFits()
+	{
+		f.Run(() =>
+		{
+			EnemyManager em = Program.m_EnemyManager;
+			em.DeleteAll();
+			while (em.Create((int)Trigger.OBJ.PINE1, -1, new Vector2(900, 300), -1, -1) != -1)
+			{
+			}
+			Trigger tower = new Trigger();
+			tower.m_Type = (int)Trigger.OBJ.TOWER;
+			tower.m_Position = new Vector2(1000, 300);
+			tower.Activate();
+			Assert.Equal(Trigger.TRIGGER_STATE.COMPLETED, tower.m_State);
+
+			em.Delete(7);
+			Trigger missileBase = new Trigger();
+			missileBase.m_Type = (int)Trigger.OBJ.MISSILE_BASE;
+			missileBase.m_Position = new Vector2(1000, 0);
+			missileBase.Activate();
+			Assert.Equal((int)Trigger.OBJ.MISSILE_BASE, em.m_Enemy[7].m_Type);
+			em.DeleteAll();
+		});
+	}
+
+	[Fact]
+	public void DrWeevil2LosesHisShieldForGoodWhenPhaseTwoEnds()
+	{
+		f.Run(() =>
+		{
+			EnemyManager em = Program.m_EnemyManager;
+			em.DeleteAll();
+			Enemy boss = em.m_Enemy[em.Create((int)Trigger.OBJ.DRWEEVIL2, -1, new Vector2(900, 300), -1, -1)];
+			int shield = em.Create(94, -1, Vector2.Zero, -1, -1);
+			boss.m_ShieldId = shield;
+			boss.m_Status = 7;
+			boss.m_NextFire = float.MaxValue;
+			boss.m_Health = -1;
+			Program.m_SpeechManager.m_ConvEnded[32] = true;
+			Program.m_SpeechManager.m_ConvEnded[33] = true;
+			boss.Update();
+			Assert.Equal(-1, em.m_Enemy[shield].m_Id);
+
+			// The freed slot goes to the next enemy made; the boss no longer moves it.
+			while (em.Create((int)Trigger.OBJ.PINE1, -1, new Vector2(100, 100), -1, -1) != shield)
+			{
+			}
+			Vector2 pine = em.m_Enemy[shield].m_Position;
+			boss.Update();
+			Assert.Equal(pine, em.m_Enemy[shield].m_Position);
+			Program.m_SpeechManager.ResetAll();
+			em.DeleteAll();
+		});
+	}
 }

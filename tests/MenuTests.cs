@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -150,5 +151,38 @@ public class MenuTests
 		f.Press(Buttons.A);
 		Assert.Equal(2, f.App.m_Level);
 		GoTo(App.STATE.MAINMENU);
+	}
+
+	[Fact]
+	public void SaveThatCannotBeWrittenShowsTheSaveError()
+	{
+		f.Run(() =>
+		{
+			Guide.SimulateTrialMode = false;
+			try
+			{
+				Program.m_LoadSaveManager.SaveGame();
+				Assert.False(f.App.m_SaveError);
+				string root = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+				string file = Array.Find(Array.ConvertAll(Directory.GetDirectories(root), d => Path.Combine(d, "gamesave.xml")), File.Exists);
+				File.Delete(file);
+				Directory.CreateDirectory(file);
+				try
+				{
+					Program.m_LoadSaveManager.SaveGame();
+					Assert.True(f.App.m_SaveError);
+				}
+				finally
+				{
+					Directory.Delete(file);
+				}
+				Program.m_LoadSaveManager.SaveGame();
+				Assert.False(f.App.m_SaveError);
+			}
+			finally
+			{
+				Guide.SimulateTrialMode = true;
+			}
+		});
 	}
 }

@@ -158,4 +158,24 @@ public class PlayTests
 		Assert.False(f.App.m_bScroll);
 		f.Until(() => f.App.m_State == App.STATE.LEVEL_END, 400);
 	}
+
+	[Fact]
+	public void MagnetCatchesATankAndHoldsItOnePointOneBeyondItsLine()
+	{
+		StartLevel1();
+		TakeOff();
+		f.Press(Buttons.DPadUp, 40);
+		Enemy magnet = null, tank = null;
+		f.Run(() =>
+		{
+			One.GivePickup(29);
+			magnet = Program.m_EnemyManager.m_Enemy[One.m_MagnetId];
+			tank = Program.m_EnemyManager.m_Enemy[Program.m_EnemyManager.Create((int)Trigger.OBJ.TANK_LEFT, -1, Vector2.Zero, -1, -1)];
+			tank.m_Position = new Vector2(magnet.m_Position.X, 0);
+		});
+		f.Until(() => tank.m_AttachedToMagnet == 0, 120);
+		f.Frames(60);
+		Assert.InRange(magnet.m_Position.Y - tank.m_Position.Y, 1.07f, 1.13f);
+		f.Run(() => Program.m_EnemyManager.DeleteAll());
+	}
 }
