@@ -940,10 +940,13 @@ namespace AppNamespace
         {
             m_bDying = true;
 
+            if (m_SmokeTrailId != -1)
+            {
+                Program.m_ParticleManager.ClrInfinite(m_SmokeTrailId);
+            }
+
             if (m_Group == -1)
             {
-                if (m_SmokeTrailId != -1)
-                    Program.m_ParticleManager.ClrInfinite(m_SmokeTrailId);
                 return;
             }
 
@@ -965,11 +968,6 @@ namespace AppNamespace
                         Program.m_EnemyManager.m_Enemy[id].m_Velocity.Y = 0.08f;
                     }
                 }
-            }
-
-            if (m_SmokeTrailId != -1)
-            {
-                Program.m_ParticleManager.ClrInfinite(m_SmokeTrailId);
             }
         }
 
