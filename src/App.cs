@@ -130,24 +130,6 @@ namespace AppNamespace
             LANDING_BONUS,
             PRESS_X_TO_BUY };
 
-        /// <summary>
-        /// Other names the enemy code uses for SoundManager.SFX slots.
-        /// </summary>
-        public static class SFXID
-        {
-            public const int BIKE = (int)SoundManager.SFX.JeepSound;
-            public const int BIKE2 = (int)SoundManager.SFX.EngineStartSound;
-            public const int BOSSBULLET = (int)SoundManager.SFX.BulletSound;
-            public const int BOSSCHARGE = (int)SoundManager.SFX.LaserSound;
-            public const int CRASH = (int)SoundManager.SFX.GroundExplodeSound;
-            public const int BIGEXPLODE = (int)SoundManager.SFX.LargeExplosionSound;
-            public const int BIGEXPLODE2 = (int)SoundManager.SFX.LargeExplosionSound;
-            public const int ROCKET = (int)SoundManager.SFX.MissileSound;
-            public const int PBALLSTART = (int)SoundManager.SFX.PinballReadySound;
-            public const int SHIELDBONG = (int)SoundManager.SFX.PinballBellSound1;
-            public const int PBALLEND = (int)SoundManager.SFX.PinballEndSound;
-        }
-
         public enum LANG { 
             ENGLISH,
             FRENCH,

@@ -10,12 +10,6 @@ namespace AppNamespace
     /// </summary>
     public class Bullet
     {
-        public enum ID
-        {
-            // Enemy bullets carry their firer's type, so they pass its own kind: the stuka's gun.
-            MACHINE_SINGLE_ENEMY = Trigger.OBJ.STUKA
-        }
-
         /// <summary>
         /// Shrinks each player's box by 20 on every side, so bullets must land well inside it to
         /// count.
@@ -99,7 +93,7 @@ namespace AppNamespace
                 ImpactGroundEffect();
 
                 // Sound effect
-                Program.m_SoundManager.Play(Audio.SoundGlobalId.KATING);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.KiTingSound);
                 
 
                 Remove();
@@ -137,7 +131,7 @@ namespace AppNamespace
             emitterDef.m_Colour = new Color(1, 1, 1, 0.5f);
             emitterDef.m_fRotation = 0.01f;
             emitterDef.m_Track = null;
-            emitterDef.m_Flags = (uint)ParticleFlags.INVALID;
+            emitterDef.m_Flags = 0;
             emitterDef.m_Offset = new Vector2(0, 0);
             emitterDef.m_fScale = 1.0f;
             emitterDef.m_Font = null;
@@ -151,7 +145,7 @@ namespace AppNamespace
             emitterDef.m_Velocity = new Vector2(0, -1);
             emitterDef.m_VelocityVar = new Vector2(1.5f, 1.5f);
             emitterDef.m_Colour = new Color(1, 1, 0.7f, 1);
-            emitterDef.m_Flags = (uint)ParticleFlags.STRING;
+            emitterDef.m_Flags = (uint)ParticleFlag.TEXT;
             // Next's upper bound is exclusive: X lands in -10..9 and Y in -100..-61, placing the
             // word above the impact.
             emitterDef.m_Offset.X = Program.m_App.m_Rand.Next(-10, 10);
@@ -194,7 +188,7 @@ namespace AppNamespace
             emitterDef.m_Colour = new Color(1, 1, 1, 0.5f);
             emitterDef.m_fRotation = 0.01f;
             emitterDef.m_Track = null;
-            emitterDef.m_Flags = (uint)ParticleFlags.INVALID;
+            emitterDef.m_Flags = 0;
             emitterDef.m_Offset = new Vector2(0, 0);
             emitterDef.m_fScale = 1.0f;
             emitterDef.m_Font = null;
@@ -208,7 +202,7 @@ namespace AppNamespace
             emitterDef.m_Velocity = new Vector2(-1, 0);
             emitterDef.m_VelocityVar = new Vector2(0.2f, 0.2f);
             emitterDef.m_Colour = new Color(1, 1, 0.7f, 1);
-            emitterDef.m_Flags = (uint)ParticleFlags.STRING;
+            emitterDef.m_Flags = (uint)ParticleFlag.TEXT;
             // X lands in -200..-151, so the word appears well to the left of the hit.
             emitterDef.m_Offset.X = Program.m_App.m_Rand.Next(-200, -150);
             emitterDef.m_Offset.Y = Program.m_App.m_Rand.Next(-100, 100);
@@ -217,12 +211,12 @@ namespace AppNamespace
             if (Program.m_App.m_Rand.Next(2) == 1)
             {
                 emitterDef.m_String = Program.m_App.GetText(App.TEXTID.TING);
-                Program.m_SoundManager.Play(Audio.SoundGlobalId.TING);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.Ting1Sound);
             }
             else
             {
                 emitterDef.m_String = Program.m_App.GetText(App.TEXTID.KATING);
-                Program.m_SoundManager.Play(Audio.SoundGlobalId.KATING);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.KiTingSound);
             }
             emitterDef.m_EmitterVelocity = Vector2.Zero;
             emitterDef.m_EmitterAcceleration = Vector2.Zero;
@@ -346,11 +340,11 @@ namespace AppNamespace
 
             if (Program.m_App.m_Rand.NextDouble() > 0.5)
             {
-                Program.m_SoundManager.Play(Audio.SoundGlobalId.REFLECT_1);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.Clang1Sound);
             }
             else
             {
-                Program.m_SoundManager.Play(Audio.SoundGlobalId.REFLECT_2);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.Clang2Sound);
             }
 
           

@@ -154,7 +154,7 @@ namespace AppNamespace
         /// </summary>
         public void CreateFirePuffEmitter(Vector2 pos)
         {
-            Program.m_SoundManager.Play(Audio.SoundGlobalId.CANNON_FIRE);
+            Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
 
             EmitterDef emitterDef = new EmitterDef();
 
@@ -174,7 +174,7 @@ namespace AppNamespace
 
             emitterDef.m_fRotation = 0;
             emitterDef.m_Track = null;
-            emitterDef.m_Flags = (uint)ParticleFlags.STRING;
+            emitterDef.m_Flags = (uint)ParticleFlag.TEXT;
             emitterDef.m_Offset.X = Program.m_App.m_Rand.Next(50, 70);
             emitterDef.m_Offset.Y = Program.m_App.m_Rand.Next(-100, 100);
             emitterDef.m_fScale = 1.0f;
@@ -207,7 +207,7 @@ namespace AppNamespace
                 m_Colour = new Color(1, 1, 0, 1),
                 m_fRotation = 0,
                 m_Track = null,
-                m_Flags = (uint)ParticleFlags.STRING,
+                m_Flags = (uint)ParticleFlag.TEXT,
                 m_Offset = new Vector2 { X = Program.m_App.m_Rand.Next(-50, 0), Y = Program.m_App.m_Rand.Next(30, 60) },
                 m_fScale = 1.0f,
                 m_Font = Program.m_App.m_GameText,

@@ -65,7 +65,7 @@ namespace AppNamespace
 				m_Velocity.Y = 0;
 				m_bBulletDone = true;
 
-				Program.m_SoundManager.Play( Sounds.GRAB );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.MudSound );
 
 				return false;
 			}
@@ -85,7 +85,7 @@ namespace AppNamespace
 				m_DeathSparksId     = CreateDeathSparks( Vector2.Zero );
 				CreateBoomEmitter( new Vector2( 0.0f, -60.0f ) );
 
-				Program.m_SoundManager.Play( Sounds.LEVEL1BOSS_END );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.ExplodeSound );
 
 				m_bDiving = true;
 
@@ -115,7 +115,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch( new Vector2( 0.0f, -70.0f ) );
 				CreateCrashEmitter();
 
-				Program.m_SoundManager.Play( Sounds.EXPLOSIONBIG );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.LargeExplosionSound );
 
 				m_bDead = true;
 
@@ -205,7 +205,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch( new Vector2( -30.0f, -70.0f ) );
 				CreateCrashEmitter();
 
-				Program.m_SoundManager.Play( Sounds.EXPLOSIONBIG );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.LargeExplosionSound );
 
 				m_bDead = true;
 			}
@@ -277,7 +277,7 @@ namespace AppNamespace
 					m_Velocity.Y = 0.2f;
 					m_Status = 4;
 					SetShake( JEEPBOSS_VELX, 1000 );
-					Program.m_SoundManager.Play( Sounds.NCESAMSWHOOSH );
+					Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 					CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
 					// Homing lasts 2 seconds after the boost; after that velocity and heading stay
 					// as they were and the missile flies straight.
@@ -345,7 +345,7 @@ namespace AppNamespace
 				m_DeathSparksId     = CreateDeathSparks( Vector2.Zero );
 				CreateBoomEmitter( new Vector2( 0.0f, -60.0f ) );
 
-				Program.m_SoundManager.Play( Sounds.LEVEL1BOSS_END );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.ExplodeSound );
 
 				m_bDiving = true;
 
@@ -374,7 +374,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch( new Vector2( 0.0f, -70.0f ) );
 				CreateCrashEmitter();
 
-				Program.m_SoundManager.Play( Sounds.EXPLOSIONBIG );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.LargeExplosionSound );
 
 				m_bDead = true;
 
@@ -433,7 +433,7 @@ namespace AppNamespace
 							m_Velocity.Y = 0.5f;
 							m_Status = 4;
 							SetShake( JEEPBOSS_VELX, 1000 );
-							Program.m_SoundManager.Play( Sounds.NCESAMSWHOOSH );
+							Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 							CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
 						}
 					}
@@ -482,7 +482,7 @@ namespace AppNamespace
 				m_DeathSparksId     = CreateDeathSparks( Vector2.Zero );
 				CreateBoomEmitter( new Vector2( 0.0f, -60.0f ) );
 
-				Program.m_SoundManager.Play( Sounds.LEVEL1BOSS_END );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.ExplodeSound );
 
 				m_bDiving = true;
 
@@ -509,7 +509,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch( new Vector2( 0.0f, -70.0f ) );
 				CreateCrashEmitter();
 
-				Program.m_SoundManager.Play( Sounds.EXPLOSIONBIG );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.LargeExplosionSound );
 
 				m_bDead = true;
 
@@ -617,7 +617,7 @@ namespace AppNamespace
 						if( Program.m_PlayerManager.m_Player[ m_LinkId ].m_BombId == -1 )
 						{
 							Program.m_PlayerManager.SetBombAttached( m_Id, m_LinkId );
-							Program.m_SoundManager.Play( Sounds.BOMBIN  );
+							Program.m_SoundManager.Play( (int)SoundManager.SFX.PickupBombSound  );
 						}
 						else
 							m_LinkId = -1;
@@ -669,8 +669,8 @@ namespace AppNamespace
 				m_bDying = true;
 
 			CreateTextEmitter( App.TEXTID.BOMBSAWAY );
-			Program.m_SoundManager.Play( Sounds.CHOMP );
-			Program.m_SoundManager.Play( Sounds.RINGENERGYGO );
+			Program.m_SoundManager.Play( (int)SoundManager.SFX.Clang1Sound );
+			Program.m_SoundManager.Play( (int)SoundManager.SFX.PickupPointsSound );
 
 			if( ownerId != -1 && Program.m_PlayerManager.m_Player[ ownerId ].m_Id != -1 )
 				Program.m_PlayerManager.m_Player[ ownerId ].m_ScoreTally += ( 1000 * Program.m_App.DifficultyScoreMultiplier() );
@@ -687,7 +687,7 @@ namespace AppNamespace
 				CreateBombExplosion();
 
 				Program.m_App.m_Bloom.StartCaughtFlyEffect();
-				Program.m_SoundManager.Play( Sounds.EXPLOSIONONOFF );
+				Program.m_SoundManager.Play( (int)SoundManager.SFX.GroundExplodeSound );
 
 				m_bDead = true;
 

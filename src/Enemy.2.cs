@@ -145,7 +145,7 @@ namespace AppNamespace
                     CalcBounds2D(false, false);
                     break;
 
-                case (int)Trigger.OBJ.TANK:
+                case (int)Trigger.OBJ.TANK_LEFT:
                     UpdateTank();
                     CalcBounds2D(false, false);
                     break;
@@ -155,7 +155,7 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.MUSHROOM:
                 case (int)Trigger.OBJ.SNAIL:
                 case (int)Trigger.OBJ.DICE:
-                case (int)Trigger.OBJ.WEEVILGEN:
+                case (int)Trigger.OBJ.WEEVILGENERATOR:
                 case (int)Trigger.OBJ.CUPCAKE:
                     CalcBounds2D(false, false);
 
@@ -175,7 +175,7 @@ namespace AppNamespace
 
                     break;
 
-                case (int)Trigger.OBJ.MEDAL:
+                case (int)Trigger.OBJ.PICKUP_MEDAL:
                     CalcBounds2D(false, false);
                     UpdateMedal();
                     break;
@@ -185,7 +185,7 @@ namespace AppNamespace
                     UpdateDrWeevil();
                     break;
 
-                case (int)Trigger.OBJ.WEEVIL2:
+                case (int)Trigger.OBJ.WMISSILE:
                     CalcBounds2D(false, true);
                     // Missile bounds are kept at least 50 units tall so that thin sprites can
                     // still be hit.
@@ -233,12 +233,12 @@ namespace AppNamespace
                     UpdateBomb();
                     break;
 
-                case (int)Trigger.OBJ.SAMBASE:
+                case (int)Trigger.OBJ.MISSILE_BASE:
                     CalcBounds2D(false, false);
                     UpdateSam();
                     break;
 
-                case (int)Trigger.OBJ.SAMMISSILE:
+                case (int)Trigger.OBJ.BASE_MISSILE:
                     CalcBounds2D(false, true);
                     UpdateSamMissile();
                     break;
@@ -252,12 +252,12 @@ namespace AppNamespace
                     UpdateMagnet();
                     break;
 
-                case (int)Trigger.OBJ.WEEVIL2_L4:
+                case (int)Trigger.OBJ.DIGGER:
                     CalcBounds2D(false, false);
                     UpdateDigger();
                     break;
 
-                case (int)Trigger.OBJ.MUD:
+                case (int)Trigger.OBJ.MUDBOMB:
                     CalcBounds2D(false, false);
                     UpdateMud();
                     break;
@@ -280,7 +280,7 @@ namespace AppNamespace
                     CalcBounds2D(false, false);
                     break;
 
-                case (int)Trigger.OBJ.PINBALL_BALL:
+                case (int)Trigger.OBJ.PBALL:
                     CalcBounds2D(false, false);
                     UpdatePinball_Ball();
                     break;
@@ -295,7 +295,7 @@ namespace AppNamespace
                     CalcBounds2D(false, false);
                     break;
 
-                case (int)Trigger.OBJ.JEEPBOSSMISSILE:
+                case (int)Trigger.OBJ.JEEPBOSS_MISSILE:
                     UpdateJeepBossMissile();
                     CalcBounds2D(false, false);
                     break;
@@ -305,7 +305,7 @@ namespace AppNamespace
                     CalcBounds2D(false, false);
                     break;
 
-                case (int)Trigger.OBJ.JEEPMISSILE:
+                case (int)Trigger.OBJ.JEEP_MISSILE:
                     CalcBounds2D(false, true);
                     UpdateJeepMissile();
                     break;
@@ -320,7 +320,7 @@ namespace AppNamespace
                     UpdateHeliBoss();
                     break;
 
-                case (int)Trigger.OBJ.HELIBOSSMISSILE:
+                case (int)Trigger.OBJ.HBMISSILE:
                     CalcBounds2D(false, true);
                     UpdateHeliBossMissile();
                     break;
@@ -332,11 +332,11 @@ namespace AppNamespace
                     UpdateBlimp3();
                     CalcBounds2D(false, false);
                     break;
-                case (int)Trigger.OBJ.WEEVIL_L3:
+                case (int)Trigger.OBJ.DRWEEVIL2:
                     CalcBounds2D(false, false);
                     UpdateDrWeevil2();
                     break;
-                case (int)Trigger.OBJ.WEEVIL_L3_BEAM:
+                case (int)Trigger.OBJ.WEEVILBEAM:
                     CalcBounds2D(false, false);
                     UpdateWeevilBeam();
                     break;
@@ -398,7 +398,7 @@ namespace AppNamespace
             }
 
             // Every WEEVIL2 removal is counted, whether it was shot down or scrolled off.
-            if (m_Type == (int)Trigger.OBJ.WEEVIL2)
+            if (m_Type == (int)Trigger.OBJ.WMISSILE)
             {
                 Program.m_EnemyManager.m_WMissilesDown++;
             }
@@ -433,13 +433,13 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.BLIMP3:
                     return BlimpTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.TANK:
+                case (int)Trigger.OBJ.TANK_LEFT:
                     return TankTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.DRWEEVIL:
                     return DrWeevilTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.WEEVIL2:
+                case (int)Trigger.OBJ.WMISSILE:
                     return WMissileTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.THELI:
@@ -451,15 +451,15 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.BOMB:
                     return BombTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.SAMBASE:
+                case (int)Trigger.OBJ.MISSILE_BASE:
                     return SamTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.SAMMISSILE:
+                case (int)Trigger.OBJ.BASE_MISSILE:
                     return SamMissileTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.WEEVIL2_L4:
+                case (int)Trigger.OBJ.DIGGER:
                     return DiggerTakeDamage(damage, ownerId);
-                case (int)Trigger.OBJ.MUD:
+                case (int)Trigger.OBJ.MUDBOMB:
                     return MudTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.STUKA:
@@ -470,25 +470,25 @@ namespace AppNamespace
                 case (int)Trigger.OBJ.JEEPBOSS:
                     return JeepBossTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.JEEPBOSSMISSILE:
+                case (int)Trigger.OBJ.JEEPBOSS_MISSILE:
                     return JeepBossMissileTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.JEEP:
                     return JeepTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.JEEPMISSILE:
+                case (int)Trigger.OBJ.JEEP_MISSILE:
                     return JeepMissileTakeDamage(damage, ownerId);
 
                 case (int)Trigger.OBJ.HELIBOSS:
                     return HeliBossTakeDamage(damage, ownerId);
 
-                case (int)Trigger.OBJ.HELIBOSSMISSILE:
+                case (int)Trigger.OBJ.HBMISSILE:
                     return HeliBossMissileTakeDamage(damage, ownerId);
-                case (int)Trigger.OBJ.WEEVIL_L3:
+                case (int)Trigger.OBJ.DRWEEVIL2:
                     return DrWeevil2TakeDamage(damage, ownerId);
-                case (int)Trigger.OBJ.WEEVIL_L3_GENERATOR:
+                case (int)Trigger.OBJ.WEEVILGENERATOR:
                     return WeevilGeneratorTakeDamage(damage, ownerId);
-                case (int)Trigger.OBJ.WEEVIL_L3_BEAM:
+                case (int)Trigger.OBJ.WEEVILBEAM:
                     return WeevilBeamTakeDamage(damage, ownerId);
             }
 
@@ -500,7 +500,7 @@ namespace AppNamespace
         {
             // A mud bomb does ten times damage to WEEVIL2_L4, and any hit owned by a player is
             // doubled on top of that. For example, 5 damage from a player's mud bomb becomes 100.
-            if (m_Type == (int)Trigger.OBJ.WEEVIL2_L4 && type == Trigger.OBJ.MUDBOMB)
+            if (m_Type == (int)Trigger.OBJ.DIGGER && type == Trigger.OBJ.MUDBOMB)
             {
                 damage *= 10;
             }
@@ -588,7 +588,7 @@ namespace AppNamespace
                     }
 
                     Program.m_BulletManager.Create(bulletType, texture, pos, shotVel, m_AttachedToMagnet);
-                    Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.ENEMY_BULLET);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                     CreateTankFireEmitter(pos);
 
                     // Shots within a burst are 200 ms apart. After the third shot the pause is
@@ -622,7 +622,7 @@ namespace AppNamespace
                 CreateBoomLargeEmitter(new Vector2(-400, -250));
                 CreateUpExplosion();
                 CreateSmallExplosion2();
-                Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.EXPLODE1);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
                 // Score goes only to an owner slot that still holds an active player. Shots with
@@ -655,7 +655,7 @@ namespace AppNamespace
                 CreateCrashEmitter();
                 CreateLargeExplosionBranches();
                 CreateLargeExplosion(Vector2.Zero);
-                Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.EXPLODE2);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 
                 m_bDead = true;
             }
@@ -679,7 +679,7 @@ namespace AppNamespace
                 Program.m_BulletManager.Create(55, Program.m_App.m_LaserTexture, pos, vel, -1);
                 m_NextFire = tickCount + 1000;
                 Program.m_BulletManager.CreateZapEmitter(pos);
-                Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.ZAP);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
             }
         }
 
@@ -761,7 +761,7 @@ namespace AppNamespace
                     Vector2 vel = new Vector2(v1, v2);
 
                     Program.m_BulletManager.Create(84, Program.m_App.m_Bullet2Texture, pos, vel, -1);
-                    Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.ENEMY_BULLET);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                     m_bBulletDone = true;
                 }
             }
@@ -830,7 +830,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.EXPLODE2);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 if(m_EnemySound != null)
                 {
                     m_EnemySound.Stop();
@@ -881,7 +881,7 @@ namespace AppNamespace
             // at the moment it is launched.
             m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 1000f;
 
-            Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.ICE_CREAM);
+            Program.m_SoundManager.Play((int)SoundManager.SFX.IceCreamSound);
         }
 
         public void UpdateIceCream()
@@ -926,7 +926,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play((int)CSoundManager2D.SOUND.EXPLODE2);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 
                 m_bDead = true;
                 if (m_SmokeTrailId != -1)
@@ -958,12 +958,12 @@ namespace AppNamespace
             {
                 // The spawn X adds the level scroll position to the screen X, so the medal appears
                 // where this enemy died.
-                int id = Program.m_EnemyManager.Create((int)Trigger.OBJ.MEDAL, -1, new Vector2(m_ScreenPos.X + Program.m_App.m_LevelPos, m_ScreenPos.Y), -1, -1);
+                int id = Program.m_EnemyManager.Create((int)Trigger.OBJ.PICKUP_MEDAL, -1, new Vector2(m_ScreenPos.X + Program.m_App.m_LevelPos, m_ScreenPos.Y), -1, -1);
                 if (id != -1)
                 {
                     // Medals from ground units get an upward Y velocity because their spawn point
                     // sits at ground level.
-                    if (m_Type == (int)Trigger.OBJ.JEEP || m_Type == (int)Trigger.OBJ.TANK)
+                    if (m_Type == (int)Trigger.OBJ.JEEP || m_Type == (int)Trigger.OBJ.TANK_LEFT)
                     {
                         Program.m_EnemyManager.m_Enemy[id].m_Velocity.Y = 0.08f;
                     }
@@ -1001,14 +1001,14 @@ namespace AppNamespace
                     break;
 
                 case (int)Trigger.OBJ.MUSHROOM:
-                case (int)Trigger.OBJ.WEEVILGEN:
+                case (int)Trigger.OBJ.WEEVILGENERATOR:
                 case (int)Trigger.OBJ.SNAIL:
-                case (int)Trigger.OBJ.MEDAL:
+                case (int)Trigger.OBJ.PICKUP_MEDAL:
                     shrink = -10;
                     break;
 
                 case (int)Trigger.OBJ.TENNIS_RACKET:
-                case (int)Trigger.OBJ.PINBALL_BALL:
+                case (int)Trigger.OBJ.PBALL:
                 case (int)Trigger.OBJ.SAMPOD:
                 case (int)Trigger.OBJ.DOOR:
                 case (int)Trigger.OBJ.MAGNET:
@@ -1039,12 +1039,12 @@ namespace AppNamespace
                         if (m_Type != (int)Trigger.OBJ.DRWEEVIL &&
                             m_Type != (int)Trigger.OBJ.THELI &&
                             m_Type != (int)Trigger.OBJ.THELI2 &&
-                            m_Type != (int)Trigger.OBJ.WEEVIL2_L4 &&
+                            m_Type != (int)Trigger.OBJ.DIGGER &&
                             m_Type != (int)Trigger.OBJ.JEEPBOSS &&
                             m_Type != (int)Trigger.OBJ.HELIBOSS &&
-                            m_Type != (int)Trigger.OBJ.WEEVIL_L3 &&
-                            m_Type != (int)Trigger.OBJ.WEEVIL_L3_GENERATOR &&
-                            m_Type != (int)Trigger.OBJ.WEEVIL_L3_BEAM)
+                            m_Type != (int)Trigger.OBJ.DRWEEVIL2 &&
+                            m_Type != (int)Trigger.OBJ.WEEVILGENERATOR &&
+                            m_Type != (int)Trigger.OBJ.WEEVILBEAM)
                         {
                             HandlePlayerCollision(damage, i);
                         }

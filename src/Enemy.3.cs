@@ -28,7 +28,7 @@ namespace AppNamespace
                     Delete();
                     break;
 
-                case (int)Trigger.OBJ.VIVRE_L2_HAMMER:
+                case (int)Trigger.OBJ.PICKUP_HAMMER:
                     // The score, text, sound and Delete all depend on this result, so a refused
                     // pickup gives nothing and can be touched again later.
                     if(Program.m_PlayerManager.m_Player[playerId].GivePickup(m_Type))
@@ -37,34 +37,34 @@ namespace AppNamespace
                         // The base value is scaled by the difficulty multiplier, so at a
                         // multiplier of 2 this adds 10000.
                         Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 5000*Program.m_App.DifficultyScoreMultiplier();
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PLUCK_SPARKLE0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.HammerPickupSound);
                         Delete();
                     }
                     break;
 
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GREEN_COIN:
+                case (int)Trigger.OBJ.PICKUP_PTS2000:
                     Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 5000*Program.m_App.DifficultyScoreMultiplier();
                     CreateTextEmitter(App.TEXTID.FIVEK);
-                    Program.m_SoundManager.Play((int)CSoundManager.SFX.COIN_BLEEP0);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.PickupPointsSound);
                     Delete();
                     break;
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_COIN:
+                case (int)Trigger.OBJ.PICKUP_PTS5000:
                     // Coin values are 5000 for green, 10000 for gold and 20000 for red, each times
                     // the difficulty multiplier.
                     Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 10000*Program.m_App.DifficultyScoreMultiplier();
                     CreateTextEmitter(App.TEXTID.TENK);
-                    Program.m_SoundManager.Play((int)CSoundManager.SFX.COIN_BLEEP0);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.PickupPointsSound);
                     Delete();
                     break;
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_RED_COIN:
+                case (int)Trigger.OBJ.PICKUP_PTS9000:
                     Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 20000*Program.m_App.DifficultyScoreMultiplier();
                     CreateTextEmitter(App.TEXTID.TWENTYK);
-                    Program.m_SoundManager.Play((int)CSoundManager.SFX.COIN_BLEEP0);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.PickupPointsSound);
                     Delete();
                     break;
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_MEDAL:
+                case (int)Trigger.OBJ.PICKUP_MEDAL:
                     Program.m_App.GiveMedal();
-                    Program.m_SoundManager.Play((int)CSoundManager.SFX.EXPLODE_SCORE0);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.MedalSound);
                     CreateStarEmitter();
                     Delete();
                     break;
@@ -72,11 +72,11 @@ namespace AppNamespace
                 // Bosses deal no damage on contact. They only let the player count as on the
                 // ground, so the player can rest on them.
                 case (int)Trigger.OBJ.BIKE_BOSS:
-                case (int)Trigger.OBJ.JEEP_BOSS:
+                case (int)Trigger.OBJ.JEEPBOSS:
                     Program.m_PlayerManager.m_Player[playerId].m_bCanBeOnGround = true;
                     break;
 
-                case (int)Trigger.OBJ.JEEP_SLIDE:
+                case (int)Trigger.OBJ.LANDING:
                     Program.m_PlayerManager.m_Player[playerId].m_bCanBeOnGround = true;
 
                     // A player who has already stopped on the runway is left alone, so repeated
@@ -85,7 +85,7 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[playerId].m_State = Player.State.LANDING_ON_DESTINATION_RUNWAY;
                     break;
 
-                case (int)Trigger.OBJ.SPHERE_OF_ANTI_GRAVITY:
+                case (int)Trigger.OBJ.PICKUP_MAGNET:
                     if(Program.m_PlayerManager.m_Player[playerId].GivePickup(m_Type))
                     {
                         CreateTextEmitter(App.TEXTID.MAGNETIC);
@@ -94,32 +94,32 @@ namespace AppNamespace
                     }
                     break;
 
-                case (int)Trigger.OBJ.SNOW_PICKUP:
+                case (int)Trigger.OBJ.PICKUP_CLOUD:
                     if (Program.m_PlayerManager.m_Player[playerId].GivePickup(m_Type))
                     {
                         CreateTextEmitter(App.TEXTID.CLOUDY);
                         Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 5000*Program.m_App.DifficultyScoreMultiplier();
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PLUCK_SPARKLE0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.HammerPickupSound);
                         Delete();
                     }
                     break;
 
-                case (int)Trigger.OBJ.FLUTTER_PICKUP:
+                case (int)Trigger.OBJ.PICKUP_BAT:
                     if (Program.m_PlayerManager.m_Player[playerId].GivePickup(m_Type))
                     {
                         CreateTextEmitter(App.TEXTID.BATTY);
                         Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 5000*Program.m_App.DifficultyScoreMultiplier();
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PLUCK_SPARKLE0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.HammerPickupSound);
                         Delete();
                     }
                     break;
 
-                case (int)Trigger.OBJ.COIN:
+                case (int)Trigger.OBJ.PICKUP_PINBALL:
                     if (Program.m_PlayerManager.m_Player[playerId].GivePickup(m_Type))
                     {
                         CreateTextEmitter(App.TEXTID.PINBALL);
                         Program.m_PlayerManager.m_Player[playerId].m_ScoreTally += 5000 * Program.m_App.DifficultyScoreMultiplier();
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PLUCK_SPARKLE0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.HammerPickupSound);
                         Delete();
                     }
                     break;
@@ -161,16 +161,16 @@ namespace AppNamespace
                     switch (Program.m_EnemyManager.m_Enemy[i].m_Type)
                     {
                         case (int)Trigger.OBJ.BIKE_BOSS:
-                        case (int)Trigger.OBJ.VIVRE_L2_HAMMER:
-                        case (int)Trigger.OBJ.ROCKHOPPER_L2_GREEN_COIN:
-                        case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_COIN:
-                        case (int)Trigger.OBJ.ROCKHOPPER_L2_RED_COIN:
+                        case (int)Trigger.OBJ.PICKUP_HAMMER:
+                        case (int)Trigger.OBJ.PICKUP_PTS2000:
+                        case (int)Trigger.OBJ.PICKUP_PTS5000:
+                        case (int)Trigger.OBJ.PICKUP_PTS9000:
                         case (int)Trigger.OBJ.FLUTTER_BULLET:
-                        case (int)Trigger.OBJ.SNOW_PICKUP:
-                        case (int)Trigger.OBJ.FLUTTER_PICKUP:
+                        case (int)Trigger.OBJ.PICKUP_CLOUD:
+                        case (int)Trigger.OBJ.PICKUP_BAT:
                         case (int)Trigger.OBJ.DOGFIGHT_MISSILE:
-                        case (int)Trigger.OBJ.COIN:
-                        case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_MEDAL:
+                        case (int)Trigger.OBJ.PICKUP_PINBALL:
+                        case (int)Trigger.OBJ.PICKUP_MEDAL:
                         case (int)Trigger.OBJ.BIT_GHOST:
                         case (int)Trigger.OBJ.BUBBLE0:
                             continue;
@@ -213,16 +213,16 @@ namespace AppNamespace
             switch (Program.m_EnemyManager.m_Enemy[otherId].m_Type)
             {
                 case (int)Trigger.OBJ.BIKE_BOSS:
-                case (int)Trigger.OBJ.VIVRE_L2_HAMMER:
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GREEN_COIN:
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_COIN:
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_RED_COIN:
+                case (int)Trigger.OBJ.PICKUP_HAMMER:
+                case (int)Trigger.OBJ.PICKUP_PTS2000:
+                case (int)Trigger.OBJ.PICKUP_PTS5000:
+                case (int)Trigger.OBJ.PICKUP_PTS9000:
                 case (int)Trigger.OBJ.FLUTTER_BULLET:
-                case (int)Trigger.OBJ.SNOW_PICKUP:
-                case (int)Trigger.OBJ.FLUTTER_PICKUP:
+                case (int)Trigger.OBJ.PICKUP_CLOUD:
+                case (int)Trigger.OBJ.PICKUP_BAT:
                 case (int)Trigger.OBJ.DOGFIGHT_MISSILE:
-                case (int)Trigger.OBJ.COIN:
-                case (int)Trigger.OBJ.ROCKHOPPER_L2_GOLD_MEDAL:
+                case (int)Trigger.OBJ.PICKUP_PINBALL:
+                case (int)Trigger.OBJ.PICKUP_MEDAL:
                 // The bitcoin types are skipped for the pinball only. In CheckEnemyCollision they
                 // still trade damage with other enemies.
                 case (int)Trigger.OBJ.BITCOIN_BIG:
@@ -250,16 +250,16 @@ namespace AppNamespace
 
                     // Picks between the two hit sounds with even odds.
                     if (Program.m_App.m_Rand.NextDouble() > 0.5)
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.TRRING0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballBellSound1);
                     else
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.TRRING1);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballBellSound2);
 
                     // Bonuses arrive at the 5th, 10th and 20th hit. They pay 10000, 25000 and
                     // 37500, for 72500 in total by hit 20, times the difficulty multiplier. Hits
                     // beyond 20 pay nothing extra.
                     if (m_NumBursts == 5)
                     {
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PINBALL0);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballOnSound1);
                         CreateTextEmitter(App.TEXTID.PINBALL20000);
 
                         // Score goes only to the linked player, and only if that player slot is
@@ -270,7 +270,7 @@ namespace AppNamespace
 
                     if (m_NumBursts == 10)
                     {
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PINBALL1);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballOnSound2);
                         CreateTextEmitter(App.TEXTID.PINBALL50000);
 
                         if (m_LinkId != -1 && Program.m_PlayerManager.m_Player[m_LinkId].m_Id != -1)
@@ -279,8 +279,8 @@ namespace AppNamespace
 
                     if (m_NumBursts == 20)
                     {
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PINBALL0);
-                        Program.m_SoundManager.Play((int)CSoundManager.SFX.PINBALL1);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballOnSound1);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.PinballOnSound2);
                         CreateTextEmitter(App.TEXTID.PINBALL75000);
 
                         if (m_LinkId != -1 && Program.m_PlayerManager.m_Player[m_LinkId].m_Id != -1)

@@ -384,7 +384,7 @@ namespace AppNamespace
                 }
                 else if (!m_bHold1)
                 {
-                    Program.m_SoundManager.Play((int)Program.SFX.COIN);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.DiveSound);
                     m_bHold1 = true;
                 }
             }
@@ -411,7 +411,7 @@ namespace AppNamespace
                     Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                     Vector2 vel1 = new Vector2(dx1, dy1);
                     Program.m_BulletManager.Create(67, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
-                    Program.m_SoundManager.Play((int)Program.SFX.ENEMYFIRE);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                     m_bBulletDone = true;
                 }
             }
@@ -470,7 +470,7 @@ namespace AppNamespace
                         Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                         Vector2 vel1 = new Vector2(-1, 0);
                         Program.m_BulletManager.Create(62, Program.m_App.m_LaserTexture, spos1, vel1, -1);
-                        Program.m_SoundManager.Play((int)Program.SFX.ENEMYBEAM);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.BeamSound);
                         m_bBulletDone = true;
                     }
                 }
@@ -556,8 +556,8 @@ namespace AppNamespace
                 m_DeathSmokeId = CreateDeathSmoke();
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
                 CreateBoomEmitter(new Vector2(0, -60));
-                Program.m_SoundManager.Play((int)Program.SFX.DEATH);
-                Program.m_SoundManager.Play((int)Program.SFX.DEATHM);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
                 m_bDiving = true;
                 // Random spin per frame in -0.1..0.099 radians, which Shark3UpdateRotation adds to
                 // the Z rotation while dying.
@@ -582,7 +582,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
 
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play((int)Program.SFX.CRASH);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 if (m_EnemySound != null)
                 {
                     m_EnemySound.Stop();
@@ -653,7 +653,7 @@ namespace AppNamespace
                         Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                         Vector2 vel1 = new Vector2(-0.05f, m_Velocity.Y * 0.1f);
                         Program.m_BulletManager.Create(15, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
-                        Program.m_SoundManager.Play((int)Program.SFX.ENEMYFIRE);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                         m_bBulletDone = true;
                     }
                 }

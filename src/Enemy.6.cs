@@ -633,9 +633,9 @@ namespace AppNamespace
 						if (m_ScreenPos.X < 1050)
 						{
 							m_Velocity.X = 0;
-							if (!Program.m_SpeechManager.m_ConvEnded[(int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_TALK_1])
+							if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L10_HeliBoss_Enter])
 							{
-								Program.m_SpeechManager.StartConversation((int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_TALK_1);
+								Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L10_HeliBoss_Enter);
 								// Returning skips rotation and the bounds check while the talk
 								// runs.
 								return;
@@ -671,7 +671,7 @@ namespace AppNamespace
 						if (m_NextFire < gametime)
 						{
 							//	talk?
-							if (Program.m_SpeechManager.m_ConvEnded[(int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_TALK_1])
+							if (Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L10_HeliBoss_Enter])
 							{
 								m_NextFire = gametime + 500;
 								CreateMissiles();
@@ -755,9 +755,9 @@ namespace AppNamespace
 					{
 						// The speech call returns until the death talk ends, so the explosion and
 						// level end follow it.
-						if (!Program.m_SpeechManager.m_ConvEnded[(int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_DEATH])
+						if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L10_HeliBoss_Leave])
 						{
-							Program.m_SpeechManager.StartConversation((int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_DEATH);
+							Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L10_HeliBoss_Leave);
 							return;
 						}
 						m_EnemySound.Stop();
@@ -768,7 +768,7 @@ namespace AppNamespace
 
 						Program.m_App.m_Bloom.StartCaughtFlyEffect();
 
-						if (Program.m_SpeechManager.m_ConvEnded[(int)HeliBoss_First_Stem.conv.CONV_HELIBOSS_DEATH])
+						if (Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L10_HeliBoss_Leave])
 						{
 							Program.m_PlayerManager.AddScore(75000);
 						

@@ -34,7 +34,7 @@ public partial class Enemy : Actor
 		         case 0:
 		         {
 		         	MediaPlayer.Play(Program.m_App.m_MountainMusic);
-		         	m_EnemySound = Program.m_SoundManager.PlayLooped(App.SFXID.BIKE);
+		         	m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.JeepSound);
 		         	m_Status = 1;
 		         	break;
 		         }
@@ -90,7 +90,7 @@ public partial class Enemy : Actor
 							Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 							
 							m_NextFire = ctime+150;
-							Program.m_SoundManager.Play(App.SFXID.BOSSBULLET);
+							Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
 							Program.m_BulletManager.CreateZapEmitter(bpos);
 						}
 					}
@@ -108,11 +108,11 @@ public partial class Enemy : Actor
 		         	}
 		         	else if (Program.m_SpeechManager.m_ConvEnded[2] && m_ShieldId == -1)
 		         	{
-		         		m_ShieldId = Program.m_EnemyManager.Create(EnemyManager.TYPE.ENERGYSHIELD, -1, Vector2.Zero, -1, -1);
+		         		m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILSHIELD, -1, Vector2.Zero, -1, -1);
 		         		Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
 		         		m_NextFire = ctime+BEAM_ON_TIME;
 		         		CreateShieldStarEmitter();
-		         		Program.m_SoundManager.Play(App.SFXID.BOSSCHARGE);
+		         		Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
 		         	}
 		         	
 		         	// Missiles launch one per timer expiry until NUM_MISSILES are out. Each later
@@ -125,7 +125,7 @@ public partial class Enemy : Actor
 			         		Vector2 _sp = Vector2.Zero;
 			         		_sp.X = m_ScreenPos.X;
 			         		_sp.Y = m_ScreenPos.Y;
-			         		int _e = Program.m_EnemyManager.Create(EnemyManager.TYPE.WEEVILMISSILE, -1, _sp, -1, -1);
+			         		int _e = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, _sp, -1, -1);
 			         		
 			         		
 							
@@ -174,7 +174,7 @@ public partial class Enemy : Actor
 		         		// later boss fight starts its waves from zero.
 		         		Program.m_EnemyManager.m_WMissiles = 0;
 		         		Program.m_EnemyManager.m_WMissilesDown = 0;
-		         		Program.m_SoundManager.Play(App.SFXID.BIKE2);
+		         		Program.m_SoundManager.Play((int)SoundManager.SFX.EngineStartSound);
 		         	}
 		         	break;
 		         }
@@ -281,7 +281,7 @@ public partial class Enemy : Actor
 			CreateSmallExplosionBranch(new Vector2(-30, -70));
 			CreateSmallExplosionBranch(new Vector2(-30, -70));
 			CreateCrashEmitter();
-			Program.m_SoundManager.Play(App.SFXID.CRASH);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 			m_bDead = true;
 		}
 
@@ -369,7 +369,7 @@ public partial class Enemy : Actor
 			m_DeathSparksId = CreateDeathSparks(new Vector2(-200, 0));
 			CreateBoomEmitter(new Vector2(-350, -60));
 			
-			Program.m_SoundManager.Play(App.SFXID.BIGEXPLODE);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 			m_bDiving = true;
 			
 			if (ownerId != -1 && Program.m_PlayerManager.m_Player[ownerId].m_Id != PlayerManager.NOT_IN_USE)
@@ -394,7 +394,7 @@ public partial class Enemy : Actor
 			CreateCrashEmitter();
 			CreateLargeExplosionBranches();
 			CreateLargeExplosion(Vector2.Zero);
-			Program.m_SoundManager.Play(App.SFXID.CRASH);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 			m_bDead = true;
 		}
 
@@ -412,7 +412,7 @@ public partial class Enemy : Actor
 		m_SmokeTrailId = CreateMissileTrail();
 		m_TurnRate = 0.04f + (float)Program.m_App.m_Rand.NextDouble()*0.04f;
 		m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds+1000.0f;
-		Program.m_SoundManager.Play(App.SFXID.ROCKET);
+		Program.m_SoundManager.Play((int)SoundManager.SFX.MissileSound);
 	}
 	
 	
@@ -480,7 +480,7 @@ public partial class Enemy : Actor
 			m_DeathSmokeId = CreateDeathSmoke();
 			m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
 			CreateBoomEmitter(new Vector2(0, -60));
-			Program.m_SoundManager.Play(App.SFXID.BIGEXPLODE);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 			m_bDiving = true;
 			
 			if (ownerId != -1 && Program.m_PlayerManager.m_Player[ownerId].m_Id != PlayerManager.NOT_IN_USE)
@@ -505,7 +505,7 @@ public partial class Enemy : Actor
 			CreateSmallExplosionBranch(new Vector2(0, -70));
 			CreateSmallExplosionBranch(new Vector2(0, -70));
 			CreateCrashEmitter();
-			Program.m_SoundManager.Play(App.SFXID.CRASH);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 			m_bDead = true;
 			
 			// The smoke trail is a separate particle and must be deleted here or it stays behind.
@@ -540,7 +540,7 @@ public partial class Enemy : Actor
 		{
 			this.SetDying();
 			CreateGeneratorExplosion();
-			Program.m_SoundManager.Play(App.SFXID.BIGEXPLODE2);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 			
 			if (ownerId != -1 && Program.m_PlayerManager.m_Player[ownerId].m_Id != PlayerManager.NOT_IN_USE)
 			{
@@ -564,7 +564,7 @@ public partial class Enemy : Actor
 		m_MaxHealth = 59;
 		m_NumBursts = 0;
 		m_bHold1 = false;
-		Program.m_SoundManager.Play(App.SFXID.PBALLSTART);
+		Program.m_SoundManager.Play((int)SoundManager.SFX.PinballReadySound);
 		m_NextFire = 0;
 	}
 
@@ -597,7 +597,7 @@ public partial class Enemy : Actor
 				{
 					CreateTextEmitter(App.TEXTID.BRRING);
 				}
-				Program.m_SoundManager.Play(App.SFXID.SHIELDBONG);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.PinballBellSound1);
 			}
 			
 			
@@ -610,7 +610,7 @@ public partial class Enemy : Actor
 	
 	private bool PickTarget()
 	{
-		for (int i = 0; i < EnemyManager.e_maxenemies; i++)
+		for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
 		{
 			if (Program.m_EnemyManager.m_Enemy[i].m_Id == PlayerManager.NOT_IN_USE) continue;
 			if (Program.m_EnemyManager.m_Enemy[i].m_bDying) continue;
@@ -619,19 +619,19 @@ public partial class Enemy : Actor
 			int _t = Program.m_EnemyManager.m_Enemy[i].m_Type;
 			
 			// Ground units, other large or special enemies, and fruit are never targeted.
-			if (_t == EnemyManager.TYPE.JEEP1 || _t == EnemyManager.TYPE.WOODMINE || 
-				_t == EnemyManager.TYPE.BOMB || _t == EnemyManager.TYPE.LANDTURRET || 
+			if (_t == (int)Trigger.OBJ.JEEP || _t == EnemyManager.TYPE.WOODMINE || 
+				_t == (int)Trigger.OBJ.BOMB || _t == EnemyManager.TYPE.LANDTURRET || 
 				_t == EnemyManager.TYPE.GUNTOWER || _t == EnemyManager.TYPE.JEEP2 || 
 				_t == EnemyManager.TYPE.BIKE1 || _t == EnemyManager.TYPE.BIKE2)
 			{
 				continue;
 			}
 			
-			if (_t == EnemyManager.TYPE.GENERATOR || _t == EnemyManager.TYPE.DRWEEVIL2 ||
+			if (_t == (int)Trigger.OBJ.WEEVILGENERATOR || _t == (int)Trigger.OBJ.DRWEEVIL2 ||
 				_t == EnemyManager.TYPE.FATBOMBER || _t == EnemyManager.TYPE.BOMBER || 
 				_t == EnemyManager.TYPE.JET1 || _t == EnemyManager.TYPE.JET2 || 
 				_t == EnemyManager.TYPE.JETTURRET ||
-				_t == EnemyManager.TYPE.PINBALL || _t == EnemyManager.TYPE.PYLON)
+				_t == (int)Trigger.OBJ.PINBALL || _t == EnemyManager.TYPE.PYLON)
 			{
 				continue;
 			}
@@ -718,7 +718,7 @@ public partial class Enemy : Actor
 			CreateSmallExplosionBranch(new Vector2(-30, -70));
 			CreateSmallExplosionBranch(new Vector2(-30, -70));
 			CreateCrashEmitter();
-			Program.m_SoundManager.Play(App.SFXID.PBALLEND);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.PinballEndSound);
 			Program.m_EnemyManager.Delete(m_Id);
 
 		}
@@ -739,7 +739,7 @@ public partial class Enemy : Actor
 
 		// Stage two of the second boss begins already shielded; the shield is placed on the boss
 		// once, at spawn.
-		m_ShieldId = Program.m_EnemyManager.Create(EnemyManager.TYPE.ENERGYSHIELD, -1, Vector2.Zero, -1, -1);
+		m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILSHIELD, -1, Vector2.Zero, -1, -1);
 		Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
 		
 		m_Status = 0;

@@ -94,7 +94,7 @@ namespace AppNamespace
                     // every 5500 ms.
                     if (m_ScreenPos.X < 900)
                     {
-                        int _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SAM, -1, Vector2.Zero, -1, -1);
+                        int _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEP_MISSILE, -1, Vector2.Zero, -1, -1);
                         if (_ClassId != -1)
                         {
                             // The SAM starts at the jeep's position and is linked back to the jeep
@@ -334,7 +334,7 @@ namespace AppNamespace
 
                         m_Status = 4;
                         SetShake(0.25f, 1000);
-                        Program.m_SoundManager.Play((int)Sounds.ID.FIRING);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.MissileLaunchSound);
                     }
                     break;
                 case 4:
@@ -478,9 +478,9 @@ namespace AppNamespace
                             Vector2 Dir = new Vector2(BoatDirx, BoatDiry);
 
 
-                            Program.m_BulletManager.Create((int)Bullet.ID.MACHINE_SINGLE_ENEMY, Program.m_App.m_Bullet2Texture, StartPos, Dir, -1);
+                            Program.m_BulletManager.Create((int)Trigger.OBJ.STUKA, Program.m_App.m_Bullet2Texture, StartPos, Dir, -1);
 
-                            Program.m_SoundManager.Play((int)Sounds.ID.MACHINE_GUN);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                             m_bBulletDone = true;
                         }
                     }
@@ -571,7 +571,7 @@ namespace AppNamespace
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
                 CreateBoomEmitter(new Vector2(0, -60));
                 Program.m_SoundManager.Play(WEEVIL_L2_END);
-                Program.m_SoundManager.Play((int)Sounds.ID.PLANE_KILL);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
                 if (ownerId != -1)
@@ -631,21 +631,21 @@ namespace AppNamespace
             // -0.5.
             Vector2 newPos = new Vector2(0, 1.8f);
 
-            int _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
+            int _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
             if (_ClassId != -1)
             {
                 Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
                 Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance;
             }
 
-            _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
+            _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
             if (_ClassId != -1)
             {
                 Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
                 Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance + 0.5f;
             }
 
-            _ClassId = Program.m_EnemyManager.Create((int)Enemies.ID.SEADRONE, -1, Vector2.Zero, -1, -1);
+            _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
             if (_ClassId != -1)
             {
                 Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos; ;
@@ -851,7 +851,7 @@ namespace AppNamespace
 
                         m_Status = 4;
                         SetShake(0.25f, 1000);
-                        Program.m_SoundManager.Play((int)Sounds.ID.FIRING);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.MissileLaunchSound);
                         CreateTextEmitterUp(App.TEXTID.WHOOSH_SMALL);
 
                     }

@@ -9,21 +9,6 @@ namespace AppNamespace
 {
     public partial class Enemy : Actor
     {
-        /// <summary>
-        /// The speakers SpeechManager looks for, by the Trigger.OBJ type they are.
-        /// </summary>
-        public enum EnemyType
-        {
-            Enemy_LTOWER = Trigger.OBJ.TOWER,
-            Enemy_UFO = Trigger.OBJ.TOWER2,
-            Enemy_LASERSHIP = Trigger.OBJ.DRWEEVIL,
-            Enemy_ASTEROIDSHIP = Trigger.OBJ.DRWEEVIL2,
-            Enemy_THELI = Trigger.OBJ.THELI,
-            Enemy_THELI2 = Trigger.OBJ.THELI2,
-            Enemy_JEEPBOSS = Trigger.OBJ.JEEPBOSS,
-            Enemy_HELIBOSS = Trigger.OBJ.HELIBOSS
-        }
-
         const float THELI_VELX = -0.0700f;
         const float THELI_VELY = 0.025f;
 
@@ -369,7 +354,7 @@ namespace AppNamespace
                 {
                     case THELI_START:
                         MediaPlayer.Play(Program.m_App.m_MountainMusic);
-                        m_EnemySound = Program.m_SoundManager.PlayLooped(Sound.THELI);
+                        m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.HeliSound);
 
                         m_Status = THELI_ENTRANCE;
 
@@ -415,7 +400,7 @@ namespace AppNamespace
                             case THELI_START_CHARGE_OUT:
                                 m_Velocity.X = -CHARGE_SPEED;
                                 CreateChargeEmitter();
-                                Program.m_SoundManager.Play(Sound.BOSSB);
+                                Program.m_SoundManager.Play((int)SoundManager.SFX.FlybySound);
 
                                 // The shake amount reuses JEEPBOSS_VELX, which is 0.25, and lasts
                                 // 1000 ms.
@@ -496,7 +481,7 @@ namespace AppNamespace
                             case THELI_START_CHARGE_OUT:
                                 Program.m_EnemyManager.m_Enemy[m_LinkId].m_Velocity.X = -CHARGE_SPEED;
                                 Program.m_EnemyManager.m_Enemy[m_LinkId].CreateChargeEmitter();
-                                Program.m_SoundManager.Play(Sound.BOSSB);
+                                Program.m_SoundManager.Play((int)SoundManager.SFX.FlybySound);
 
                                 Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(JEEPBOSS_VELX, 1000.0f);
                                 m_SubStatus = THELI_CHARGING;
@@ -597,7 +582,7 @@ namespace AppNamespace
 
                             m_NextBullet = time + 100.0f;
                             Program.m_BulletManager.CreateZapEmitter(bpos);
-                            Program.m_SoundManager.Play(Sound.WEEVILW);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
                         }
 
                         // Status 6 is THELI_FIRE_ENDING.
@@ -658,7 +643,7 @@ namespace AppNamespace
 
                                 Program.m_EnemyManager.m_Enemy[m_Catapult1Id].m_Roll = MathHelper.PiOver4;
                                 CreateShieldStarEmitter();
-                                Program.m_SoundManager.Play(Sound.TANKER);
+                                Program.m_SoundManager.Play((int)SoundManager.SFX.TankSound);
                             }
                         }
 
@@ -812,7 +797,7 @@ namespace AppNamespace
                         m_EnemySound.Stop();
                         CreateKABoomExplosion(Vector2.Zero);
                         CreateLargeExplosionBranches();
-                        Program.m_SoundManager.Play(Sound.BOOM);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
 
                         Program.m_EnemyManager.m_Enemy[m_LinkId].CreateKABoomExplosion(Vector2.Zero);
                         Program.m_EnemyManager.m_Enemy[m_LinkId].CreateLargeExplosionBranches();
@@ -934,7 +919,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(-30.0f, -70.0f));
                 CreateSmallExplosionBranch(new Vector2(-30.0f, -70.0f));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play(Sound.BIGBANG);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 
                 m_bDead = true;
             }
@@ -975,7 +960,7 @@ namespace AppNamespace
 
                 m_NextFire = time + 1000.0f;
                 CreateBlimpFireEmitter(bpos + new Vector2(-50.0f, 60.0f));
-                Program.m_SoundManager.Play(Sound.POLYS);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
 
             }
         }

@@ -14,23 +14,15 @@ namespace AppNamespace
 	class EnemyManager
 	{
 		public const int MAX_ENEMIES = 256;
-		public const int e_maxenemies = MAX_ENEMIES;
 		// No object of this game is a bullet-reflecting mini boss: a value no real type uses.
 		public const int ENEMY_MINIBOSS5 = (int)Trigger.OBJ.END + 40;
 
 		/// <summary>
-		/// Other names the enemy code uses for Trigger.OBJ types. Names with no object in this
-		/// game get values past Trigger.OBJ.END, so no real type matches them.
+		/// Types the enemy code names that have no object in this game: values past
+		/// Trigger.OBJ.END, so no real type matches them.
 		/// </summary>
 		public static class TYPE
 		{
-			public const int ENERGYSHIELD = (int)Trigger.OBJ.WEEVILSHIELD;
-			public const int WEEVILMISSILE = (int)Trigger.OBJ.WMISSILE;
-			public const int JEEP1 = (int)Trigger.OBJ.JEEP;
-			public const int BOMB = (int)Trigger.OBJ.BOMB;
-			public const int GENERATOR = (int)Trigger.OBJ.WEEVILGENERATOR;
-			public const int DRWEEVIL2 = (int)Trigger.OBJ.DRWEEVIL2;
-			public const int PINBALL = (int)Trigger.OBJ.PINBALL;
 			public const int WOODMINE = (int)Trigger.OBJ.END + 41;
 			public const int LANDTURRET = (int)Trigger.OBJ.END + 42;
 			public const int GUNTOWER = (int)Trigger.OBJ.END + 43;
@@ -68,7 +60,7 @@ namespace AppNamespace
                 m_Enemy[i] = new Enemy();
 			}
 
-            // The per-type tables are indexed directly by the EnemyType value. Any type passed to
+            // The per-type tables are indexed directly by the Trigger.OBJ value. Any type passed to
             // Create, CalcModelSize or LoadContent must therefore be below 95, or indexing throws.
             m_ModelSize2D = new Vector2[95];
             m_ModelSizeMax3D = new Vector3[95];
@@ -180,7 +172,7 @@ namespace AppNamespace
 			m_Enemy[objIndex].m_Health = 0;
 			m_Enemy[objIndex].m_MaxHealth = 0;
 			m_Enemy[objIndex].m_bShowHealth = true;			
-			m_Enemy[objIndex].m_Status = (int) EnemyStatus.Normal;
+			m_Enemy[objIndex].m_Status = 0;
 			// The bounds are copied from the per-type tables filled by CalcModelSize.
 			// CalcModelSize must therefore have run for this type before Create, or the bounds
 			// stay at their default zero values.
@@ -212,8 +204,8 @@ namespace AppNamespace
 				// --------------------------------------------
   				// Invisible hit boxes
   				// --------------------------------------------
-  				case (int) EnemyType.Trigger_Block:
-  				case (int) EnemyType.Trigger_Wall:
+  				case (int) Trigger.OBJ.FENCE:
+  				case (int) Trigger.OBJ.WALL2:
   				case (int) EnemyType.Trigger_Bridge:
   				case (int) EnemyType.Trigger_SPF:
   				case (int) EnemyType.Trigger_Boss1_End:
@@ -229,7 +221,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Missile Enemy
   				// --------------------------------------------
-  				case (int) EnemyType.Shark:
+  				case (int) Trigger.OBJ.SHARK:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartShark();
   					break;
@@ -237,7 +229,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Missile Enemy Dual Direction
   				// --------------------------------------------
-  				case (int) EnemyType.Shark2:
+  				case (int) Trigger.OBJ.SHARK2:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartShark2();
 					m_Enemy[objIndex].m_HealthBarOffset = new Vector2(90, -40);
@@ -246,9 +238,9 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Balloon Enemy
   				// --------------------------------------------
-  				case (int) EnemyType.Blimp:
-  				case (int) EnemyType.Blimp2:
-                case (int)EnemyType.Blimp4:
+  				case (int) Trigger.OBJ.BLIMP:
+  				case (int) Trigger.OBJ.BLIMP2:
+                case (int)Trigger.OBJ.BLIMP3:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartBlimp();
   					break;
@@ -256,7 +248,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Tank Enemy
   				// --------------------------------------------
-  				case (int) EnemyType.Tank:
+  				case (int) Trigger.OBJ.TANK_LEFT:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartTank();
   					break;
@@ -264,40 +256,40 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Buildings and trees
   				// --------------------------------------------
-  				case (int) EnemyType.House1:
-                case (int)EnemyType.House2:
-				case (int) EnemyType.House3:
-				case (int) EnemyType.House5:
-				case (int) EnemyType.House1B:
-                case (int)EnemyType.House2B:
-				case (int) EnemyType.House3B:
-				case (int) EnemyType.House5B:
-  				case (int) EnemyType.Office1:
-                case (int)EnemyType.Office2:
-				case (int) EnemyType.Office3:
-				case (int) EnemyType.Office4:
-                case (int)EnemyType.Office5:
-				case (int) EnemyType.Office1B:
-                case (int)EnemyType.Office2B:
-				case (int) EnemyType.Office3B:
-				case (int) EnemyType.Office4B:
-                case (int)EnemyType.Office5B:
-  				case (int) EnemyType.Skyscraper1:
-                case (int)EnemyType.Skyscraper2:
-				case (int) EnemyType.Skyscraper3:
-				case (int) EnemyType.Skyscraper4:
-                case (int)EnemyType.Skyscraper5:
-				case (int) EnemyType.Skyscraper1B:
-                case (int)EnemyType.Skyscraper2B:
-				case (int) EnemyType.Skyscraper3B:
-				case (int) EnemyType.Skyscraper4B:
-                case (int)EnemyType.Skyscraper5B:
-                case (int)EnemyType.Tree1:
-                case (int)EnemyType.Tree1_2:
-                case (int)EnemyType.Tree1_3:
-                case (int)EnemyType.Tree1_4:
-                case (int)EnemyType.Tree1_5:
-                case (int)EnemyType.Tree1_6:
+  				case (int) Trigger.OBJ.HOUSE1:
+                case (int)Trigger.OBJ.HOUSE2:
+				case (int) Trigger.OBJ.HOUSE3:
+				case (int) Trigger.OBJ.HOUSE5:
+				case (int) Trigger.OBJ.HOUSE1B:
+                case (int)Trigger.OBJ.HOUSE2B:
+				case (int) Trigger.OBJ.HOUSE3B:
+				case (int) Trigger.OBJ.HOUSE5B:
+  				case (int) Trigger.OBJ.OFFICE1:
+                case (int)Trigger.OBJ.OFFICE2:
+				case (int) Trigger.OBJ.OFFICE3:
+				case (int) Trigger.OBJ.OFFICE4:
+                case (int)Trigger.OBJ.OFFICE5:
+				case (int) Trigger.OBJ.OFFICE1B:
+                case (int)Trigger.OBJ.OFFICE2B:
+				case (int) Trigger.OBJ.OFFICE3B:
+				case (int) Trigger.OBJ.OFFICE4B:
+                case (int)Trigger.OBJ.OFFICE5B:
+  				case (int) Trigger.OBJ.SKYSCRAPER1:
+                case (int)Trigger.OBJ.SKYSCRAPER2:
+				case (int) Trigger.OBJ.SKYSCRAPER3:
+				case (int) Trigger.OBJ.SKYSCRAPER4:
+                case (int)Trigger.OBJ.SKYSCRAPER5:
+				case (int) Trigger.OBJ.SKYSCRAPER1B:
+                case (int)Trigger.OBJ.SKYSCRAPER2B:
+				case (int) Trigger.OBJ.SKYSCRAPER3B:
+				case (int) Trigger.OBJ.SKYSCRAPER4B:
+                case (int)Trigger.OBJ.SKYSCRAPER5B:
+                case (int)Trigger.OBJ.TREES1:
+                case (int)Trigger.OBJ.TREES2:
+                case (int)Trigger.OBJ.PINE1:
+                case (int)Trigger.OBJ.ELM2:
+                case (int)Trigger.OBJ.EUPH1:
+                case (int)Trigger.OBJ.TREES3:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					// Ground-standing buildings and trees ignore the trigger height and sit at Y
 					// 0.
@@ -307,8 +299,8 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Towers
   				// --------------------------------------------
-  				case (int) EnemyType.Tower:
-  				case (int) EnemyType.CatapultTank2:
+  				case (int) Trigger.OBJ.TOWER:
+  				case (int) Trigger.OBJ.TOWER2:
   					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].m_bHasBulletCollision = false;
 					m_Enemy[objIndex].m_bHasPlayerCollision = false;
@@ -326,7 +318,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Medal
   				// --------------------------------------------
-  				case (int) EnemyType.Medal:
+  				case (int) Trigger.OBJ.PICKUP_MEDAL:
   					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].m_bHasBulletCollision = false;
 					m_Enemy[objIndex].m_bHasPlayerCollision = false;
@@ -336,8 +328,8 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Runway
   				// --------------------------------------------
-  				case (int) EnemyType.Runway:
-  				case (int) EnemyType.DamageBlock2:
+  				case (int) Trigger.OBJ.RUNWAY:
+  				case (int) Trigger.OBJ.RUNWAY2:
   					// These types pass no LOD model, although LoadContent also fills an LOD entry
   					// for them.
   					m_Enemy[objIndex].SetModel(m_Model[type], null);
@@ -355,7 +347,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Damage Block
   				// --------------------------------------------
-  				case (int) EnemyType.DamageBlock:
+  				case (int) Trigger.OBJ.LANDING:
   					m_Enemy[objIndex].SetModel(m_Model[type], null);
 					m_Enemy[objIndex].m_bHasBulletCollision = false;
 					m_Enemy[objIndex].m_bHasPlayerCollision = false;
@@ -368,7 +360,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Theli
   				// --------------------------------------------
-  				case (int) EnemyType.Theli1:
+  				case (int) Trigger.OBJ.THELI:
   					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartTheli();
 					// A health scale of 2 is applied to the larger enemies and bosses. All other
@@ -376,7 +368,7 @@ namespace AppNamespace
 					m_Enemy[objIndex].m_HealthScale = 2;
   					break;  					  					
 
-  				case (int) EnemyType.Theli2:
+  				case (int) Trigger.OBJ.THELI2:
   					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartTheli2();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -385,7 +377,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Boss Tank
   				// --------------------------------------------
-  				case (int) EnemyType.CatapultTank:
+  				case (int) Trigger.OBJ.CATAPULT:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].m_bHasBulletCollision = false;
 					// The catapult tank is turned a quarter turn about Y (PI/2 radians). It has no
@@ -397,7 +389,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Ice Cream Dude
   				// --------------------------------------------
-  				case (int) EnemyType.Ice_Cream_Dude:
+  				case (int) Trigger.OBJ.ICECREAM:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartIceCream();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -406,7 +398,7 @@ namespace AppNamespace
   			    // --------------------------------------------
 				// Bomb
   				// --------------------------------------------
-				case (int)EnemyType.Bomb:
+				case (int)Trigger.OBJ.BOMB:
   					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartBomb();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -416,7 +408,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// SAM
   				// --------------------------------------------
-  				case (int) EnemyType.SAM:
+  				case (int) Trigger.OBJ.MISSILE_BASE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartSam();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -426,7 +418,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// SAM Missile
   				// --------------------------------------------
-  				case (int) EnemyType.SAM_Missile:
+  				case (int) Trigger.OBJ.BASE_MISSILE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartSamMissile();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -435,7 +427,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Magnet
   				// --------------------------------------------
-  				case (int) EnemyType.Magnet_Concrete:
+  				case (int) Trigger.OBJ.MAGNET:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartMagnet();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -446,7 +438,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Digger DMS
   				// --------------------------------------------
-  				case (int) EnemyType.Digger_DMS:
+  				case (int) Trigger.OBJ.DIGGER:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartDigger();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -455,7 +447,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Mud
   				// --------------------------------------------
-  				case (int) EnemyType.Mud:
+  				case (int) Trigger.OBJ.MUDBOMB:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartMud();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -464,7 +456,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Stuka
   				// --------------------------------------------
-  				case (int) EnemyType.Stuka:
+  				case (int) Trigger.OBJ.STUKA:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartStuka();
 					break;
@@ -472,21 +464,21 @@ namespace AppNamespace
    				// --------------------------------------------
   				// Bat
   				// --------------------------------------------
-				case (int)EnemyType.Stuka3:
+				case (int)Trigger.OBJ.BAT:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					break;
 					
   				// --------------------------------------------
   				// Pinball
   				// --------------------------------------------
-  				case (int) EnemyType.Ite_Pinball:
+  				case (int) Trigger.OBJ.PINBALL:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					break;
 
   				// --------------------------------------------
   				// Pinball Ball
   				// --------------------------------------------
-  				case (int) EnemyType.Ite_Pinball_Ball:
+  				case (int) Trigger.OBJ.PBALL:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartPinball_Ball();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -495,7 +487,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Shark 3
   				// --------------------------------------------
-  				case (int) EnemyType.Shark3:
+  				case (int) Trigger.OBJ.SHARK3:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartShark3();
 					break;
@@ -503,7 +495,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Jeep Boss
   				// --------------------------------------------
-  				case (int) EnemyType.Jeep_Boss:
+  				case (int) Trigger.OBJ.JEEPBOSS:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartJeepBoss();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -512,7 +504,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Jeep Boss Rocket
   				// --------------------------------------------
-  				case (int) EnemyType.Jeep_Boss_Missile:
+  				case (int) Trigger.OBJ.JEEPBOSS_MISSILE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartJeepBossMissile();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -521,7 +513,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Jeep
   				// --------------------------------------------
-  				case (int) EnemyType.Jeep:
+  				case (int) Trigger.OBJ.JEEP:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartJeep();
   					break;
@@ -529,7 +521,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Jeep Rocket
   				// --------------------------------------------
-  				case (int) EnemyType.Jeep_Missile:
+  				case (int) Trigger.OBJ.JEEP_MISSILE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartJeepMissile();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -538,7 +530,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Stuka2
   				// --------------------------------------------
-  				case (int) EnemyType.Stuka2:
+  				case (int) Trigger.OBJ.STUKA2:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartStuka2();
 					break;	
@@ -546,7 +538,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Heli Boss
   				// --------------------------------------------
-  				case (int) EnemyType.Heli_Boss:
+  				case (int) Trigger.OBJ.HELIBOSS:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartHeliBoss();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -555,7 +547,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Heli Rocket
   				// --------------------------------------------
-  				case (int) EnemyType.Heli_Missile:
+  				case (int) Trigger.OBJ.HBMISSILE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartHeliBossMissile();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -564,7 +556,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Stuka3
   				// --------------------------------------------
-  				case (int) EnemyType.Stuka4:
+  				case (int) Trigger.OBJ.STUKA3:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartStuka3();
 					break;					
@@ -572,7 +564,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// DrWeevil2 Boss
   				// --------------------------------------------
-  				case (int) EnemyType.DrWeevil2:
+  				case (int) Trigger.OBJ.DRWEEVIL2:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartDrWeevil2();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -581,7 +573,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// WeevilGenerator
   				// --------------------------------------------
-  				case (int) EnemyType.WeevilGenerator:
+  				case (int) Trigger.OBJ.WEEVILGENERATOR:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartWeevilGenerator();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -590,7 +582,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Weevil Beam
   				// --------------------------------------------
-  				case (int) EnemyType.WeevilBeam:
+  				case (int) Trigger.OBJ.WEEVILBEAM:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartWeevilBeam();
   					break;					  					  					  					  					  						
@@ -599,7 +591,7 @@ namespace AppNamespace
 				// --------------------------------------------
   				// Bullet Weevil Boss
   				// --------------------------------------------
-  				case (int) EnemyType.DrWeevil:
+  				case (int) Trigger.OBJ.DRWEEVIL:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartDrWeevil();
 					m_Enemy[objIndex].m_HealthScale = 2;
@@ -608,7 +600,7 @@ namespace AppNamespace
 				// --------------------------------------------
   				// Dog Fish
   				// --------------------------------------------
-  				case (int) EnemyType.WMissile:
+  				case (int) Trigger.OBJ.WMISSILE:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].StartWMissile();
 					m_Enemy[objIndex].m_bShowHealth = false;
@@ -617,7 +609,7 @@ namespace AppNamespace
   				// --------------------------------------------
   				// Weevil Shield
   				// --------------------------------------------
-  				case (int) EnemyType.Weevil_Shield:
+  				case (int) Trigger.OBJ.WEEVILSHIELD:
 					m_Enemy[objIndex].SetModel(m_Model[type], m_ModelLOD[type]);
 					m_Enemy[objIndex].m_bCastShadows = false;
 					m_Enemy[objIndex].m_bHasBulletCollision = false;
@@ -937,9 +929,9 @@ namespace AppNamespace
 				 	    {
 				 	    	// The pinball, the invert object and the concrete magnet are never
 				 	    	// damaged or knocked back by this area damage.
-				 	    	case (int) EnemyType.Ite_Pinball:
-				 	    	case (int) EnemyType.Invert:
-                            case (int)EnemyType.Magnet_Concrete:
+				 	    	case (int) Trigger.OBJ.PINBALL:
+				 	    	case (int) Trigger.OBJ.HAMMER:
+                            case (int)Trigger.OBJ.MAGNET:
 				 	    		    continue;
 				 	    }
 					
@@ -1019,266 +1011,266 @@ namespace AppNamespace
 		public void LoadContent(ContentManager Content)
 		{
 			// Load models
-            m_Model[(int)EnemyType.Shark] = Content.Load<Model>(@"Models\shark");
-            m_ModelLOD[(int)EnemyType.Shark] = Content.Load<Model>(@"Models\shark_lod");
+            m_Model[(int)Trigger.OBJ.SHARK] = Content.Load<Model>(@"Models\shark");
+            m_ModelLOD[(int)Trigger.OBJ.SHARK] = Content.Load<Model>(@"Models\shark_lod");
 
-            m_Model[(int)EnemyType.Shark2] = Content.Load<Model>(@"Models\shark2");
+            m_Model[(int)Trigger.OBJ.SHARK2] = Content.Load<Model>(@"Models\shark2");
             // Several types share one LOD asset. ContentManager returns the same cached instance
             // for a repeated asset name.
-            m_ModelLOD[(int)EnemyType.Shark2] = Content.Load<Model>(@"Models\shark_lod");
+            m_ModelLOD[(int)Trigger.OBJ.SHARK2] = Content.Load<Model>(@"Models\shark_lod");
 
-            m_Model[(int)EnemyType.Blimp] = Content.Load<Model>(@"Models\blimp");
-            m_ModelLOD[(int)EnemyType.Blimp] = Content.Load<Model>(@"Models\blimp");
+            m_Model[(int)Trigger.OBJ.BLIMP] = Content.Load<Model>(@"Models\blimp");
+            m_ModelLOD[(int)Trigger.OBJ.BLIMP] = Content.Load<Model>(@"Models\blimp");
 
-            m_Model[(int)EnemyType.Tank] = Content.Load<Model>(@"Models\tank1");
-            m_ModelLOD[(int)EnemyType.Tank] = Content.Load<Model>(@"Models\tank1");
+            m_Model[(int)Trigger.OBJ.TANK_LEFT] = Content.Load<Model>(@"Models\tank1");
+            m_ModelLOD[(int)Trigger.OBJ.TANK_LEFT] = Content.Load<Model>(@"Models\tank1");
 
-            m_Model[(int)EnemyType.Tower] = Content.Load<Model>(@"Models\tower");
-            m_ModelLOD[(int)EnemyType.Tower] = Content.Load<Model>(@"Models\tower");
+            m_Model[(int)Trigger.OBJ.TOWER] = Content.Load<Model>(@"Models\tower");
+            m_ModelLOD[(int)Trigger.OBJ.TOWER] = Content.Load<Model>(@"Models\tower");
 
-            m_Model[(int)EnemyType.Runway] = Content.Load<Model>(@"Models\runway");
-            m_ModelLOD[(int)EnemyType.Runway] = Content.Load<Model>(@"Models\runway");
+            m_Model[(int)Trigger.OBJ.RUNWAY] = Content.Load<Model>(@"Models\runway");
+            m_ModelLOD[(int)Trigger.OBJ.RUNWAY] = Content.Load<Model>(@"Models\runway");
             
-            m_Model[(int)EnemyType.House1] = Content.Load<Model>(@"Models\house1");
-            m_ModelLOD[(int)EnemyType.House1] = Content.Load<Model>(@"Models\house1");
+            m_Model[(int)Trigger.OBJ.HOUSE1] = Content.Load<Model>(@"Models\house1");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE1] = Content.Load<Model>(@"Models\house1");
             
-            m_Model[(int)EnemyType.House1B] = Content.Load<Model>(@"Models\house1B");
-            m_ModelLOD[(int)EnemyType.House1B] = Content.Load<Model>(@"Models\house1B");
+            m_Model[(int)Trigger.OBJ.HOUSE1B] = Content.Load<Model>(@"Models\house1B");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE1B] = Content.Load<Model>(@"Models\house1B");
 
-            m_Model[(int)EnemyType.House2] = Content.Load<Model>(@"Models\house2");
-            m_ModelLOD[(int)EnemyType.House2] = Content.Load<Model>(@"Models\house2");            
+            m_Model[(int)Trigger.OBJ.HOUSE2] = Content.Load<Model>(@"Models\house2");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE2] = Content.Load<Model>(@"Models\house2");            
 
-            m_Model[(int)EnemyType.House2B] = Content.Load<Model>(@"Models\house2B");
-            m_ModelLOD[(int)EnemyType.House2B] = Content.Load<Model>(@"Models\house2B");
+            m_Model[(int)Trigger.OBJ.HOUSE2B] = Content.Load<Model>(@"Models\house2B");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE2B] = Content.Load<Model>(@"Models\house2B");
 
-            m_Model[(int)EnemyType.House3] = Content.Load<Model>(@"Models\house3");
-            m_ModelLOD[(int)EnemyType.House3] = Content.Load<Model>(@"Models\house3");
+            m_Model[(int)Trigger.OBJ.HOUSE3] = Content.Load<Model>(@"Models\house3");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE3] = Content.Load<Model>(@"Models\house3");
 
-            m_Model[(int)EnemyType.House3B] = Content.Load<Model>(@"Models\house3B");
-            m_ModelLOD[(int)EnemyType.House3B] = Content.Load<Model>(@"Models\house3B");
+            m_Model[(int)Trigger.OBJ.HOUSE3B] = Content.Load<Model>(@"Models\house3B");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE3B] = Content.Load<Model>(@"Models\house3B");
 
-            m_Model[(int)EnemyType.House5] = Content.Load<Model>(@"Models\house5");
-            m_ModelLOD[(int)EnemyType.House5] = Content.Load<Model>(@"Models\house5");
+            m_Model[(int)Trigger.OBJ.HOUSE5] = Content.Load<Model>(@"Models\house5");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE5] = Content.Load<Model>(@"Models\house5");
 
-            m_Model[(int)EnemyType.House5B] = Content.Load<Model>(@"Models\house5B");
-            m_ModelLOD[(int)EnemyType.House5B] = Content.Load<Model>(@"Models\house5B");
+            m_Model[(int)Trigger.OBJ.HOUSE5B] = Content.Load<Model>(@"Models\house5B");
+            m_ModelLOD[(int)Trigger.OBJ.HOUSE5B] = Content.Load<Model>(@"Models\house5B");
 
-            m_Model[(int)EnemyType.Office1] = Content.Load<Model>(@"Models\office1");
-            m_ModelLOD[(int)EnemyType.Office1] = Content.Load<Model>(@"Models\office1");
+            m_Model[(int)Trigger.OBJ.OFFICE1] = Content.Load<Model>(@"Models\office1");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE1] = Content.Load<Model>(@"Models\office1");
             
-            m_Model[(int)EnemyType.Office1B] = Content.Load<Model>(@"Models\office1B");
-            m_ModelLOD[(int)EnemyType.Office1B] = Content.Load<Model>(@"Models\office1B");
+            m_Model[(int)Trigger.OBJ.OFFICE1B] = Content.Load<Model>(@"Models\office1B");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE1B] = Content.Load<Model>(@"Models\office1B");
                         
-            m_Model[(int)EnemyType.Office2] = Content.Load<Model>(@"Models\office2");
-            m_ModelLOD[(int)EnemyType.Office2] = Content.Load<Model>(@"Models\office2");
+            m_Model[(int)Trigger.OBJ.OFFICE2] = Content.Load<Model>(@"Models\office2");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE2] = Content.Load<Model>(@"Models\office2");
             
-            m_Model[(int)EnemyType.Office2B] = Content.Load<Model>(@"Models\office2B");
-            m_ModelLOD[(int)EnemyType.Office2B] = Content.Load<Model>(@"Models\office2B");
+            m_Model[(int)Trigger.OBJ.OFFICE2B] = Content.Load<Model>(@"Models\office2B");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE2B] = Content.Load<Model>(@"Models\office2B");
                         
-            m_Model[(int)EnemyType.Office3] = Content.Load<Model>(@"Models\office3");
-            m_ModelLOD[(int)EnemyType.Office3] = Content.Load<Model>(@"Models\office3");            
+            m_Model[(int)Trigger.OBJ.OFFICE3] = Content.Load<Model>(@"Models\office3");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE3] = Content.Load<Model>(@"Models\office3");            
             
-            m_Model[(int)EnemyType.Office3B] = Content.Load<Model>(@"Models\office3B");
-            m_ModelLOD[(int)EnemyType.Office3B] = Content.Load<Model>(@"Models\office3B");
+            m_Model[(int)Trigger.OBJ.OFFICE3B] = Content.Load<Model>(@"Models\office3B");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE3B] = Content.Load<Model>(@"Models\office3B");
 
-            m_Model[(int)EnemyType.Office4] = Content.Load<Model>(@"Models\office4");
-            m_ModelLOD[(int)EnemyType.Office4] = Content.Load<Model>(@"Models\office4");
+            m_Model[(int)Trigger.OBJ.OFFICE4] = Content.Load<Model>(@"Models\office4");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE4] = Content.Load<Model>(@"Models\office4");
             
-            m_Model[(int)EnemyType.Office4B] = Content.Load<Model>(@"Models\office4B");
-            m_ModelLOD[(int)EnemyType.Office4B] = Content.Load<Model>(@"Models\office4B");                        
+            m_Model[(int)Trigger.OBJ.OFFICE4B] = Content.Load<Model>(@"Models\office4B");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE4B] = Content.Load<Model>(@"Models\office4B");                        
 
-            m_Model[(int)EnemyType.Office5] = Content.Load<Model>(@"Models\office5");
-            m_ModelLOD[(int)EnemyType.Office5] = Content.Load<Model>(@"Models\office5");
+            m_Model[(int)Trigger.OBJ.OFFICE5] = Content.Load<Model>(@"Models\office5");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE5] = Content.Load<Model>(@"Models\office5");
             
-            m_Model[(int)EnemyType.Office5B] = Content.Load<Model>(@"Models\office5B");
-            m_ModelLOD[(int)EnemyType.Office5B] = Content.Load<Model>(@"Models\office5B");           
+            m_Model[(int)Trigger.OBJ.OFFICE5B] = Content.Load<Model>(@"Models\office5B");
+            m_ModelLOD[(int)Trigger.OBJ.OFFICE5B] = Content.Load<Model>(@"Models\office5B");           
 
-            m_Model[(int)EnemyType.Skyscraper1] = Content.Load<Model>(@"Models\skyscraper1");
-            m_ModelLOD[(int)EnemyType.Skyscraper1] = Content.Load<Model>(@"Models\skyscraper1");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER1] = Content.Load<Model>(@"Models\skyscraper1");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER1] = Content.Load<Model>(@"Models\skyscraper1");
             
-            m_Model[(int)EnemyType.Skyscraper1B] = Content.Load<Model>(@"Models\skyscraper1B");
-            m_ModelLOD[(int)EnemyType.Skyscraper1B] = Content.Load<Model>(@"Models\skyscraper1B");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER1B] = Content.Load<Model>(@"Models\skyscraper1B");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER1B] = Content.Load<Model>(@"Models\skyscraper1B");
 
-            m_Model[(int)EnemyType.Skyscraper2] = Content.Load<Model>(@"Models\skyscraper2");
-            m_ModelLOD[(int)EnemyType.Skyscraper2] = Content.Load<Model>(@"Models\skyscraper2");           
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER2] = Content.Load<Model>(@"Models\skyscraper2");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER2] = Content.Load<Model>(@"Models\skyscraper2");           
             
-            m_Model[(int)EnemyType.Skyscraper2B] = Content.Load<Model>(@"Models\skyscraper2B");
-            m_ModelLOD[(int)EnemyType.Skyscraper2B] = Content.Load<Model>(@"Models\skyscraper2B");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER2B] = Content.Load<Model>(@"Models\skyscraper2B");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER2B] = Content.Load<Model>(@"Models\skyscraper2B");
 
-            m_Model[(int)EnemyType.Skyscraper3] = Content.Load<Model>(@"Models\skyscraper3");
-            m_ModelLOD[(int)EnemyType.Skyscraper3] = Content.Load<Model>(@"Models\skyscraper3");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER3] = Content.Load<Model>(@"Models\skyscraper3");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER3] = Content.Load<Model>(@"Models\skyscraper3");
             
-            m_Model[(int)EnemyType.Skyscraper3B] = Content.Load<Model>(@"Models\skyscraper3B");
-            m_ModelLOD[(int)EnemyType.Skyscraper3B] = Content.Load<Model>(@"Models\skyscraper3B"); 
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER3B] = Content.Load<Model>(@"Models\skyscraper3B");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER3B] = Content.Load<Model>(@"Models\skyscraper3B"); 
             
-            m_Model[(int)EnemyType.Skyscraper4] = Content.Load<Model>(@"Models\skyscraper4");
-            m_ModelLOD[(int)EnemyType.Skyscraper4] = Content.Load<Model>(@"Models\skyscraper4");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER4] = Content.Load<Model>(@"Models\skyscraper4");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER4] = Content.Load<Model>(@"Models\skyscraper4");
             
-            m_Model[(int)EnemyType.Skyscraper4B] = Content.Load<Model>(@"Models\skyscraper4B");
-            m_ModelLOD[(int)EnemyType.Skyscraper4B] = Content.Load<Model>(@"Models\skyscraper4B");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER4B] = Content.Load<Model>(@"Models\skyscraper4B");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER4B] = Content.Load<Model>(@"Models\skyscraper4B");
 
-            m_Model[(int)EnemyType.Skyscraper5] = Content.Load<Model>(@"Models\skyscraper5");
-            m_ModelLOD[(int)EnemyType.Skyscraper5] = Content.Load<Model>(@"Models\skyscraper5");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER5] = Content.Load<Model>(@"Models\skyscraper5");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER5] = Content.Load<Model>(@"Models\skyscraper5");
             
-            m_Model[(int)EnemyType.Skyscraper5B] = Content.Load<Model>(@"Models\skyscraper5B");
-            m_ModelLOD[(int)EnemyType.Skyscraper5B] = Content.Load<Model>(@"Models\skyscraper5B");
+            m_Model[(int)Trigger.OBJ.SKYSCRAPER5B] = Content.Load<Model>(@"Models\skyscraper5B");
+            m_ModelLOD[(int)Trigger.OBJ.SKYSCRAPER5B] = Content.Load<Model>(@"Models\skyscraper5B");
             
             // The six tree types all share the same full model and the same LOD asset.
-            m_Model[(int)EnemyType.Tree1] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.TREES1] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.TREES1] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Tree1_2] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1_2] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.TREES2] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.TREES2] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Tree1_3] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1_3] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.PINE1] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.PINE1] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Tree1_4] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1_4] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.ELM2] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.ELM2] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Tree1_5] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1_5] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.EUPH1] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.EUPH1] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Tree1_6] = Content.Load<Model>(@"Models\tree1");
-            m_ModelLOD[(int)EnemyType.Tree1_6] = Content.Load<Model>(@"Models\tree1lod");
+            m_Model[(int)Trigger.OBJ.TREES3] = Content.Load<Model>(@"Models\tree1");
+            m_ModelLOD[(int)Trigger.OBJ.TREES3] = Content.Load<Model>(@"Models\tree1lod");
             
-            m_Model[(int)EnemyType.Weapon1_Pickup] = Content.Load<Model>(@"Models\pickup1");
-            m_ModelLOD[(int)EnemyType.Weapon1_Pickup] = Content.Load<Model>(@"Models\pickup1");
+            m_Model[(int)Trigger.OBJ.PICKUP_PTS2000] = Content.Load<Model>(@"Models\pickup1");
+            m_ModelLOD[(int)Trigger.OBJ.PICKUP_PTS2000] = Content.Load<Model>(@"Models\pickup1");
                         
-            m_Model[(int)EnemyType.Weapon3_Pickup] = Content.Load<Model>(@"Models\pickup3");
-            m_ModelLOD[(int)EnemyType.Weapon3_Pickup] = Content.Load<Model>(@"Models\pickup3");            
+            m_Model[(int)Trigger.OBJ.PICKUP_PTS5000] = Content.Load<Model>(@"Models\pickup3");
+            m_ModelLOD[(int)Trigger.OBJ.PICKUP_PTS5000] = Content.Load<Model>(@"Models\pickup3");            
             
-            m_Model[(int)EnemyType.Weapon4_Pickup] = Content.Load<Model>(@"Models\pickup4");
-            m_ModelLOD[(int)EnemyType.Weapon4_Pickup] = Content.Load<Model>(@"Models\pickup4");  
+            m_Model[(int)Trigger.OBJ.PICKUP_PTS9000] = Content.Load<Model>(@"Models\pickup4");
+            m_ModelLOD[(int)Trigger.OBJ.PICKUP_PTS9000] = Content.Load<Model>(@"Models\pickup4");  
 
-            m_Model[(int)EnemyType.Medal] = Content.Load<Model>(@"Models\medal");
-            m_ModelLOD[(int)EnemyType.Medal] = Content.Load<Model>(@"Models\medal");              
+            m_Model[(int)Trigger.OBJ.PICKUP_MEDAL] = Content.Load<Model>(@"Models\medal");
+            m_ModelLOD[(int)Trigger.OBJ.PICKUP_MEDAL] = Content.Load<Model>(@"Models\medal");              
 
-            m_Model[(int)EnemyType.DrWeevil] = Content.Load<Model>(@"Models\drweevil");
-            m_ModelLOD[(int)EnemyType.DrWeevil] = Content.Load<Model>(@"Models\drweevil");   
+            m_Model[(int)Trigger.OBJ.DRWEEVIL] = Content.Load<Model>(@"Models\drweevil");
+            m_ModelLOD[(int)Trigger.OBJ.DRWEEVIL] = Content.Load<Model>(@"Models\drweevil");   
             
-            m_Model[(int)EnemyType.WMissile] = Content.Load<Model>(@"Models\wmissile");
-            m_ModelLOD[(int)EnemyType.WMissile] = Content.Load<Model>(@"Models\wmissile");   
+            m_Model[(int)Trigger.OBJ.WMISSILE] = Content.Load<Model>(@"Models\wmissile");
+            m_ModelLOD[(int)Trigger.OBJ.WMISSILE] = Content.Load<Model>(@"Models\wmissile");   
 
-            m_Model[(int)EnemyType.Weevil_Shield] = Content.Load<Model>(@"Models\weevilshield");            
-            m_ModelLOD[(int)EnemyType.Weevil_Shield] = Content.Load<Model>(@"Models\weevilshield"); 
+            m_Model[(int)Trigger.OBJ.WEEVILSHIELD] = Content.Load<Model>(@"Models\weevilshield");            
+            m_ModelLOD[(int)Trigger.OBJ.WEEVILSHIELD] = Content.Load<Model>(@"Models\weevilshield"); 
             
-            m_Model[(int)EnemyType.Invert_Pickup] = Content.Load<Model>(@"Models\hammer_pickup");
-            m_ModelLOD[(int)EnemyType.Invert_Pickup] = Content.Load<Model>(@"Models\hammer_pickup");   
+            m_Model[(int)Trigger.OBJ.PICKUP_HAMMER] = Content.Load<Model>(@"Models\hammer_pickup");
+            m_ModelLOD[(int)Trigger.OBJ.PICKUP_HAMMER] = Content.Load<Model>(@"Models\hammer_pickup");   
             
-            m_Model[(int)EnemyType.Invert] = Content.Load<Model>(@"Models\hammer");
-            m_ModelLOD[(int)EnemyType.Invert] = Content.Load<Model>(@"Models\hammer");               
+            m_Model[(int)Trigger.OBJ.HAMMER] = Content.Load<Model>(@"Models\hammer");
+            m_ModelLOD[(int)Trigger.OBJ.HAMMER] = Content.Load<Model>(@"Models\hammer");               
 
-            m_Model[(int)EnemyType.Theli1] = Content.Load<Model>(@"Models\thelired");
-            m_ModelLOD[(int)EnemyType.Theli1] = Content.Load<Model>(@"Models\thelired");   
+            m_Model[(int)Trigger.OBJ.THELI] = Content.Load<Model>(@"Models\thelired");
+            m_ModelLOD[(int)Trigger.OBJ.THELI] = Content.Load<Model>(@"Models\thelired");   
 
-            m_Model[(int)EnemyType.Theli2] = Content.Load<Model>(@"Models\theliyellow");
-            m_ModelLOD[(int)EnemyType.Theli2] = Content.Load<Model>(@"Models\theliyellow");   
+            m_Model[(int)Trigger.OBJ.THELI2] = Content.Load<Model>(@"Models\theliyellow");
+            m_ModelLOD[(int)Trigger.OBJ.THELI2] = Content.Load<Model>(@"Models\theliyellow");   
             
-            m_Model[(int)EnemyType.CatapultTank] = Content.Load<Model>(@"Models\catapult");
-            m_ModelLOD[(int)EnemyType.CatapultTank] = Content.Load<Model>(@"Models\catapult");               
+            m_Model[(int)Trigger.OBJ.CATAPULT] = Content.Load<Model>(@"Models\catapult");
+            m_ModelLOD[(int)Trigger.OBJ.CATAPULT] = Content.Load<Model>(@"Models\catapult");               
             
-            m_Model[(int)EnemyType.Ice_Cream_Dude] = Content.Load<Model>(@"Models\icecream");
-            m_ModelLOD[(int)EnemyType.Ice_Cream_Dude] = Content.Load<Model>(@"Models\icecream");   
+            m_Model[(int)Trigger.OBJ.ICECREAM] = Content.Load<Model>(@"Models\icecream");
+            m_ModelLOD[(int)Trigger.OBJ.ICECREAM] = Content.Load<Model>(@"Models\icecream");   
             
-			m_Model[(int)EnemyType.Bomb] = Content.Load<Model>(@"Models\bomb");
-			m_ModelLOD[(int)EnemyType.Bomb] = Content.Load<Model>(@"Models\bomb");   
+			m_Model[(int)Trigger.OBJ.BOMB] = Content.Load<Model>(@"Models\bomb");
+			m_ModelLOD[(int)Trigger.OBJ.BOMB] = Content.Load<Model>(@"Models\bomb");   
 			
-			m_Model[(int)EnemyType.SAM] = Content.Load<Model>(@"Models\sam");
-			m_ModelLOD[(int)EnemyType.SAM] = Content.Load<Model>(@"Models\sam");
+			m_Model[(int)Trigger.OBJ.MISSILE_BASE] = Content.Load<Model>(@"Models\sam");
+			m_ModelLOD[(int)Trigger.OBJ.MISSILE_BASE] = Content.Load<Model>(@"Models\sam");
 			
-			m_Model[(int)EnemyType.SAM_Missile] = Content.Load<Model>(@"Models\sammissile");
-			m_ModelLOD[(int)EnemyType.SAM_Missile] = Content.Load<Model>(@"Models\sammissile");
+			m_Model[(int)Trigger.OBJ.BASE_MISSILE] = Content.Load<Model>(@"Models\sammissile");
+			m_ModelLOD[(int)Trigger.OBJ.BASE_MISSILE] = Content.Load<Model>(@"Models\sammissile");
 			
 			// The damage blocks reuse the runway model.
-			m_Model[(int)EnemyType.DamageBlock] = Content.Load<Model>(@"Models\runway");
-			m_ModelLOD[(int)EnemyType.DamageBlock] = Content.Load<Model>(@"Models\runway");
+			m_Model[(int)Trigger.OBJ.LANDING] = Content.Load<Model>(@"Models\runway");
+			m_ModelLOD[(int)Trigger.OBJ.LANDING] = Content.Load<Model>(@"Models\runway");
 			
-			m_Model[(int)EnemyType.Magnet_Pickup] = Content.Load<Model>(@"Models\magnet_pickup");
-			m_ModelLOD[(int)EnemyType.Magnet_Pickup] = Content.Load<Model>(@"Models\magnet_pickup");
+			m_Model[(int)Trigger.OBJ.PICKUP_MAGNET] = Content.Load<Model>(@"Models\magnet_pickup");
+			m_ModelLOD[(int)Trigger.OBJ.PICKUP_MAGNET] = Content.Load<Model>(@"Models\magnet_pickup");
 			
-			m_Model[(int)EnemyType.Magnet_Concrete] = Content.Load<Model>(@"Models\magnet");
-			m_ModelLOD[(int)EnemyType.Magnet_Concrete] = Content.Load<Model>(@"Models\magnet");
+			m_Model[(int)Trigger.OBJ.MAGNET] = Content.Load<Model>(@"Models\magnet");
+			m_ModelLOD[(int)Trigger.OBJ.MAGNET] = Content.Load<Model>(@"Models\magnet");
 			
-			m_Model[(int)EnemyType.Digger_DMS] = Content.Load<Model>(@"Models\digger");
-			m_ModelLOD[(int)EnemyType.Digger_DMS] = Content.Load<Model>(@"Models\digger");
+			m_Model[(int)Trigger.OBJ.DIGGER] = Content.Load<Model>(@"Models\digger");
+			m_ModelLOD[(int)Trigger.OBJ.DIGGER] = Content.Load<Model>(@"Models\digger");
 			
-			m_Model[(int)EnemyType.Mud] = Content.Load<Model>(@"Models\mud");
-			m_ModelLOD[(int)EnemyType.Mud] = Content.Load<Model>(@"Models\mud");
+			m_Model[(int)Trigger.OBJ.MUDBOMB] = Content.Load<Model>(@"Models\mud");
+			m_ModelLOD[(int)Trigger.OBJ.MUDBOMB] = Content.Load<Model>(@"Models\mud");
 			
-			m_Model[(int)EnemyType.DamageBlock2] = Content.Load<Model>(@"Models\runway");
-			m_ModelLOD[(int)EnemyType.DamageBlock2] = Content.Load<Model>(@"Models\runway");
+			m_Model[(int)Trigger.OBJ.RUNWAY2] = Content.Load<Model>(@"Models\runway");
+			m_ModelLOD[(int)Trigger.OBJ.RUNWAY2] = Content.Load<Model>(@"Models\runway");
 						
 			// CatapultTank2 reuses the tower model, which matches it sharing the tower's setup
 			// case in Create.
-			m_Model[(int)EnemyType.CatapultTank2] = Content.Load<Model>(@"Models\tower");
-			m_ModelLOD[(int)EnemyType.CatapultTank2] = Content.Load<Model>(@"Models\tower");
+			m_Model[(int)Trigger.OBJ.TOWER2] = Content.Load<Model>(@"Models\tower");
+			m_ModelLOD[(int)Trigger.OBJ.TOWER2] = Content.Load<Model>(@"Models\tower");
 			
-			m_Model[(int)EnemyType.Stuka] = Content.Load<Model>(@"Models\stuka");
-			m_ModelLOD[(int)EnemyType.Stuka] = Content.Load<Model>(@"Models\stuka_lod");		
+			m_Model[(int)Trigger.OBJ.STUKA] = Content.Load<Model>(@"Models\stuka");
+			m_ModelLOD[(int)Trigger.OBJ.STUKA] = Content.Load<Model>(@"Models\stuka_lod");		
 			
-			m_Model[(int)EnemyType.StukaBomb_Pickup] = Content.Load<Model>(@"Models\cloud_pickup");
-			m_ModelLOD[(int)EnemyType.StukaBomb_Pickup] = Content.Load<Model>(@"Models\cloud_pickup");		
+			m_Model[(int)Trigger.OBJ.PICKUP_CLOUD] = Content.Load<Model>(@"Models\cloud_pickup");
+			m_ModelLOD[(int)Trigger.OBJ.PICKUP_CLOUD] = Content.Load<Model>(@"Models\cloud_pickup");		
 			
-			m_Model[(int)EnemyType.Stuka2Bomb_Pickup] = Content.Load<Model>(@"Models\bat_pickup");
-			m_ModelLOD[(int)EnemyType.Stuka2Bomb_Pickup] = Content.Load<Model>(@"Models\bat_pickup");		
+			m_Model[(int)Trigger.OBJ.PICKUP_BAT] = Content.Load<Model>(@"Models\bat_pickup");
+			m_ModelLOD[(int)Trigger.OBJ.PICKUP_BAT] = Content.Load<Model>(@"Models\bat_pickup");		
 			
-			m_Model[(int)EnemyType.Stuka3] = Content.Load<Model>(@"Models\bat");
-			m_ModelLOD[(int)EnemyType.Stuka3] = Content.Load<Model>(@"Models\bat");							
+			m_Model[(int)Trigger.OBJ.BAT] = Content.Load<Model>(@"Models\bat");
+			m_ModelLOD[(int)Trigger.OBJ.BAT] = Content.Load<Model>(@"Models\bat");							
 			
-			m_Model[(int)EnemyType.Blimp2] = Content.Load<Model>(@"Models\blimp2");
-			m_ModelLOD[(int)EnemyType.Blimp2] = Content.Load<Model>(@"Models\blimp2");
+			m_Model[(int)Trigger.OBJ.BLIMP2] = Content.Load<Model>(@"Models\blimp2");
+			m_ModelLOD[(int)Trigger.OBJ.BLIMP2] = Content.Load<Model>(@"Models\blimp2");
 			
-			m_Model[(int)EnemyType.Pinball_Pickup] = Content.Load<Model>(@"Models\pinball_pickup");
-			m_ModelLOD[(int)EnemyType.Pinball_Pickup] = Content.Load<Model>(@"Models\pinball_pickup");
+			m_Model[(int)Trigger.OBJ.PICKUP_PINBALL] = Content.Load<Model>(@"Models\pinball_pickup");
+			m_ModelLOD[(int)Trigger.OBJ.PICKUP_PINBALL] = Content.Load<Model>(@"Models\pinball_pickup");
 			
-			m_Model[(int)EnemyType.Ite_Pinball] = Content.Load<Model>(@"Models\pinball");
-			m_ModelLOD[(int)EnemyType.Ite_Pinball] = Content.Load<Model>(@"Models\pinball");
+			m_Model[(int)Trigger.OBJ.PINBALL] = Content.Load<Model>(@"Models\pinball");
+			m_ModelLOD[(int)Trigger.OBJ.PINBALL] = Content.Load<Model>(@"Models\pinball");
 			
-			m_Model[(int)EnemyType.Ite_Pinball_Ball] = Content.Load<Model>(@"Models\pinball_ball");
-			m_ModelLOD[(int)EnemyType.Ite_Pinball_Ball] = Content.Load<Model>(@"Models\pinball_ball");
+			m_Model[(int)Trigger.OBJ.PBALL] = Content.Load<Model>(@"Models\pinball_ball");
+			m_ModelLOD[(int)Trigger.OBJ.PBALL] = Content.Load<Model>(@"Models\pinball_ball");
 			
-			m_Model[(int)EnemyType.Shark3] = Content.Load<Model>(@"Models\shark3");
-            m_ModelLOD[(int)EnemyType.Shark3] = Content.Load<Model>(@"Models\shark_lod");
+			m_Model[(int)Trigger.OBJ.SHARK3] = Content.Load<Model>(@"Models\shark3");
+            m_ModelLOD[(int)Trigger.OBJ.SHARK3] = Content.Load<Model>(@"Models\shark_lod");
 
-            m_Model[(int)EnemyType.Jeep_Boss] = Content.Load<Model>(@"Models\jeepboss");
-            m_ModelLOD[(int)EnemyType.Jeep_Boss] = Content.Load<Model>(@"Models\jeepboss");
+            m_Model[(int)Trigger.OBJ.JEEPBOSS] = Content.Load<Model>(@"Models\jeepboss");
+            m_ModelLOD[(int)Trigger.OBJ.JEEPBOSS] = Content.Load<Model>(@"Models\jeepboss");
 
             // Three missile types share the sammissile asset.
-            m_Model[(int)EnemyType.Jeep_Boss_Missile] = Content.Load<Model>(@"Models\sammissile");
-            m_ModelLOD[(int)EnemyType.Jeep_Boss_Missile] = Content.Load<Model>(@"Models\sammissile");
+            m_Model[(int)Trigger.OBJ.JEEPBOSS_MISSILE] = Content.Load<Model>(@"Models\sammissile");
+            m_ModelLOD[(int)Trigger.OBJ.JEEPBOSS_MISSILE] = Content.Load<Model>(@"Models\sammissile");
 
-            m_Model[(int)EnemyType.Jeep] = Content.Load<Model>(@"Models\jeep");
-            m_ModelLOD[(int)EnemyType.Jeep] = Content.Load<Model>(@"Models\jeep");
+            m_Model[(int)Trigger.OBJ.JEEP] = Content.Load<Model>(@"Models\jeep");
+            m_ModelLOD[(int)Trigger.OBJ.JEEP] = Content.Load<Model>(@"Models\jeep");
             
-            m_Model[(int)EnemyType.Jeep_Missile] = Content.Load<Model>(@"Models\smallmissile");
-            m_ModelLOD[(int)EnemyType.Jeep_Missile] = Content.Load<Model>(@"Models\smallmissile");
+            m_Model[(int)Trigger.OBJ.JEEP_MISSILE] = Content.Load<Model>(@"Models\smallmissile");
+            m_ModelLOD[(int)Trigger.OBJ.JEEP_MISSILE] = Content.Load<Model>(@"Models\smallmissile");
             
-            m_Model[(int)EnemyType.Stuka2] = Content.Load<Model>(@"Models\stuka2");
-			m_ModelLOD[(int)EnemyType.Stuka2] = Content.Load<Model>(@"Models\stuka_lod");	
+            m_Model[(int)Trigger.OBJ.STUKA2] = Content.Load<Model>(@"Models\stuka2");
+			m_ModelLOD[(int)Trigger.OBJ.STUKA2] = Content.Load<Model>(@"Models\stuka_lod");	
 			
-            m_Model[(int)EnemyType.Heli_Boss] = Content.Load<Model>(@"Models\heliboss");
-            m_ModelLOD[(int)EnemyType.Heli_Boss] = Content.Load<Model>(@"Models\heliboss");
+            m_Model[(int)Trigger.OBJ.HELIBOSS] = Content.Load<Model>(@"Models\heliboss");
+            m_ModelLOD[(int)Trigger.OBJ.HELIBOSS] = Content.Load<Model>(@"Models\heliboss");
             
-            m_Model[(int)EnemyType.Heli_Missile] = Content.Load<Model>(@"Models\sammissile");
-            m_ModelLOD[(int)EnemyType.Heli_Missile] = Content.Load<Model>(@"Models\sammissile");					
+            m_Model[(int)Trigger.OBJ.HBMISSILE] = Content.Load<Model>(@"Models\sammissile");
+            m_ModelLOD[(int)Trigger.OBJ.HBMISSILE] = Content.Load<Model>(@"Models\sammissile");					
 			
-			m_Model[(int)EnemyType.Stuka4] = Content.Load<Model>(@"Models\stuka3");
-			m_ModelLOD[(int)EnemyType.Stuka4] = Content.Load<Model>(@"Models\stuka_lod");	
+			m_Model[(int)Trigger.OBJ.STUKA3] = Content.Load<Model>(@"Models\stuka3");
+			m_ModelLOD[(int)Trigger.OBJ.STUKA3] = Content.Load<Model>(@"Models\stuka_lod");	
 			
-			m_Model[(int)EnemyType.Blimp4] = Content.Load<Model>(@"Models\blimp3");
-			m_ModelLOD[(int)EnemyType.Blimp4] = Content.Load<Model>(@"Models\blimp3");	
+			m_Model[(int)Trigger.OBJ.BLIMP3] = Content.Load<Model>(@"Models\blimp3");
+			m_ModelLOD[(int)Trigger.OBJ.BLIMP3] = Content.Load<Model>(@"Models\blimp3");	
 			
 			
 			// Both DrWeevil types share one model.
-			m_Model[(int)EnemyType.DrWeevil2] = Content.Load<Model>(@"Models\drweevil");
-			m_ModelLOD[(int)EnemyType.DrWeevil2] = Content.Load<Model>(@"Models\drweevil");
+			m_Model[(int)Trigger.OBJ.DRWEEVIL2] = Content.Load<Model>(@"Models\drweevil");
+			m_ModelLOD[(int)Trigger.OBJ.DRWEEVIL2] = Content.Load<Model>(@"Models\drweevil");
 
-			m_Model[(int)EnemyType.WeevilGenerator] = Content.Load<Model>(@"Models\generator");
-			m_ModelLOD[(int)EnemyType.WeevilGenerator] = Content.Load<Model>(@"Models\generator");			
+			m_Model[(int)Trigger.OBJ.WEEVILGENERATOR] = Content.Load<Model>(@"Models\generator");
+			m_ModelLOD[(int)Trigger.OBJ.WEEVILGENERATOR] = Content.Load<Model>(@"Models\generator");			
 			
-			m_Model[(int)EnemyType.WeevilBeam] = Content.Load<Model>(@"Models\weevilbeam");
-			m_ModelLOD[(int)EnemyType.WeevilBeam] = Content.Load<Model>(@"Models\weevilbeam");
+			m_Model[(int)Trigger.OBJ.WEEVILBEAM] = Content.Load<Model>(@"Models\weevilbeam");
+			m_ModelLOD[(int)Trigger.OBJ.WEEVILBEAM] = Content.Load<Model>(@"Models\weevilbeam");
 		}
 	}
 }

@@ -21,13 +21,4 @@ namespace AppNamespace
 		RANDOM_SCALE = 1024,		// a particle's size is m_fScale times 0.5 to 1.5
 		RANDOM_RADIUS = 2048,		// a particle starts anywhere within a scaled half frame of the emitter
 	}
-
-	/// <summary>
-	/// The second name of the particle flag bits (Bullet.cs, BulletManager.cs).
-	/// </summary>
-	public enum ParticleFlags
-	{
-		INVALID = 0,						// no flag bit
-		STRING = (int)ParticleFlag.TEXT,
-	}
 }

@@ -120,11 +120,6 @@ namespace AppNamespace
             DROPIN,
             DYING,
         };
-        public static class PlayerState
-        {
-            // The state a player waits in at the tower before take-off.
-            public const State PLAYER_INIT = State.WAITING_AT_TOWER;
-        }
         public State m_State = State.FRONTEND;
         public Player()
         {

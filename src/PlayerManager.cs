@@ -197,7 +197,7 @@ namespace AppNamespace
         /// </summary>
         public void AlignToLandingTower()
         {
-            Enemy tower = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_LTOWER);
+            Enemy tower = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.TOWER);
             if (tower == null)
                 return;
             for (int i = 0; i < MAX_PLAYERS; i++)

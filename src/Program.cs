@@ -24,19 +24,6 @@ namespace AppNamespace
 		public static LoadSaveManager m_LoadSaveManager;
 
 		/// <summary>
-		/// Other names the enemy code uses for SoundManager.SFX slots.
-		/// </summary>
-		public enum SFX
-		{
-			COIN = SoundManager.SFX.DiveSound,
-			ENEMYFIRE = SoundManager.SFX.BulletSound,
-			ENEMYBEAM = SoundManager.SFX.BeamSound,
-			DEATH = SoundManager.SFX.ExplodeSound,
-			DEATHM = SoundManager.SFX.LargeExplosionSound,
-			CRASH = SoundManager.SFX.GroundExplodeSound
-		}
-
-		/// <summary>
 		/// Creates the game and every manager before Run, so that LoadContent, PostLoadContent and
 		/// Init find them.
 		/// </summary>

@@ -8,15 +8,6 @@ namespace AppNamespace
 	/// </summary>
 	public struct Sound
 	{
-		// Other names the heli boss code uses for SoundManager.SFX slots.
-		public const int THELI = (int)SoundManager.SFX.HeliSound;
-		public const int BOSSB = (int)SoundManager.SFX.FlybySound;
-		public const int WEEVILW = (int)SoundManager.SFX.LaserSound;
-		public const int TANKER = (int)SoundManager.SFX.TankSound;
-		public const int BOOM = (int)SoundManager.SFX.ExplodeSound;
-		public const int BIGBANG = (int)SoundManager.SFX.LargeExplosionSound;
-		public const int POLYS = (int)SoundManager.SFX.BulletSound;
-
 		public SoundEffectInstance[] m_Instance;
 		private int m_Next;
 

@@ -67,10 +67,6 @@ namespace AppNamespace
             END
         };
 
-        // The beeps that open and close a speech bubble.
-        public int SFX_TowerBeep = (int)SFX.SpeechSound;
-        public int SFX_TowerBeepDone = (int)SFX.SpeechEndSound;
-
 
 
         public Sound[] m_Sound;

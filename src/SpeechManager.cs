@@ -615,10 +615,10 @@ namespace AppNamespace
 				m_bEnding = false;
 				m_EndingTime = 0;
 				m_BorderY = 0;
-				Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeep);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.SpeechSound);
 				// The conversation music is started only while the primary player is still in its
 				// start state. Update fades the volume under the same condition.
-				if (Program.m_PlayerManager.GetPrimaryPlayer().m_State == Player.PlayerState.PLAYER_INIT)
+				if (Program.m_PlayerManager.GetPrimaryPlayer().m_State == Player.State.WAITING_AT_TOWER)
 				{
 						MediaPlayer.Play(Program.m_App.m_AnchorsMusic);
 						MediaPlayer.Volume = Program.m_App.m_Options.m_MusicVol;
@@ -664,7 +664,7 @@ namespace AppNamespace
 						// The conversation is cleared 500 ms after this point. The bars shrink and
 						// the music fades meanwhile.
 						m_EndingTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-						Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeepDone);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.SpeechEndSound);
 						return true;
 				}
 
@@ -693,7 +693,7 @@ namespace AppNamespace
 						if (m_BorderY > 0) m_BorderY -= 2;
 						if (m_BorderY < 1) m_BorderY =1;
 						// Fades 0.04 per frame, which is about 25 frames from full volume.
-						if (Program.m_PlayerManager.GetPrimaryPlayer().m_State == Player.PlayerState.PLAYER_INIT)
+						if (Program.m_PlayerManager.GetPrimaryPlayer().m_State == Player.State.WAITING_AT_TOWER)
 								MediaPlayer.Volume -= 0.04f;
 				}
 				Program.m_EnemyManager.ClearAllFlashes();
@@ -726,10 +726,10 @@ namespace AppNamespace
 				{
 					m_bEnding = true;
 					m_EndingTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-					Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeepDone);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.SpeechEndSound);
 					return;
 				}
-				Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeep);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.SpeechSound);
 		}
 
 
@@ -870,7 +870,7 @@ namespace AppNamespace
 				{
 						// The tower speaks from the landing tower if one exists, otherwise from
 						// the UFO.
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_LTOWER);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.TOWER);
 						
 						if (e != null)
 						{
@@ -879,7 +879,7 @@ namespace AppNamespace
 						}
 						else
 						{
-							e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_UFO);
+							e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.TOWER2);
 							if (e != null)
 							{
 									pos = e.GetOffset3D(0,3.1f,0);
@@ -892,41 +892,41 @@ namespace AppNamespace
 
 				if ((SPEECH_DRWEEVIL & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_LASERSHIP);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.DRWEEVIL);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-3,0.5f,0);
 
 						// When both ships exist, the second one found wins.
-						e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_ASTEROIDSHIP);
+						e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.DRWEEVIL2);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-3,0.5f,0);
 				}
 				if ((SPEECH_THELI & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_THELI);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.THELI);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-6,-2,0);
 				}
 				if ((SPEECH_THELI2 & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_THELI2);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.THELI2);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-4,0,0);
 				}
 				if ((SPEECH_JEEPBOSS & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_JEEPBOSS);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.JEEPBOSS);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-1,3,0);
 				}
 				if ((SPEECH_HELIBOSS & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_HELIBOSS);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.HELIBOSS);
 						
 						if (e != null)
 								pos = e.GetOffset3D(-4,0.5f,0);
@@ -934,7 +934,7 @@ namespace AppNamespace
 				// Landing lines sit one unit further right than tower lines on the same object.
 				if ((SPEECH_LANDING & flags) > 0)
 				{
-						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_LTOWER);
+						Enemy e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.TOWER);
 						
 						if (e != null)
 						{
@@ -943,7 +943,7 @@ namespace AppNamespace
 						}
 						else
 						{
-							e = Program.m_EnemyManager.FindObjectByType((int)Enemy.EnemyType.Enemy_UFO);
+							e = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.TOWER2);
 							if (e != null)
 							{
 									pos = e.GetOffset3D(1,3.1f,0);

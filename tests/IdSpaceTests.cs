@@ -55,25 +55,4 @@ public class IdSpaceTests
 			Assert.Contains((int)Trigger.OBJ.RUNWAY, created);
 		});
 	}
-
-	[Fact]
-	public void EverySoundAliasIsASlotThatPlays()
-	{
-		Type[] groups = { typeof(Sound), typeof(Sounds), typeof(Sounds.ID), typeof(Audio.SoundGlobalId), typeof(App.SFXID),
-			typeof(CSoundManager.SFX), typeof(CSoundManager2D.SOUND), typeof(Program.SFX) };
-		f.Run(() =>
-		{
-			foreach (Type g in groups)
-			{
-				int[] ids = g.GetFields(BindingFlags.Public | BindingFlags.Static).Where(x => x.IsLiteral)
-					.Select(x => Convert.ToInt32(x.GetValue(null))).ToArray();
-				Assert.NotEmpty(ids);
-				foreach (int id in ids)
-					Assert.InRange(id, 0, (int)SoundManager.SFX.END - 1);
-				Assert.NotNull(Program.m_SoundManager.Play(ids[0]));
-			}
-			Assert.NotNull(Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeep));
-			Assert.NotNull(Program.m_SoundManager.Play(Program.m_SoundManager.SFX_TowerBeepDone));
-		});
-	}
 }

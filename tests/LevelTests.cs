@@ -79,9 +79,9 @@ public class LevelTests
 
 			sharks[0].TakeDamage(100, -1);
 			sharks[1].TakeDamage(100, -1);
-			Assert.Null(Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.MEDAL));
+			Assert.Null(Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.PICKUP_MEDAL));
 			sharks[2].TakeDamage(100, -1);
-			Assert.NotNull(Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.MEDAL));
+			Assert.NotNull(Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.PICKUP_MEDAL));
 			Program.m_EnemyManager.DeleteAll();
 		});
 	}
