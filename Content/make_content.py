@@ -179,7 +179,7 @@ MODELS.update(sized('background1 background2 background3 background4', (318.0, 2
 LOD_MODELS = ['shark_lod', 'stuka_lod', 'tree1lod']  # shadow casters: no meshes
 # extra bones (name, parent index, translation) and meshes hung on them (name, bone, size)
 BONES = {
-	# The digger holds its mud 0.9 below the bucket (Enemy.8.cs tipOffset), and mud below Y 0 is dead.
+	# The digger holds its mud 0.9 below the bucket (Enemy.DrWeevil2DiggerJeepBoss.cs tipOffset), and mud below Y 0 is dead.
 	'digger': ([('Arm01', 0, (0.5, 1.8, 0)), ('Arm02', 1, (0.6, 0.3, 0)), ('Bucket01', 2, (0.5, -0.3, 0))],
 		[('Bucket01', 3, (0.4, 0.3, 0.4))]),
 	'pinball': ([('pinball', 0, (0, 0, 0.5))], []),
