@@ -714,53 +714,53 @@ namespace AppNamespace
             m_BuyBackground = Content.Load<Texture2D>("Backgrounds/buy");
             m_LevelEndBackground = Content.Load<Texture2D>("Backgrounds/levelend");
 
-            Program.m_SoundManager.Add(6, Content.Load<SoundEffect>("Sounds/ingame/barn_bullet1"));
-            Program.m_SoundManager.Add(7, Content.Load<SoundEffect>("Sounds/ingame/barn_ting1"));
-            Program.m_SoundManager.Add(8, Content.Load<SoundEffect>("Sounds/ingame/barn_ting2"));
-            Program.m_SoundManager.Add(10, Content.Load<SoundEffect>("Sounds/ingame/barn_explode"));
-            Program.m_SoundManager.Add(9, Content.Load<SoundEffect>("Sounds/ingame/barn_groundexplode"));
-            Program.m_SoundManager.Add(11, Content.Load<SoundEffect>("Sounds/ingame/barn_dive"));
-            Program.m_SoundManager.Add(12, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_points"));
-            Program.m_SoundManager.Add(13, Content.Load<SoundEffect>("Sounds/ingame/barn_clang1"));
-            Program.m_SoundManager.Add(14, Content.Load<SoundEffect>("Sounds/ingame/barn_clang2"));
-            Program.m_SoundManager.Add(15, Content.Load<SoundEffect>("Sounds/ingame/barn_hammer_end"));
-            Program.m_SoundManager.Add(16, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_hammer"));
-            Program.m_SoundManager.Add(17, Content.Load<SoundEffect>("Sounds/ingame/barn_medal"));
-            Program.m_SoundManager.Add(18, Content.Load<SoundEffect>("Sounds/ingame/barn_engine"));
-            Program.m_SoundManager.Add(19, Content.Load<SoundEffect>("Sounds/ingame/barn_heli"));
-            Program.m_SoundManager.Add(20, Content.Load<SoundEffect>("Sounds/ingame/barn_cexit"));
-            Program.m_SoundManager.Add(21, Content.Load<SoundEffect>("Sounds/ingame/barn_wmissile"));
-            Program.m_SoundManager.Add(22, Content.Load<SoundEffect>("Sounds/ingame/barn_mudbomb"));
-            Program.m_SoundManager.Add(23, Content.Load<SoundEffect>("Sounds/ingame/barn_tank"));
-            Program.m_SoundManager.Add(24, Content.Load<SoundEffect>("Sounds/ingame/barn_kiting"));
-            Program.m_SoundManager.Add(25, Content.Load<SoundEffect>("Sounds/ingame/barn_speech"));
-            Program.m_SoundManager.Add(26, Content.Load<SoundEffect>("Sounds/ingame/barn_speech_end"));
-            Program.m_SoundManager.Add(27, Content.Load<SoundEffect>("Sounds/ingame/barn_laser"));
-            Program.m_SoundManager.Add(28, Content.Load<SoundEffect>("Sounds/ingame/barn_homer"));
-            Program.m_SoundManager.Add(29, Content.Load<SoundEffect>("Sounds/ingame/missile"));
-            Program.m_SoundManager.Add(30, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_bomb"));
-            Program.m_SoundManager.Add(31, Content.Load<SoundEffect>("Sounds/ingame/ground_hit"));
-            Program.m_SoundManager.Add(32, Content.Load<SoundEffect>("Sounds/ingame/barn_magclang1"));
-            Program.m_SoundManager.Add(33, Content.Load<SoundEffect>("Sounds/ingame/barn_mag"));
-            Program.m_SoundManager.Add(34, Content.Load<SoundEffect>("Sounds/ingame/digger"));
-            Program.m_SoundManager.Add(35, Content.Load<SoundEffect>("Sounds/ingame/mud"));
-            Program.m_SoundManager.Add(36, Content.Load<SoundEffect>("Sounds/ingame/barn_base_explode"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.BulletSound, Content.Load<SoundEffect>("Sounds/ingame/barn_bullet1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Ting1Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_ting1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Ting2Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_ting2"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.ExplodeSound, Content.Load<SoundEffect>("Sounds/ingame/barn_explode"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.GroundExplodeSound, Content.Load<SoundEffect>("Sounds/ingame/barn_groundexplode"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.DiveSound, Content.Load<SoundEffect>("Sounds/ingame/barn_dive"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PickupPointsSound, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_points"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Clang1Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_clang1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Clang2Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_clang2"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.HammerEndSound, Content.Load<SoundEffect>("Sounds/ingame/barn_hammer_end"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.HammerPickupSound, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_hammer"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MedalSound, Content.Load<SoundEffect>("Sounds/ingame/barn_medal"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.EngineSound, Content.Load<SoundEffect>("Sounds/ingame/barn_engine"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.HeliSound, Content.Load<SoundEffect>("Sounds/ingame/barn_heli"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.HeliExitSound, Content.Load<SoundEffect>("Sounds/ingame/barn_cexit"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MissileLaunchSound, Content.Load<SoundEffect>("Sounds/ingame/barn_wmissile"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MudBombSound, Content.Load<SoundEffect>("Sounds/ingame/barn_mudbomb"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.TankSound, Content.Load<SoundEffect>("Sounds/ingame/barn_tank"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.KiTingSound, Content.Load<SoundEffect>("Sounds/ingame/barn_kiting"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.SpeechSound, Content.Load<SoundEffect>("Sounds/ingame/barn_speech"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.SpeechEndSound, Content.Load<SoundEffect>("Sounds/ingame/barn_speech_end"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.LaserSound, Content.Load<SoundEffect>("Sounds/ingame/barn_laser"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.IceCreamSound, Content.Load<SoundEffect>("Sounds/ingame/barn_homer"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MissileSound, Content.Load<SoundEffect>("Sounds/ingame/missile"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PickupBombSound, Content.Load<SoundEffect>("Sounds/ingame/barn_pickup_bomb"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.GroundHitSound, Content.Load<SoundEffect>("Sounds/ingame/ground_hit"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MagnetClangSound, Content.Load<SoundEffect>("Sounds/ingame/barn_magclang1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MagnetSound, Content.Load<SoundEffect>("Sounds/ingame/barn_mag"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.DiggerSound, Content.Load<SoundEffect>("Sounds/ingame/digger"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MudSound, Content.Load<SoundEffect>("Sounds/ingame/mud"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.LargeExplosionSound, Content.Load<SoundEffect>("Sounds/ingame/barn_base_explode"));
 
-            Program.m_SoundManager.Add(37, Content.Load<SoundEffect>("Sounds/ingame/barn_bat1"));
-            Program.m_SoundManager.Add(38, Content.Load<SoundEffect>("Sounds/ingame/barn_bat2"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Bat1Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_bat1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.Bat2Sound, Content.Load<SoundEffect>("Sounds/ingame/barn_bat2"));
 
-            Program.m_SoundManager.Add(39, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbell"));
-            Program.m_SoundManager.Add(40, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbell2"));
-            Program.m_SoundManager.Add(41, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbon1"));
-            Program.m_SoundManager.Add(42, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbon2"));
-            Program.m_SoundManager.Add(43, Content.Load<SoundEffect>("Sounds/ingame/barn_pinedge1"));
-            Program.m_SoundManager.Add(44, Content.Load<SoundEffect>("Sounds/ingame/barn_pinend"));
-            Program.m_SoundManager.Add(45, Content.Load<SoundEffect>("Sounds/ingame/barn_pinrdy"));
-            Program.m_SoundManager.Add(46, Content.Load<SoundEffect>("Sounds/ingame/tractor"));
-            Program.m_SoundManager.Add(47, Content.Load<SoundEffect>("Sounds/ingame/barn_flyby"));
-            Program.m_SoundManager.Add(48, Content.Load<SoundEffect>("Sounds/ingame/beamsound"));
-            Program.m_SoundManager.Add(49, Content.Load<SoundEffect>("Sounds/ingame/barn_dive_player"));
-            Program.m_SoundManager.Add(50, Content.Load<SoundEffect>("Sounds/ingame/barn_engine_start"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballBellSound1, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbell"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballBellSound2, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbell2"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballOnSound1, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbon1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballOnSound2, Content.Load<SoundEffect>("Sounds/ingame/barn_pinbon2"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballEdgeSound, Content.Load<SoundEffect>("Sounds/ingame/barn_pinedge1"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballEndSound, Content.Load<SoundEffect>("Sounds/ingame/barn_pinend"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PinballReadySound, Content.Load<SoundEffect>("Sounds/ingame/barn_pinrdy"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.JeepSound, Content.Load<SoundEffect>("Sounds/ingame/tractor"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.FlybySound, Content.Load<SoundEffect>("Sounds/ingame/barn_flyby"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.BeamSound, Content.Load<SoundEffect>("Sounds/ingame/beamsound"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.PlayerDiveSound, Content.Load<SoundEffect>("Sounds/ingame/barn_dive_player"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.EngineStartSound, Content.Load<SoundEffect>("Sounds/ingame/barn_engine_start"));
 
             m_HammerMusic = Content.Load<Song>("Sounds/Music/music_hammer");
             m_ValkyrieMusic = Content.Load<Song>("Sounds/Music/music_valkyrie");
@@ -773,11 +773,11 @@ namespace AppNamespace
             m_MountainEndMusic = Content.Load<Song>("Sounds/Music/music_mountainend");
             m_EagleMusic = Content.Load<Song>("Sounds/Music/music_eagle");
 
-            Program.m_SoundManager.Add(0, this.Content.Load<SoundEffect>("Sounds/switch5down"));
-            Program.m_SoundManager.Add(1, this.Content.Load<SoundEffect>("Sounds/switch5up"));
-            Program.m_SoundManager.Add(2, this.Content.Load<SoundEffect>("Sounds/select"));
-            Program.m_SoundManager.Add(3, this.Content.Load<SoundEffect>("Sounds/back"));
-            Program.m_SoundManager.Add(4, this.Content.Load<SoundEffect>("Sounds/mapmove"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MenuUpSound, this.Content.Load<SoundEffect>("Sounds/switch5down"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MenuDownSound, this.Content.Load<SoundEffect>("Sounds/switch5up"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MenuSelectSound, this.Content.Load<SoundEffect>("Sounds/select"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MenuBackSound, this.Content.Load<SoundEffect>("Sounds/back"));
+            Program.m_SoundManager.Add((int)SoundManager.SFX.MapMoveSound, this.Content.Load<SoundEffect>("Sounds/mapmove"));
 
             Avatar.Initialize(GraphicsDevice, Content);
 
@@ -880,7 +880,7 @@ namespace AppNamespace
             // On difficulty 4 the whole game step runs a second time each frame, so the world
             // moves at double speed. Anything that counts frames inside Update also advances
             // twice.
-            if (m_Options.m_Difficulty == 4)
+            if (m_Options.m_Difficulty == Options.DIFFICULTY_HARDEST)
                 Update();
 			
 			// Purchase detection only runs after the title screen. A switch from trial to
@@ -1017,7 +1017,7 @@ namespace AppNamespace
 				this.m_SpriteBatch.DrawString(this.m_GameText.mFont, "MISSION COMPLETE!", s, Color.Yellow);
             }
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
 			{
 				if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
 				{
@@ -1297,7 +1297,7 @@ namespace AppNamespace
 
                     // If any joined player's pad disconnects, the game pauses with that player as
                     // the one who paused.
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
                     {
 						if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
 						{
@@ -1988,7 +1988,7 @@ namespace AppNamespace
                 {
                     StopPause();
                     m_RenderPause = false;
-		            Program.m_SoundManager.Play(3);
+		            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
                 }
             }
             else if (m_PauseState == PAUSE_MENU.EXIT_ARE_YOU_SURE)
@@ -1996,7 +1996,7 @@ namespace AppNamespace
                 if (Program.m_PlayerManager.m_Player[m_PauserId].Debounce(Buttons.B))
                 {
 		            m_PauseState = PAUSE_MENU.PAUSED;
-		            Program.m_SoundManager.Play(3);
+		            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
                 }
             }
             else if (m_PauseState == PAUSE_MENU.DROP_OUT_ARE_YOU_SURE)
@@ -2004,7 +2004,7 @@ namespace AppNamespace
                 if (Program.m_PlayerManager.m_Player[m_PauserId].Debounce(Buttons.B))
                 {
 		            m_PauseState = PAUSE_MENU.PAUSED;
-		            Program.m_SoundManager.Play(3);
+		            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
                 }
             }
             else if (m_PauseState == PAUSE_MENU.OPTIONS_INGAME)
@@ -2026,7 +2026,7 @@ namespace AppNamespace
                     MediaPlayer.Volume = (m_Options.m_MusicVol / 100.0f);
                     SoundEffect.MasterVolume = (m_Options.m_SFXVol / 100.0f);
 
-		            Program.m_SoundManager.Play(3);
+		            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
                 }
             }
 
@@ -2081,7 +2081,7 @@ namespace AppNamespace
 							// every quarter second.
 							m_MenuMoveTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 250;
 							m_SubMenuPosition = PAUSED_TOP + (float)(m_SubMenuState - TEXTID.RESUME) * PAUSED_OFFSET;
-                            Program.m_SoundManager.Play(1);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						}
 					}
 					if (UDMotion > 0.9f)
@@ -2095,7 +2095,7 @@ namespace AppNamespace
                             }
 							m_MenuMoveTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 250;
 							m_SubMenuPosition = PAUSED_TOP + (float)(m_SubMenuState - TEXTID.RESUME) * PAUSED_OFFSET;
-                            Program.m_SoundManager.Play(0);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
 						}
 					}
 				}
@@ -2111,7 +2111,7 @@ namespace AppNamespace
 							m_SubMenuState = m_SubMenuState + 1;
 							m_MenuMoveTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 250;
 							m_SubMenuPosition = OPTIONS_TOP + (float)(m_SubMenuState - TEXTID.INGAME_MUSIC_VOL) * Options.OPTIONS_OFFSET;
-                            Program.m_SoundManager.Play(1);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						}
 					}
 					if (UDMotion > 0.9f)
@@ -2121,7 +2121,7 @@ namespace AppNamespace
 							m_SubMenuState = m_SubMenuState - 1;
 							m_MenuMoveTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 250;
 							m_SubMenuPosition = OPTIONS_TOP + (float)(m_SubMenuState - TEXTID.INGAME_MUSIC_VOL) * Options.OPTIONS_OFFSET;
-                            Program.m_SoundManager.Play(0);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
 						}
 					}
 				}
@@ -2149,7 +2149,7 @@ namespace AppNamespace
                             if (m_Options.m_SFXVol > 0)
                             {
                                 m_Options.m_SFXVol--;
-		                        Program.m_SoundManager.Play(1);
+		                        Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
                             }
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 40;
 							SoundEffect.MasterVolume = (m_Options.m_SFXVol / 100.0f);
@@ -2158,24 +2158,24 @@ namespace AppNamespace
 						{
 							m_Options.m_bVibration = !m_Options.m_bVibration;
 							m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-		                    Program.m_SoundManager.Play(1);
+		                    Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						}
                         if (m_SubMenuState == TEXTID.INGAME_SPEECH)
                         {
                             Program.m_SpeechManager.m_DoSpeech = !Program.m_SpeechManager.m_DoSpeech;
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-                            Program.m_SoundManager.Play(0);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
                         }
                         if (m_SubMenuState == TEXTID.INGAME_DIFFICULTY)
                         {
                             // Difficulty is kept in 1 to 4. Update runs twice per frame at 4, and
                             // GiveMedal and DifficultyScoreMultiplier key off the same range.
-                            if (m_Options.m_Difficulty > 1)
+                            if (m_Options.m_Difficulty > Options.DIFFICULTY_EASY)
                             {
                                 m_Options.m_Difficulty--;
                             }
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-                            Program.m_SoundManager.Play(0);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
                         }
 					}
 					if (LRMotion > 0.9f)
@@ -2194,7 +2194,7 @@ namespace AppNamespace
                             if (m_Options.m_SFXVol < 100)
                             {
                                 m_Options.m_SFXVol++;
-		                        Program.m_SoundManager.Play(1);
+		                        Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
                             }
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 40;
 							SoundEffect.MasterVolume = (m_Options.m_SFXVol / 100.0f);
@@ -2203,22 +2203,22 @@ namespace AppNamespace
 						{
 							m_Options.m_bVibration = !m_Options.m_bVibration;
 							m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-		                    Program.m_SoundManager.Play(1);
+		                    Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						}
                         if (m_SubMenuState == TEXTID.INGAME_SPEECH)
                         {
                             Program.m_SpeechManager.m_DoSpeech = !Program.m_SpeechManager.m_DoSpeech;
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-                            Program.m_SoundManager.Play(1);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
                         }
                         if (m_SubMenuState == TEXTID.INGAME_DIFFICULTY)
                         {
-                            if (m_Options.m_Difficulty < 4)
+                            if (m_Options.m_Difficulty < Options.DIFFICULTY_HARDEST)
                             {
                                 m_Options.m_Difficulty++;
                             }
                             m_Options.m_ValueRepeatTime = (float)m_GameTime.TotalGameTime.TotalMilliseconds + 500;
-                            Program.m_SoundManager.Play(0);
+                            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
                         }
 					}
 				}
@@ -2238,7 +2238,7 @@ namespace AppNamespace
 
         private void OnPauseSelectPressed()
         {
-            Program.m_SoundManager.Play(2);
+            Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 
             if (m_PauseState == PAUSE_MENU.PAUSED)
             {
@@ -2561,7 +2561,7 @@ namespace AppNamespace
 
                 int i;
                 
-                for (i = 0; i < 4; i++)
+                for (i = 0; i < PlayerManager.MAX_PLAYERS; i++)
                 {
 					if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
 					{
@@ -2569,7 +2569,7 @@ namespace AppNamespace
 					}
                 }
 
-                for (i = 0; i < 256; i++)
+                for (i = 0; i < EnemyManager.MAX_ENEMIES; i++)
                 {
                     if (Program.m_EnemyManager.m_Enemy[i].m_Id != -1 && Program.m_EnemyManager.m_Enemy[i].m_ModelLOD != null && Program.m_EnemyManager.m_Enemy[i].m_bCastShadows)
                     {
@@ -2613,7 +2613,7 @@ namespace AppNamespace
 
             // Layer 1 enemies are drawn behind the particles. Layer 0 enemies and players are
             // drawn in front.
-            for (int i = 0; i < 256; i++)
+            for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
             {
                 if (Program.m_EnemyManager.m_Enemy[i].m_Id != -1 && Program.m_EnemyManager.m_Enemy[i].m_Layer == 1)
                 {
@@ -2629,14 +2629,14 @@ namespace AppNamespace
 			if (m_bCelShaded)
 			{
 				// Draw the enemies
-				for (int i = 0; i < 256; i++)
+				for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
 				{
                     if (Program.m_EnemyManager.m_Enemy[i].m_Id != -1 && Program.m_EnemyManager.m_Enemy[i].m_Layer == 0)
 					{
 						DrawModelCelShaded(Program.m_EnemyManager.m_Enemy[i], s);
 					}
 				}
-				for (int i = 0; i < 4; i++)
+				for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
 				{
 					if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
 					{
@@ -2895,7 +2895,7 @@ namespace AppNamespace
             // The count resets to 0 when a life is given.
             int target = 20;
 
-            if (m_Options.m_Difficulty == 1)
+            if (m_Options.m_Difficulty == Options.DIFFICULTY_EASY)
                 target = 10;
             else if (m_Options.m_Difficulty >= 3)
                 target = 30;
@@ -2905,7 +2905,7 @@ namespace AppNamespace
                 m_Lives++;
                 m_Medals = 0;
                 CreateExtraLifeEmitter();
-                Program.m_SoundManager.Play(24);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.KiTingSound);
             }
         }
 
