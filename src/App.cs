@@ -1838,9 +1838,8 @@ namespace AppNamespace
 
             if (m_HintTimer < elapsedTime)
             {
-                // SCREEN_TOP_EDGE is 10, so a hint stays on screen for 10 seconds after its timer
-                // expires.
-                m_ShowHintTime = elapsedTime + SCREEN_TOP_EDGE;
+                // A hint stays on screen for 10 seconds after its timer expires.
+                m_ShowHintTime = elapsedTime + 10.0f;
                 m_HintTimer = 0.0f;
             }
         }
@@ -2872,7 +2871,7 @@ namespace AppNamespace
 		public void DrawMenuPlane(Vector2 pos)
 		{
 			pos.X = pos.X - 78;
-			pos.Y = pos.Y - App.SCREEN_TOP_EDGE;
+			pos.Y = pos.Y - 10.0f;
 			// The sprite sheet is MENUPLANE_FRAMES (16) frames wide. A frame advances every 4
 			// draws, so the full loop takes 64 calls.
 			Rectangle source = new Rectangle(m_MenuPlaneFrame * (m_MenuPlaneTexture.Width / MENUPLANE_FRAMES), 0, (m_MenuPlaneTexture.Width / MENUPLANE_FRAMES), m_MenuPlaneTexture.Height);
@@ -2911,15 +2910,14 @@ namespace AppNamespace
 
         public void CreateExtraLifeEmitter()
         {
-            // WAR_CLANGER_BPM (600) is used here only as a screen Y position.
-            Vector2 p = new Vector2(550, WAR_CLANGER_BPM);
+            Vector2 p = new Vector2(550, 600.0f);
             EmitterDef shockwaveEmitter = new EmitterDef();
             shockwaveEmitter.m_Acceleration = new Vector2(0, 0.2f);	// accel
             shockwaveEmitter.m_fFrameRate = 0.0333f;
             shockwaveEmitter.m_fLife = 5000;	// life time
             shockwaveEmitter.m_Friction = new Vector2(1, 1);	// decreases as it comes out.. set to 1 here cos its a burst
             shockwaveEmitter.m_Image = null;
-            shockwaveEmitter.m_fRate = SCREEN_TOP_EDGE;	// rate for generating particles
+            shockwaveEmitter.m_fRate = 10.0f;	// rate for generating particles
             shockwaveEmitter.m_NumFrames = 0;
             shockwaveEmitter.m_NumParticles = 10;
             shockwaveEmitter.m_Origin = new Vector2(0, 0);	// don't know, some sort of offset
