@@ -622,10 +622,10 @@ namespace AppNamespace
 		private void SignedInGamer_SignedOut(object sender, SignedOutEventArgs e)
 		{
 			// When a profile signs out, the avatar of the player on that pad is dropped.
-			int padId =  Program.m_PlayerManager.GetPlayerExistsWithPad(e.Gamer.PlayerIndex);
-			if (padId != -1)
+			int playerId =  Program.m_PlayerManager.GetPlayerExistsWithPad(e.Gamer.PlayerIndex);
+			if (playerId != -1)
 			{
-				Program.m_PlayerManager.m_Player[padId].m_Avatar = null;
+				Program.m_PlayerManager.m_Player[playerId].m_Avatar = null;
 			}
 		}
 
@@ -2301,7 +2301,6 @@ namespace AppNamespace
         {
             this.m_SpriteBatch.Begin();
             Color c = new Color((byte)0, (byte)0, (byte)0, (byte)200);
-            Rectangle rect = new Rectangle(0, 0, 32, 32);
             Rectangle dest = new Rectangle(640, 360, BackBufferWidth, BackBufferHeight);
             // The 1280x720 box is drawn at the centre (640,360) with a texture origin of (8,8), so
             // the dim overlay is offset rather than covering exactly the screen.
@@ -2542,9 +2541,9 @@ namespace AppNamespace
 			// target, using their LOD models.
 			if (m_bShadows)
 			{
-				GraphicsDevice server = this.graphics.GraphicsDevice;
-				server.BlendState = BlendState.Opaque;
-				server.DepthStencilState = DepthStencilState.Default;
+				GraphicsDevice device = this.graphics.GraphicsDevice;
+				device.BlendState = BlendState.Opaque;
+				device.DepthStencilState = DepthStencilState.Default;
 
 				//
 				// Render into the shadow target, which has its own depth buffer
@@ -2622,8 +2621,7 @@ namespace AppNamespace
             m_SpriteBatch.Begin();
             Program.m_ParticleManager.Render();
             m_SpriteBatch.End();
-            GraphicsDevice rs2 = this.graphics.GraphicsDevice;
-            rs2.DepthStencilState = DepthStencilState.Default;
+            rs.DepthStencilState = DepthStencilState.Default;
 
 			if (m_bCelShaded)
 			{
@@ -2682,10 +2680,10 @@ namespace AppNamespace
 				{
 					effect.CurrentTechnique = effect.Techniques[effectTechniqueName];
 
-                    Vector3 rotationvec = Vector3.Zero;
-					rotationvec.X = gameobject.m_Position.X + gameobject.m_ShakeVec.X;
-					rotationvec.Y = gameobject.m_Position.Y + gameobject.m_ShakeVec.Y;
-                    rotationvec.Z = gameobject.m_ZDistance;
+                    Vector3 translation = Vector3.Zero;
+					translation.X = gameobject.m_Position.X + gameobject.m_ShakeVec.X;
+					translation.Y = gameobject.m_Position.Y + gameobject.m_ShakeVec.Y;
+                    translation.Z = gameobject.m_ZDistance;
 
                     float angleZ = gameobject.m_Rotation.Z;
 
@@ -2717,7 +2715,7 @@ namespace AppNamespace
                     // be skewed.
                     Matrix wm = mx * bones[mesh.ParentBone.Index] * 
 								Matrix.CreateFromYawPitchRoll(angleY, angleX, angleZ) *
-                                Matrix.CreateScale(gameobject.m_fScale) * Matrix.CreateTranslation(rotationvec);
+                                Matrix.CreateScale(gameobject.m_fScale) * Matrix.CreateTranslation(translation);
 
 					// The world position of the Bucket01 mesh is exposed in m_BonePos for other
 					// code to track.
@@ -2829,10 +2827,10 @@ namespace AppNamespace
 			Matrix[] bones = gameobject.m_Transforms;
 			foreach (ModelMesh mesh in gameobject.m_ModelLOD.Meshes)
 			{
-				Vector3 rotationvec = Vector3.Zero;
-				rotationvec.X = gameobject.m_Position.X + gameobject.m_ShakeVec.X;
-				rotationvec.Y = gameobject.m_Position.Y + gameobject.m_ShakeVec.Y;
-				rotationvec.Z = gameobject.m_ZDistance;
+				Vector3 translation = Vector3.Zero;
+				translation.X = gameobject.m_Position.X + gameobject.m_ShakeVec.X;
+				translation.Y = gameobject.m_Position.Y + gameobject.m_ShakeVec.Y;
+				translation.Z = gameobject.m_ZDistance;
 
 				float angleZ = gameobject.m_Rotation.Z;
 
@@ -2851,7 +2849,7 @@ namespace AppNamespace
 
 				Matrix wm = mx * bones[mesh.ParentBone.Index] *
 							Matrix.CreateFromYawPitchRoll(angleY, gameobject.m_Rotation.X, angleZ) *
-							Matrix.CreateScale(gameobject.m_fScale) * Matrix.CreateTranslation(rotationvec);
+							Matrix.CreateScale(gameobject.m_fScale) * Matrix.CreateTranslation(translation);
 
 				SHAD_effect.Parameters["World"].SetValue(wm);
 				SHAD_effect.Parameters["LightViewProj"].SetValue(SHAD_lightViewProjection);
