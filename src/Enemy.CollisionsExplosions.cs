@@ -147,7 +147,7 @@ namespace AppNamespace
                 return;
 
             // Scans all 256 slots of the enemy pool. A slot with m_Id of -1 is empty.
-            for (i = 0; i < 256; i++)
+            for (i = 0; i < EnemyManager.MAX_ENEMIES; i++)
             {
                 // Enemies of the same type never hit each other. Because of this rule the enemy
                 // also never tests against itself.
@@ -241,7 +241,7 @@ namespace AppNamespace
                     // speed.
                     m_Velocity = m_Position - Program.m_EnemyManager.m_Enemy[otherId].m_Position;
                     m_Velocity = Vector2.Normalize(m_Velocity);
-                    m_Velocity *= 0.4f;
+                    m_Velocity *= PBALL_VEL;
 
                     // m_NumBursts goes up by exactly one per hit, so each equality test below
                     // fires once per ball.

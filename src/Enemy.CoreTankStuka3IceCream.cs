@@ -521,7 +521,7 @@ namespace AppNamespace
             m_Position.Y = 0;
             m_ZDistance = -14;
             m_Rotation.Y = (float)Math.PI * 0.5f;
-            m_Velocity = new Vector2(-0.0175f, 0);
+            m_Velocity = new Vector2(TANK_VELX, 0);
             m_Roll = 0;
 
             m_Health = 199;
@@ -557,19 +557,19 @@ namespace AppNamespace
                 int bulletType;
 
                 // A free tank fires enemy bullets from a fixed offset. A tank held by a magnet
-                // fires bullet type 1001 with the magnet as owner, and its muzzle offset is
+                // fires BULLET_TYPE_TANK_MAGNET with the magnet as owner, and its muzzle offset is
                 // rotated with the turret so that the shots follow the tank's tilt.
                 if (m_AttachedToMagnet == -1)
                 {
                     pos = new Vector2(m_ScreenPos.X - 95, m_ScreenPos.Y - 115);
-                    bulletType = 7;
+                    bulletType = (int)Trigger.OBJ.TANK_LEFT;
                 }
                 else
                 {
                     pos = Vector2.Transform(new Vector2(-95, -115), turretRot);
                     pos.X += m_ScreenPos.X;
                     pos.Y += m_ScreenPos.Y;
-                    bulletType = 1001;
+                    bulletType = BulletManager.BULLET_TYPE_TANK_MAGNET;
                     texture = Program.m_App.m_BulletTexture;
                 }
 
@@ -580,11 +580,11 @@ namespace AppNamespace
                     Vector2 shotVel = vel;
                     if (m_Spread == 1)
                     {
-                        shotVel.X -= 0.1f;
+                        shotVel.X -= TANK_BULLET_SPREAD;
                     }
                     else if (m_Spread == 2)
                     {
-                        shotVel.X += 0.1f;
+                        shotVel.X += TANK_BULLET_SPREAD;
                     }
 
                     Program.m_BulletManager.Create(bulletType, texture, pos, shotVel, m_AttachedToMagnet);
@@ -639,7 +639,7 @@ namespace AppNamespace
 
             }
             // The model flashes on every hit, including hits on an already dying tank.
-            m_FlashModel = 3;
+            m_FlashModel = NumFlashFrames;
 
             return true;
         }
@@ -676,7 +676,7 @@ namespace AppNamespace
                 Vector2 pos = new Vector2(m_ScreenPos.X - 100, m_ScreenPos.Y + 100);
                 Vector2 vel = new Vector2(-1.2f, 0);
 
-                Program.m_BulletManager.Create(55, Program.m_App.m_LaserTexture, pos, vel, -1);
+                Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP2, Program.m_App.m_LaserTexture, pos, vel, -1);
                 m_NextFire = tickCount + 1000;
                 Program.m_BulletManager.CreateZapEmitter(pos);
                 Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
@@ -760,7 +760,7 @@ namespace AppNamespace
                     Vector2 pos = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                     Vector2 vel = new Vector2(v1, v2);
 
-                    Program.m_BulletManager.Create(84, Program.m_App.m_Bullet2Texture, pos, vel, -1);
+                    Program.m_BulletManager.Create((int)Trigger.OBJ.STUKA3, Program.m_App.m_Bullet2Texture, pos, vel, -1);
                     Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                     m_bBulletDone = true;
                 }
@@ -846,7 +846,7 @@ namespace AppNamespace
 
             int numPlayers = 0;
             // Only the four player slots are counted.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
             {
                 if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
                 {
@@ -859,9 +859,9 @@ namespace AppNamespace
             if (Program.m_PlayerManager.m_Player[targetNum].m_Id != -1)
             {
                 // The velocity is calculated to reach the chosen player's position, using the 90
-                // and 0.002 passed in. If the chosen slot is empty, a fixed lob to the left is
+                // and ICECREAM_GRAVITY passed in. If the chosen slot is empty, a fixed lob to the left is
                 // used instead.
-                m_Velocity = Util.CalcVelocityReq(m_Position, Program.m_PlayerManager.m_Player[targetNum].m_Position, 90, 0.002f);
+                m_Velocity = Util.CalcVelocityReq(m_Position, Program.m_PlayerManager.m_Player[targetNum].m_Position, 90, ICECREAM_GRAVITY);
 
             }
             else
@@ -1015,7 +1015,7 @@ namespace AppNamespace
                     return;
                 
             }
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
             {
                 if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
                 {

@@ -324,7 +324,7 @@ namespace AppNamespace
             // The partner is created 250 pixels below this one on screen, then placed 3 units
             // lower in world space and linked back by id, so each half can reach the other through
             // m_LinkId.
-            m_LinkId = Program.m_EnemyManager.Create(18, -1, RabPos, -1, -1);
+            m_LinkId = Program.m_EnemyManager.Create((int)Trigger.OBJ.THELI2, -1, RabPos, -1, -1);
 
             Program.m_EnemyManager.m_Enemy[m_LinkId].m_Velocity = new Vector2(THELI_VELX, 0.0f);
             // One step nearer in Z than the main body so the two halves do not draw at the same
@@ -369,9 +369,9 @@ namespace AppNamespace
                             m_Velocity.X = 0.0f;
                             Program.m_EnemyManager.m_Enemy[m_LinkId].m_Velocity.X = 0.0f;
 
-                            if (!Program.m_SpeechManager.m_ConvEnded[5])
+                            if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_Enter])
                             {
-                                Program.m_SpeechManager.StartConversation(5);
+                                Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L2_THeli_Enter);
                             }
 
                             // Always true at this point; the state only changes here, once the
@@ -524,10 +524,10 @@ namespace AppNamespace
 
                     case THELI_FIRE:
                         // Returns rather than breaks, so the rotation update and the death check
-                        // are skipped until conversation 6 has ended.
-                        if (!Program.m_SpeechManager.m_ConvEnded[6])
+                        // are skipped until Conv_L2_THeli_Fire has ended.
+                        if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_Fire])
                         {
-                            Program.m_SpeechManager.StartConversation(6);
+                            Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L2_THeli_Fire);
                             return;
                         }
 
@@ -572,12 +572,12 @@ namespace AppNamespace
                             if (m_RabFire)
                             {
                                 bpos = new Vector2(m_ScreenPos.X - 100, m_ScreenPos.Y + 50);
-                                Program.m_BulletManager.Create(18, Program.m_App.m_LaserTexture, bpos, bvel, -1);
+                                Program.m_BulletManager.Create((int)Trigger.OBJ.THELI2, Program.m_App.m_LaserTexture, bpos, bvel, -1);
                             }
                             else
                             {
                                 bpos = new Vector2(Program.m_EnemyManager.m_Enemy[m_LinkId].m_ScreenPos.X - 100, Program.m_EnemyManager.m_Enemy[m_LinkId].m_ScreenPos.Y + 50);
-                                Program.m_BulletManager.Create(17, Program.m_App.m_LaserTexture, bpos, bvel, -1);
+                                Program.m_BulletManager.Create((int)Trigger.OBJ.THELI, Program.m_App.m_LaserTexture, bpos, bvel, -1);
                             }
 
                             m_NextBullet = time + 100.0f;
@@ -585,17 +585,16 @@ namespace AppNamespace
                             Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
                         }
 
-                        // Status 6 is THELI_FIRE_ENDING.
                         if (m_Health < 2500)
                         {
-                            m_Status = 6;
+                            m_Status = THELI_FIRE_ENDING;
                         }
 
                         break;
 
                     // Moves this body up to 7.0 and the partner down to 4.0; moved reaches 2 only
                     // when both have stopped in the same frame.
-                    case 6:
+                    case THELI_FIRE_ENDING:
                         int moved = 0;
 
                         if (m_Position.Y < THELI_LASER_BOTTOM + 3.0f)
@@ -620,16 +619,17 @@ namespace AppNamespace
 
                         if (moved > 1)
                         {
-                            // StartConversation is called each frame until conversation 7 has
-                            // ended; only after that are the catapults made.
-                            if (!Program.m_SpeechManager.m_ConvEnded[7])
+                            // StartConversation is called each frame until
+                            // Conv_L2_THeli_Deploy_Ice_Cream has ended; only after that are the
+                            // catapults made.
+                            if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_Deploy_Ice_Cream])
                             {
-                                Program.m_SpeechManager.StartConversation(7);
+                                Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L2_THeli_Deploy_Ice_Cream);
                             }
                             else
                             {
                                 m_Status = THELI_FLING;
-                                m_Catapult1Id = Program.m_EnemyManager.Create(90, -1, Vector2.Zero, -1, -1);
+                                m_Catapult1Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.CATAPULT, -1, Vector2.Zero, -1, -1);
                                 // Each catapult copies the position and depth of the half it
                                 // belongs to; the first one starts with a quarter-turn roll, so
                                 // its first swing is shorter.
@@ -637,7 +637,7 @@ namespace AppNamespace
                                 Program.m_EnemyManager.m_Enemy[m_Catapult1Id].m_ZDistance = m_ZDistance;
                                 m_NextFire = time + BEAM_ON_TIME;
 
-                                m_Catapult2Id = Program.m_EnemyManager.Create(90, -1, Vector2.Zero, -1, -1);
+                                m_Catapult2Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.CATAPULT, -1, Vector2.Zero, -1, -1);
                                 Program.m_EnemyManager.m_Enemy[m_Catapult2Id].m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position;
                                 Program.m_EnemyManager.m_Enemy[m_Catapult2Id].m_ZDistance = Program.m_EnemyManager.m_Enemy[m_LinkId].m_ZDistance;
 
@@ -649,14 +649,14 @@ namespace AppNamespace
 
                         break;
 
-                    // Status 7 is THELI_FLING. m_NextFire and m_NextBullet are reused here as
+                    // m_NextFire and m_NextBullet are reused here as
                     // swing timers for catapult 1 and 2.
-                    case 7:
+                    case THELI_FLING:
 
 
-                        if (!Program.m_SpeechManager.m_ConvEnded[8])
+                        if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_Ice_Cream])
                         {
-                            Program.m_SpeechManager.StartConversation(8);
+                            Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L2_THeli_Ice_Cream);
                             break;
                         }
 
@@ -703,7 +703,7 @@ namespace AppNamespace
                         if ((m_Ice1Id == -1) ||
                             ((m_Ice1Id != -1) && (Program.m_EnemyManager.m_Enemy[m_Ice1Id].m_Id == -1)))
                         {
-                            m_Ice1Id = Program.m_EnemyManager.Create(91, -1, pos, -1, -1);
+                            m_Ice1Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.ICECREAM, -1, pos, -1, -1);
                             Program.m_EnemyManager.m_Enemy[m_Ice1Id].m_ZDistance = m_ZDistance;
                             m_NextFire = time + 1000.0f;
                         }
@@ -714,7 +714,7 @@ namespace AppNamespace
                         if ((m_Ice2Id == -1) ||
                             ((m_Ice2Id != -1) && (Program.m_EnemyManager.m_Enemy[m_Ice2Id].m_Id == -1)))
                         {
-                            m_Ice2Id = Program.m_EnemyManager.Create(91, -1, pos, -1, -1);
+                            m_Ice2Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.ICECREAM, -1, pos, -1, -1);
                             Program.m_EnemyManager.m_Enemy[m_Ice2Id].m_ZDistance = m_ZDistance;
                             m_NextBullet = time + 1000.0f;
                         }
@@ -786,10 +786,10 @@ namespace AppNamespace
                         break;
 
                     case THELI_LEAVE:
-                        if (!Program.m_SpeechManager.m_ConvEnded[9])
+                        if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_End])
                         {
-                            Program.m_SpeechManager.StartConversation(9);
-                            // The explosions, score and deletion below wait for conversation 9 to
+                            Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L2_THeli_End);
+                            // The explosions, score and deletion below wait for Conv_L2_THeli_End to
                             // end; the check at the bottom is then always true.
                             return;
                         }
@@ -803,7 +803,7 @@ namespace AppNamespace
                         Program.m_EnemyManager.m_Enemy[m_LinkId].CreateLargeExplosionBranches();
                         Program.m_App.m_Bloom.StartCaughtFlyEffect();
 
-                        if (Program.m_SpeechManager.m_ConvEnded[9])
+                        if (Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L2_THeli_End])
                         {
                             // Adds a 75000 bonus and ends the level, then removes both halves and
                             // both catapults in one frame.
@@ -946,17 +946,17 @@ namespace AppNamespace
                 bpos = new Vector2(m_ScreenPos.X - 100, m_ScreenPos.Y + 100);
                 bvel = new Vector2(PINBALL_BALLVELX, 0.0f);
 
-                Program.m_BulletManager.Create(83, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
+                Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
                 // Three bullets at -0.2 X with Y speeds of 0, -0.1 and 0.1 make the three-way
                 // spread; -0.1 comes from STUKA3_VELX.
                 bvel = new Vector2(PINBALL_BALLVELX, STUKA3_VELX);
 
-                Program.m_BulletManager.Create(83, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
+                Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
                 bvel = new Vector2(PINBALL_BALLVELX, 0.1f);
 
-                Program.m_BulletManager.Create(83, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
+                Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
                 m_NextFire = time + 1000.0f;
                 CreateBlimpFireEmitter(bpos + new Vector2(-50.0f, 60.0f));
