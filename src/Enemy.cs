@@ -402,9 +402,8 @@ namespace AppNamespace
                                 CreateChargeEmitter();
                                 Program.m_SoundManager.Play((int)SoundManager.SFX.FlybySound);
 
-                                // The shake amount reuses JEEPBOSS_VELX, which is 0.25, and lasts
-                                // 1000 ms.
-                                SetShake(JEEPBOSS_VELX, 1000.0f);
+                                // The shake amount is 0.25 and lasts 1000 ms.
+                                SetShake(0.25f, 1000.0f);
                                 m_SubStatus = THELI_CHARGING;
 
                                 break;
@@ -432,7 +431,7 @@ namespace AppNamespace
                                 // partner's shake amount rises by 0.002 a frame; after 50 frames
                                 // it is 0.1.
                                 m_fShake++;
-                                Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(m_fShake * ICECREAM_GRAVITY, 100.0f);
+                                Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(m_fShake * 0.002f, 100.0f);
 
                                 if (m_ScreenPos.X >= SCREEN_RIGHT)
                                 {
@@ -447,7 +446,7 @@ namespace AppNamespace
                                         m_Status = THELI_FIRE;
 
                                         // start firing
-                                        m_NextFire = time + BEAM_ON_TIME;
+                                        m_NextFire = time + 3000.0f;
                                         // The halves move apart vertically at opposite speeds;
                                         // THELI_FIRE then bounces each one between 4.0 and 8.5.
                                         m_Velocity.Y = 0.07f;
@@ -483,7 +482,7 @@ namespace AppNamespace
                                 Program.m_EnemyManager.m_Enemy[m_LinkId].CreateChargeEmitter();
                                 Program.m_SoundManager.Play((int)SoundManager.SFX.FlybySound);
 
-                                Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(JEEPBOSS_VELX, 1000.0f);
+                                Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(0.25f, 1000.0f);
                                 m_SubStatus = THELI_CHARGING;
 
                                 break;
@@ -506,7 +505,7 @@ namespace AppNamespace
 
                             case THELI_RETURNING:
                                 m_fShake++;
-                                SetShake(m_fShake * ICECREAM_GRAVITY, 100.0f);
+                                SetShake(m_fShake * 0.002f, 100.0f);
 
                                 if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_ScreenPos.X >= SCREEN_RIGHT)
                                 {
@@ -549,14 +548,14 @@ namespace AppNamespace
                             Program.m_EnemyManager.m_Enemy[m_LinkId].m_Velocity.Y = VERT_MOVE_SPEED;
                         }
 
-                        // Every BEAM_ON_TIME (3000 ms) a new burst of 8 lasers starts, 100 ms
+                        // Every 3000 ms a new burst of 8 lasers starts, 100 ms
                         // apart, and the source swaps between the two halves.
                         if (m_NextFire < time)
                         {
                             m_NumBullets = 8;
                             m_NextBullet = time + 100.0f;
                             m_NumBursts++;
-                            m_NextFire = time + BEAM_ON_TIME;
+                            m_NextFire = time + 3000.0f;
                             m_RabFire = !m_RabFire;
                         }
 
@@ -635,7 +634,7 @@ namespace AppNamespace
                                 // its first swing is shorter.
                                 Program.m_EnemyManager.m_Enemy[m_Catapult1Id].m_Position = m_Position;
                                 Program.m_EnemyManager.m_Enemy[m_Catapult1Id].m_ZDistance = m_ZDistance;
-                                m_NextFire = time + BEAM_ON_TIME;
+                                m_NextFire = time + 3000.0f;
 
                                 m_Catapult2Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.CATAPULT, -1, Vector2.Zero, -1, -1);
                                 Program.m_EnemyManager.m_Enemy[m_Catapult2Id].m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position;
@@ -719,8 +718,7 @@ namespace AppNamespace
                             m_NextBullet = time + 1000.0f;
                         }
 
-                        // The Z part reuses STUKA3_VELX, which is -0.1.
-                        Vector3 offset = new Vector3(0.0f, 1.5f, STUKA3_VELX);
+                        Vector3 offset = new Vector3(0.0f, 1.5f, -0.1f);
 
                         // While its catapult swings, the projectile rides a point 1.5 units up,
                         // turned by the catapult's rotation; when the swing ends it is no longer
@@ -944,17 +942,17 @@ namespace AppNamespace
                 Vector2 bvel;
 
                 bpos = new Vector2(m_ScreenPos.X - 100, m_ScreenPos.Y + 100);
-                bvel = new Vector2(PINBALL_BALLVELX, 0.0f);
+                bvel = new Vector2(-0.2f, 0.0f);
 
                 Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
                 // Three bullets at -0.2 X with Y speeds of 0, -0.1 and 0.1 make the three-way
-                // spread; -0.1 comes from STUKA3_VELX.
-                bvel = new Vector2(PINBALL_BALLVELX, STUKA3_VELX);
+                // spread.
+                bvel = new Vector2(-0.2f, -0.1f);
 
                 Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
-                bvel = new Vector2(PINBALL_BALLVELX, 0.1f);
+                bvel = new Vector2(-0.2f, 0.1f);
 
                 Program.m_BulletManager.Create((int)Trigger.OBJ.BLIMP3, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 
