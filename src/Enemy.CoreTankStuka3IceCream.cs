@@ -634,8 +634,8 @@ namespace AppNamespace
 
                 // The death spin is between -0.1 and 0.099 radians per frame, and the heading is
                 // jittered by up to ±0.3 radians.
-                m_fDeathRotation = ((float)(Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
-                m_Rotation.Y = (float)Math.PI * 0.5f + (float)(Program.m_App.m_Rand.Next(-30, 30)) * 0.01f;
+                m_fDeathRotation = Program.m_App.m_Rand.Next(-100, 100) * 0.001f;
+                m_Rotation.Y = (float)Math.PI * 0.5f + Program.m_App.m_Rand.Next(-30, 30) * 0.01f;
 
             }
             // The model flashes on every hit, including hits on an already dying tank.
@@ -774,12 +774,12 @@ namespace AppNamespace
         {
             // Banking fades out as the plane nears the crash height of 0.9. At 0.9 the bank is
             // zero, and from 1.9 upward it is full.
-            float rollRot = m_Position.Y - 0.9f;
+            float heightAboveCrash = m_Position.Y - 0.9f;
             float bankRot;
 
             if (!m_bDying)
             {
-                float upFactor = Math.Min(1, rollRot);
+                float upFactor = Math.Min(1, heightAboveCrash);
                 bankRot = (float)Math.Sin(m_Roll) * 0.3f * upFactor;
                 m_Roll += 0.08335f;
                 m_Rotation.Z = bankRot;
