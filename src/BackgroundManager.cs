@@ -48,7 +48,7 @@ namespace AppNamespace
             m_Background[1].m_Position.X -= Program.m_App.m_ScrollSpeed;
        
             // Running off screen (to the left)
-            if (m_Background[0].m_Position.X < -318)
+            if (m_Background[0].m_Position.X < -TILE_SIZE)
             {
                 m_Background[0].m_Position.X = 0;
                 m_Background[1].m_Position.X = TILE_SIZE;

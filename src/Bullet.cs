@@ -270,8 +270,8 @@ namespace AppNamespace
 
         private void CheckEnemyCollision()
         {
-            // Scans 256 enemy slots, so the enemy array must hold at least that many.
-            for (int i = 0; i < 256; i++)
+            // Scans every enemy slot.
+            for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
             {
                 // Skips free, dying and bullet-immune enemies, and any enemy whose m_Type equals
                 // this bullet's m_Type.

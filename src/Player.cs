@@ -290,7 +290,7 @@ namespace AppNamespace
         {
             if (m_BombId != -1)
             {
-                Enemy bomb = Program.m_EnemyManager.FindObjectByType(21);
+                Enemy bomb = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.MISSILE_BASE);
                 if (bomb != null)
                 {
                     if (m_ScreenPos.X > bomb.m_ScreenPos.X - 300 && m_ScreenPos.X < bomb.m_ScreenPos.X + 300)
@@ -446,7 +446,7 @@ namespace AppNamespace
                         if (m_SmokeTrailId == -1)
                             m_SmokeTrailId = CreateSmokeTrail();
                         if (m_EngineSound == null)
-                            m_EngineSound = Program.m_SoundManager.PlayLooped(18);
+                            m_EngineSound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.EngineSound);
                         else
                             m_EngineSound.Play();
                         m_bCanBeOnGround = true;
@@ -496,10 +496,10 @@ namespace AppNamespace
                     if (m_SmokeTrailId == -1)
                         m_SmokeTrailId = CreateSmokeTrail();
                     if (m_EngineSound == null)
-                        m_EngineSound = Program.m_SoundManager.PlayLooped(18);
+                        m_EngineSound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.EngineSound);
                     else
                         m_EngineSound.Play();
-                    Program.m_SoundManager.Play(50);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.EngineStartSound);
                     break;
                 case State.LANDING_ON_DESTINATION_RUNWAY:
                     // The bonus and level end fire once. The state change that follows stops this
@@ -542,7 +542,7 @@ namespace AppNamespace
             {
                 if (Debounce(Buttons.Start) || (Program.m_App.Debounce(Keys.Space) && !Program.m_App.Fading()))
                 {
-                    Program.m_SoundManager.Play(2);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
                     Program.m_App.StartPause(m_Id, m_PadId);
                 }
             }
@@ -566,7 +566,7 @@ namespace AppNamespace
                 Debounce(Buttons.A))
             {
                     Program.m_App.m_Cheats = !Program.m_App.m_Cheats;
-                    m_FlashModel = 3;
+                    m_FlashModel = Actor.FLASH_ON;
             }
 
 
@@ -629,7 +629,7 @@ namespace AppNamespace
                         Vector2 r = new Vector2(1.0f, 0.0f);
                         r = Vector2.Transform(r, m);
                         Vector2 fdir = r;
-                        Program.m_BulletManager.Create(1000, Program.m_App.m_BulletTexture, startpos, fdir, m_Id);
+                        Program.m_BulletManager.Create(BulletManager.BULLET_PLAYER, Program.m_App.m_BulletTexture, startpos, fdir, m_Id);
                         Program.m_BulletManager.CreateFirePuffEmitter(startpos);
                         m_fNextFireTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 250;
                     }
@@ -652,7 +652,7 @@ namespace AppNamespace
                         // NextPinball is in seconds, unlike the millisecond timers. The next ball
                         // is loaded 3 seconds later.
                         m_NextPinball = (float)Program.m_App.m_GameTime.TotalGameTime.TotalSeconds + 3.0f;
-                        Program.m_SoundManager.Play(28);
+                        Program.m_SoundManager.Play((int)SoundManager.SFX.IceCreamSound);
                         m_NumPinballs--;
                         m_PinballX = 0.0f;
                         return;
@@ -716,7 +716,7 @@ namespace AppNamespace
                     m_DiveSound.Stop();
                     m_DiveSound = null;
                 }
-                Program.m_SoundManager.Play(50);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.EngineStartSound);
                 m_bShowAButton = false;
                 m_ShowAButtonCounter = 0;
             }
@@ -824,10 +824,10 @@ namespace AppNamespace
                 m_Recover = m_MaxRecover;
                 m_DeathSmokeId = CreateDeathSmoke();
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
-                Program.m_SoundManager.Play(10);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 if (m_Avatar != null)
                     m_Avatar.StartAnimation(Program.m_App.m_FlailAnimation, true);
-                m_DiveSound = Program.m_SoundManager.Play(49);
+                m_DiveSound = Program.m_SoundManager.Play((int)SoundManager.SFX.PlayerDiveSound);
                 if (m_MagnetId != -1)
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].MagDrop();
             }
@@ -844,8 +844,8 @@ namespace AppNamespace
             if (m_bDying && m_bOnGround)
             {
                 CreatePlayerExplosion();
-                Program.m_SoundManager.Play(9);
-                Program.m_SoundManager.Play(50);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.EngineStartSound);
                 // Reset sets the waiting-at-tower state. The lines below override it for an
                 // instant respawn in the air unless lives have run out.
                 Reset();
@@ -870,7 +870,7 @@ namespace AppNamespace
                 if (m_SmokeTrailId == -1)
                     m_SmokeTrailId = CreateSmokeTrail();
                 if (m_EngineSound == null)
-                    m_EngineSound = Program.m_SoundManager.PlayLooped(18);
+                    m_EngineSound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.EngineSound);
                 else
                     m_EngineSound.Play();
                 RemovePickups();
@@ -976,10 +976,10 @@ namespace AppNamespace
             {
                 default:
                     return false;
-                case 9:
+                case (int)Trigger.OBJ.PICKUP_HAMMER:
                     if (m_HammerId != -1)
                         return false;
-                    m_HammerId = Program.m_EnemyManager.Create(89, -1, Vector2.Zero, -1, -1);
+                    m_HammerId = Program.m_EnemyManager.Create((int)Trigger.OBJ.HAMMER, -1, Vector2.Zero, -1, -1);
                     Program.m_EnemyManager.m_Enemy[m_HammerId].m_Position = m_Position + HAMMER_OFFSET3D;
                     Program.m_EnemyManager.m_Enemy[m_HammerId].m_Rotation.Y = MathHelper.ToRadians(90);
                     Program.m_EnemyManager.m_Enemy[m_HammerId].m_LinkId = m_Id;
@@ -993,39 +993,39 @@ namespace AppNamespace
                     // timers used elsewhere.
                     m_HammerTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalSeconds + PICKUP_HAMMER_DURATION;
                     return true;
-                case 29:
+                case (int)Trigger.OBJ.PICKUP_MAGNET:
                     if (m_MagnetId != -1)
                         return false;
-                    m_MagnetId = Program.m_EnemyManager.Create(92, -1, Vector2.Zero, -1, -1);
+                    m_MagnetId = Program.m_EnemyManager.Create((int)Trigger.OBJ.MAGNET, -1, Vector2.Zero, -1, -1);
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].m_Position = m_Position;
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].m_LinkId = m_Id;
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].m_PrevPosition = m_Position;
                     // The magnet is updated once right away with its previous position equal to
                     // the current one, so its first frame sees no movement jump.
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].Update();
-                    Program.m_SoundManager.Play(33);
+                    Program.m_SoundManager.Play((int)SoundManager.SFX.MagnetSound);
                     Program.m_EnemyManager.m_Enemy[m_MagnetId].CreateMagnetiseEmitter(new Vector2(0f,0f));
                     return true;
-                case 49:
+                case (int)Trigger.OBJ.PICKUP_CLOUD:
                     if (m_CloudId != -1)
                         return false;
                     // The cloud has no object. Any value other than -1 marks it active.
                     m_CloudId = 1;
                     m_CloudTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalSeconds + PICKUP_CLOUD_DURATION;
                     return true;
-                case 52:
+                case (int)Trigger.OBJ.PICKUP_BAT:
                     if (m_BatId != -1)
                         return false;
-                    m_BatId = Program.m_EnemyManager.Create(93, -1, Vector2.Zero, -1, -1);
+                    m_BatId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BAT, -1, Vector2.Zero, -1, -1);
                     Program.m_EnemyManager.m_Enemy[m_BatId].m_Position = m_Position + BAT_OFFSET3D;
                     Program.m_EnemyManager.m_Enemy[m_BatId].m_Rotation.Y = MathHelper.ToRadians(90);
                     Program.m_EnemyManager.m_Enemy[m_BatId].m_LinkId = m_Id;
                     m_BatTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalSeconds + PICKUP_BAT_DURATION;
                     return true;
-                case 58:
+                case (int)Trigger.OBJ.PICKUP_PINBALL:
                     if (m_PinballId != -1)
                         return false;
-                    m_PinballId = Program.m_EnemyManager.Create(56, -1, Vector2.Zero, -1, -1);
+                    m_PinballId = Program.m_EnemyManager.Create((int)Trigger.OBJ.PINBALL, -1, Vector2.Zero, -1, -1);
                     Program.m_EnemyManager.m_Enemy[m_PinballId].m_Position = m_Position + PINBALL_OFFSET3D;
                     Program.m_EnemyManager.m_Enemy[m_PinballId].m_Rotation.Y = -MathHelper.ToRadians(90);
                     Program.m_EnemyManager.m_Enemy[m_PinballId].m_LinkId = m_Id;
@@ -1075,7 +1075,7 @@ namespace AppNamespace
             // every 0.2 seconds.
             if (m_HammerTime - 3 < t && m_bHammerEnding == false)
             {
-                Program.m_SoundManager.Play(15);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.HammerEndSound);
                 m_bHammerEnding = true;
             }
             if (m_bHammerEnding && m_HammerFlashTime < t)
@@ -1098,10 +1098,10 @@ namespace AppNamespace
             Vector2 HammerAttack = HAMMER_ATTACK_POINT;
             Matrix m = Matrix.CreateFromYawPitchRoll(Program.m_EnemyManager.m_Enemy[m_HammerId].m_Rotation.Y, Program.m_EnemyManager.m_Enemy[m_HammerId].m_Rotation.X, Program.m_EnemyManager.m_Enemy[m_HammerId].m_Rotation.Z);
             HammerAttack = Vector2.Transform(HammerAttack, m);
-            // This scans all 256 enemy slots. The hammer skips itself and enemy types 23 and 57.
-            for (int i = 0; i < 256; i++)
+            // This scans all enemy slots. The hammer skips itself, bombs and pinball balls.
+            for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
             {
-                if (Program.m_EnemyManager.m_Enemy[i].m_Id != -1 && !Program.m_EnemyManager.m_Enemy[i].m_bDying && Program.m_EnemyManager.m_Enemy[i].m_Type != 23 && Program.m_EnemyManager.m_Enemy[i].m_Type != 57 && i != m_HammerId)
+                if (Program.m_EnemyManager.m_Enemy[i].m_Id != -1 && !Program.m_EnemyManager.m_Enemy[i].m_bDying && Program.m_EnemyManager.m_Enemy[i].m_Type != (int)Trigger.OBJ.BOMB && Program.m_EnemyManager.m_Enemy[i].m_Type != (int)Trigger.OBJ.PBALL && i != m_HammerId)
                 {
                     Vector3 worldposition = Vector3.Zero;
                     worldposition.X = Program.m_EnemyManager.m_Enemy[m_HammerId].m_Position.X + HammerAttack.X;
@@ -1127,9 +1127,9 @@ namespace AppNamespace
                             Program.m_CameraManager3D.Shake(250.0f, 0.5f);
                             m_RumbleFrames = 6;
                             if (Program.m_App.m_Rand.NextDouble() > 0.5)
-                                Program.m_SoundManager.Play(13);
+                                Program.m_SoundManager.Play((int)SoundManager.SFX.Clang1Sound);
                             else
-                                Program.m_SoundManager.Play(14);
+                                Program.m_SoundManager.Play((int)SoundManager.SFX.Clang2Sound);
                         }
                     }
                 }
@@ -1146,7 +1146,7 @@ namespace AppNamespace
             }
             else if (m_CloudTime-3 < t && m_bCloudEnding==false)
             {
-                Program.m_SoundManager.Play(15);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.HammerEndSound);
                 m_bCloudEnding = true;
             }
         }
@@ -1163,7 +1163,7 @@ namespace AppNamespace
             }
             else if (m_BatTime - 3 < t && m_bBatEnding==false)
             {
-                Program.m_SoundManager.Play(15);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.HammerEndSound);
                 m_bBatEnding = true;
             }
             if (m_bBatEnding && m_BatFlashTime < t)
@@ -1205,7 +1205,7 @@ namespace AppNamespace
             {
                 if (m_NextPinball < t)
                 {
-                    m_Pinball_BallId = Program.m_EnemyManager.Create(57, -1, Vector2.Zero, -1, -1);
+                    m_Pinball_BallId = Program.m_EnemyManager.Create((int)Trigger.OBJ.PBALL, -1, Vector2.Zero, -1, -1);
                     Program.m_EnemyManager.m_Enemy[m_Pinball_BallId].m_LinkId = m_Id;
                 }
             }

@@ -168,7 +168,7 @@ public class PlayTests
 		Enemy magnet = null, tank = null;
 		f.Run(() =>
 		{
-			One.GivePickup(29);
+			One.GivePickup((int)Trigger.OBJ.PICKUP_MAGNET);
 			magnet = Program.m_EnemyManager.m_Enemy[One.m_MagnetId];
 			tank = Program.m_EnemyManager.m_Enemy[Program.m_EnemyManager.Create((int)Trigger.OBJ.TANK_LEFT, -1, Vector2.Zero, -1, -1)];
 			tank.m_Position = new Vector2(magnet.m_Position.X, 0);
