@@ -557,12 +557,12 @@ namespace AppNamespace
                 m_OldGamepadState = m_GamepadState;
                 return;
             }
-            // The trigger threshold reuses the ground height value 0.9 as a near-full pull.
+            // Both triggers must be pulled nearly fully (over 0.9).
             if ((m_GamepadState.Buttons.LeftShoulder==ButtonState.Pressed) && 
                 (m_GamepadState.Buttons.RightShoulder == ButtonState.Pressed) && 
                 (m_GamepadState.DPad.Right == ButtonState.Pressed) &&
-                (m_GamepadState.Triggers.Left>GROUND_HEIGHT) &&
-                (m_GamepadState.Triggers.Right > GROUND_HEIGHT) &&
+                (m_GamepadState.Triggers.Left>0.9f) &&
+                (m_GamepadState.Triggers.Right > 0.9f) &&
                 Debounce(Buttons.A))
             {
                     Program.m_App.m_Cheats = !Program.m_App.m_Cheats;
@@ -953,11 +953,11 @@ namespace AppNamespace
         {
             // The score pays out at most 100 points a frame from the tally, so big awards count up
             // over many frames. For example, a tally of 250 takes three frames.
-            if (m_ScoreTally >= PLAYER_HEALTH)
+            if (m_ScoreTally >= 100)
             {
-                m_Score += PLAYER_HEALTH;
-                m_LevelScore += PLAYER_HEALTH;
-                m_ScoreTally -= PLAYER_HEALTH;
+                m_Score += 100;
+                m_LevelScore += 100;
+                m_ScoreTally -= 100;
             }
             else
             {
@@ -1262,8 +1262,7 @@ namespace AppNamespace
             def.m_Position = m_Position + new Vector2(0, 10);
             def.m_Velocity = new Vector2(-3, 0);
             def.m_VelocityVar = new Vector2(1.0f, 0.5f);
-            // The ground height value 0.9 is used here as a light grey colour.
-            def.m_Colour = new Color(GROUND_HEIGHT,GROUND_HEIGHT,GROUND_HEIGHT, 1.0f);
+            def.m_Colour = new Color(0.9f,0.9f,0.9f, 1.0f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
             def.m_Flags = 4;
