@@ -290,10 +290,10 @@ namespace AppNamespace
         {
             if (m_BombId != -1)
             {
-                Enemy bomb = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.MISSILE_BASE);
-                if (bomb != null)
+                Enemy missileBase = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.MISSILE_BASE);
+                if (missileBase != null)
                 {
-                    if (m_ScreenPos.X > bomb.m_ScreenPos.X - 300 && m_ScreenPos.X < bomb.m_ScreenPos.X + 300)
+                    if (m_ScreenPos.X > missileBase.m_ScreenPos.X - 300 && m_ScreenPos.X < missileBase.m_ScreenPos.X + 300)
                     {
                         m_ShowBButtonCounter++;
                         if (m_ShowBButtonCounter >= 7)
@@ -626,9 +626,7 @@ namespace AppNamespace
                         // The fire direction is +X rotated by negative pitch, so the shots follow
                         // the plane's nose angle in screen space.
                         Matrix m = Matrix.CreateFromYawPitchRoll(0.0f, 0.0f, -m_Rotation.X);
-                        Vector2 r = new Vector2(1.0f, 0.0f);
-                        r = Vector2.Transform(r, m);
-                        Vector2 fdir = r;
+                        Vector2 fdir = Vector2.Transform(new Vector2(1.0f, 0.0f), m);
                         Program.m_BulletManager.Create(BulletManager.BULLET_PLAYER, Program.m_App.m_BulletTexture, startpos, fdir, m_Id);
                         Program.m_BulletManager.CreateFirePuffEmitter(startpos);
                         m_fNextFireTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 250;
@@ -1340,8 +1338,7 @@ namespace AppNamespace
             def.m_NumFrames = 0;
             def.m_NumParticles = 2;
             def.m_Origin = new Vector2(0, 0);
-            Vector3 worldposition = Vector3.Zero;
-            worldposition = new Vector3(m_Position.X, m_Position.Y, Z_DISTANCE);
+            Vector3 worldposition = new Vector3(m_Position.X, m_Position.Y, Z_DISTANCE);
             Vector3 Screenpoint = Program.m_CameraManager3D.WorldToScreen(worldposition);
             def.m_Position = new Vector2(Screenpoint.X,Screenpoint.Y);
             def.m_Velocity = new Vector2(-1, 0);
@@ -1373,8 +1370,7 @@ namespace AppNamespace
             def.m_NumFrames = 1;
             def.m_NumParticles = 3;
             def.m_Origin = new Vector2(def.m_Image.Height * 0.5f, def.m_Image.Height * 0.5f);
-            Vector3 worldposition = Vector3.Zero;
-            worldposition = new Vector3(m_Position.X, m_Position.Y, Z_DISTANCE);
+            Vector3 worldposition = new Vector3(m_Position.X, m_Position.Y, Z_DISTANCE);
             Vector3 Screenpoint = Program.m_CameraManager3D.WorldToScreen(worldposition);
             def.m_Position = new Vector2(Screenpoint.X, Screenpoint.Y);
             def.m_Velocity = new Vector2(0, -5);
@@ -1513,7 +1509,7 @@ namespace AppNamespace
             // squared distances.
             Vector2 displace = m_Position - Program.m_PlayerManager.m_TargetPos;
             float distSqr = displace.LengthSquared();
-            if (distSqr < (float)(100 * 100))
+            if (distSqr < 100 * 100)
             {
                 Program.m_App.m_NextState = App.STATE.MAP;
                 Program.m_App.m_bFadeMusic = true;
