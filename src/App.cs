@@ -1471,7 +1471,7 @@ namespace AppNamespace
                 this.m_GameText.mText = this.GetText(TEXTID.PRESS_X_TO_BUY);
                 this.m_GameText.Position = new Vector2(0, 90);
                 this.m_GameText.mColor = new Color(1.0f, 1.0f, 1.0f, 1.0f);
-                this.m_GameText.Center(new Rectangle(0, 0, BackBufferWidth, BackBufferHeight), Text.Alignment.Horizonatal);
+                this.m_GameText.Center(new Rectangle(0, 0, BackBufferWidth, BackBufferHeight), Text.Alignment.Horizontal);
                 this.m_GameText.Draw(m_SpriteBatch);
                 this.m_SpriteBatch.End();
             }

@@ -12,7 +12,7 @@ namespace AppNamespace
 	{
 		public enum Alignment
 		{
-			Horizonatal,
+			Horizontal,
 		}
 
 		public string mText;
@@ -34,11 +34,11 @@ namespace AppNamespace
 		}
 
 		/// <summary>
-		/// Horizonatal puts the text in the middle of rect across, keeping its height.
+		/// Horizontal puts the text in the middle of rect across, keeping its height.
 		/// </summary>
 		public void Center(Rectangle rect, Alignment align)
 		{
-			if (align == Alignment.Horizonatal)
+			if (align == Alignment.Horizontal)
 			{
 				Position.X = rect.X + (rect.Width - mFont.MeasureString(mText).X) * 0.5f;
 			}

@@ -67,7 +67,7 @@ namespace AppNamespace
 			m_App.m_GameText.mText = m_App.GetText(App.TEXTID.START);
 			m_App.m_GameText.mColor = Color.White;
 			m_App.m_GameText.Position = START_POS;
-			m_App.m_GameText.Center(new Rectangle(0, 0, m_App.GraphicsDevice.Viewport.Width, m_App.GraphicsDevice.Viewport.Height), Text.Alignment.Horizonatal);
+			m_App.m_GameText.Center(new Rectangle(0, 0, m_App.GraphicsDevice.Viewport.Width, m_App.GraphicsDevice.Viewport.Height), Text.Alignment.Horizontal);
 			m_App.m_GameText.Draw(m_App.m_SpriteBatch);
 			m_App.m_SpriteBatch.End();
 		}
