@@ -61,12 +61,12 @@ namespace AppNamespace
 			}
 
             // The per-type tables are indexed directly by the Trigger.OBJ value. Any type passed to
-            // Create, CalcModelSize or LoadContent must therefore be below 95, or indexing throws.
-            m_ModelSize2D = new Vector2[95];
-            m_ModelSizeMax3D = new Vector3[95];
-            m_ModelSizeMin3D = new Vector3[95];
-            m_Model = new Model[95];
-            m_ModelLOD = new Model[95];
+            // Create, CalcModelSize or LoadContent must therefore be below Trigger.OBJ.END, or indexing throws.
+            m_ModelSize2D = new Vector2[(int)Trigger.OBJ.END];
+            m_ModelSizeMax3D = new Vector3[(int)Trigger.OBJ.END];
+            m_ModelSizeMin3D = new Vector3[(int)Trigger.OBJ.END];
+            m_Model = new Model[(int)Trigger.OBJ.END];
+            m_ModelLOD = new Model[(int)Trigger.OBJ.END];
         }
         // --------------------------------------------
         // Name: Create

@@ -795,7 +795,7 @@ namespace AppNamespace
 						// Text starts 60 pixels below the top of the bubble. It is pushed down by
 						// half the unused rows so a short text sits in the vertical middle. For
 						// example, one row out of six is offset by 2.5 line heights.
-						destPos.Y = 60 + pos.Y + (col + CentreY())* h;
+						destPos.Y = LINE1_Y + pos.Y + (col + CentreY())* h;
 
 						// Words advance by the width the font measures plus a fixed 16 pixels,
 						// even though the character counts above assume a one-character space.
