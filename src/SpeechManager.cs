@@ -746,65 +746,64 @@ namespace AppNamespace
 				Vector2 pos  = RenderBubbleGraphic();
 			//split into lines
 
-				string[] mLines = Conversation[m_Conversation][m_Bubble].m_Text.Split(' ');
+				string[] words = Conversation[m_Conversation][m_Bubble].m_Text.Split(' ');
 				int l = 0;
-				int col = 0;
+				int row = 0;
 				m_NumLines = 0;
-				for(int i = 0;i < mLines.Length;i++)
+				for(int i = 0;i < words.Length;i++)
 				{
 					
 						// A word moves to the next row when the row length, plus one separating
 						// space, plus the word would exceed the limit. A single word longer than
 						// the limit still goes on the row alone. The row index is not capped
 						// against LineLen.
-						if (l + 1 + mLines[i].Length > LineLen[col])
+						if (l + 1 + words[i].Length > LineLen[row])
 						{
-							   	m_LineLength[col] = l;
+							   	m_LineLength[row] = l;
 								m_NumLines++;
-								col++;
+								row++;
 								l = 0;
 						}
-						l += mLines[i].Length + 1;
+						l += words[i].Length + 1;
 				}
 				// The last row gets one extra character. For example, "haha very funny!" gives l =
 				// 5, then 10, then 17, all within the limit of 17, so one row stored as 18.
 				// CentreX then gives (17-18)/2 = -0.5, which is clamped to 0.
-				m_LineLength[col] = l+1;
+				m_LineLength[row] = l+1;
 				m_NumLines++;
 				l = 0;
-				col = 0;
+				row = 0;
 				Vector2 strPos = Vector2.Zero;
 
-				for(int i = 0;i < mLines.Length;i++)
+				for(int i = 0;i < words.Length;i++)
 				{
-						if (l + 1 + mLines[i].Length > LineLen[col])
+						if (l + 1 + words[i].Length > LineLen[row])
 						{
-								col++;
+								row++;
 								l = 0;
 								strPos.X = 0;
 								
 						}
 						float space = 16;
 						float h = Program.m_App.m_SpeechFont.LineSpacing;
-						h += 0;
 						Vector2 destPos = new Vector2(0,0);
 						// The row is indented by half the unused characters times 16 pixels. For
 						// example, with a limit of 21 and a row of 11, the offset is 5 * 16 = 80
 						// pixels.
-						destPos.X = pos.X + LineX[col] + strPos.X + CentreX(col) * space;
+						destPos.X = pos.X + LineX[row] + strPos.X + CentreX(row) * space;
 						// Text starts 60 pixels below the top of the bubble. It is pushed down by
 						// half the unused rows so a short text sits in the vertical middle. For
 						// example, one row out of six is offset by 2.5 line heights.
-						destPos.Y = LINE1_Y + pos.Y + (col + CentreY())* h;
+						destPos.Y = LINE1_Y + pos.Y + (row + CentreY())* h;
 
 						// Words advance by the width the font measures plus a fixed 16 pixels,
 						// even though the character counts above assume a one-character space.
-						strPos.X += Program.m_App.m_SpeechFont.MeasureString(mLines[i]).X + space;
+						strPos.X += Program.m_App.m_SpeechFont.MeasureString(words[i]).X + space;
 
 
-						Program.m_App.m_SpriteBatch.DrawString(Program.m_App.m_SpeechFont,mLines[i],destPos, Color.Black);
+						Program.m_App.m_SpriteBatch.DrawString(Program.m_App.m_SpeechFont,words[i],destPos, Color.Black);
 
-						l += mLines[i].Length+1;
+						l += words[i].Length+1;
 
 				}
 		}

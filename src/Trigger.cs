@@ -189,36 +189,36 @@ namespace AppNamespace
             // Each handled case below overrides this with COMPLETED once its objects are spawned.
             m_State = TRIGGER_STATE.ACTIVE;
 
-            int id = 0;
+            int groupId = 0;
             switch (m_Type)
             {
                 case (int)OBJ.SHARK:
                     {
-                    id = Program.m_GroupManager.FindFree();
+                    groupId = Program.m_GroupManager.FindFree();
                     // The leader is created first because its returned id is passed as the last
                     // argument to each follower; the leader itself gets -1 there. All three share
                     // the group id from FindFree.
-                    int id2 = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
+                    int leaderId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
 
                     // V formation: the leader sits at the trigger point and two followers trail
                     // 130 units behind it, 80 above and 80 below.
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(130f, -80f), id, id2);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(130f, 80f), id, id2);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(130f, -80f), groupId, leaderId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(130f, 80f), groupId, leaderId);
 
                     m_State =TRIGGER_STATE.COMPLETED;
                     }
                     break;
                 case (int)OBJ.SHARK2:
                     {
-                    id = Program.m_GroupManager.FindFree();
-                    int id2=Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
+                    groupId = Program.m_GroupManager.FindFree();
+                    int leaderId=Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
 
                     // Line formation: five sharks spaced 130 apart, so the last is 520 past the
                     // trigger point.
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), id, id2);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), id, id2);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(390f,0f), id, id2);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(520f,0f),id, id2);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), groupId, leaderId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), groupId, leaderId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(390f,0f), groupId, leaderId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(520f,0f),groupId, leaderId);
 
                     m_State = TRIGGER_STATE.COMPLETED;
                     }
@@ -227,8 +227,8 @@ namespace AppNamespace
                 case (int)OBJ.BLIMP2:
                 case (int)OBJ.BLIMP3:
                     #region
-                    id = Program.m_GroupManager.FindFree();
-                    int actorId=Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
+                    groupId = Program.m_GroupManager.FindFree();
+                    int actorId=Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
                     // Create can return -1, so the depth is only set when an enemy was actually
                     // made.
                     if (actorId !=-1)
@@ -245,8 +245,8 @@ namespace AppNamespace
                     {
                     // Single enemies that still take a fresh group id, forming a group of one with
                     // no leader (-1).
-                    id = Program.m_GroupManager.FindFree();
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
+                    groupId = Program.m_GroupManager.FindFree();
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
                     m_State = TRIGGER_STATE.COMPLETED;
                     }
                     break;
@@ -364,36 +364,36 @@ namespace AppNamespace
                 case (int)OBJ.STUKA:
                     {
                     int enemyId;
-                    id = Program.m_GroupManager.FindFree();
-                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(390f, 0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(520f, 0f), id, enemyId);
+                    groupId = Program.m_GroupManager.FindFree();
+                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(390f, 0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(520f, 0f), groupId, enemyId);
                     m_State = TRIGGER_STATE.COMPLETED;
                     }
                     break;
                 case (int)OBJ.SHARK3:
                     {
                     int enemyId;
-                    id = Program.m_GroupManager.FindFree();
-                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(390f, 0f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(520f, 0f), id, enemyId);
+                    groupId = Program.m_GroupManager.FindFree();
+                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(260f,0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(390f, 0f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(520f, 0f), groupId, enemyId);
                     m_State = TRIGGER_STATE.COMPLETED;
                     }
                     break;
                 case (int)OBJ.STUKA3:
                     {
                     int enemyId;
-                    id = Program.m_GroupManager.FindFree();
-                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, id, -1);
+                    groupId = Program.m_GroupManager.FindFree();
+                    enemyId = Program.m_EnemyManager.Create(m_Type, m_Id, m_Position, groupId, -1);
                     // Three-plane formation: the leader, one 130 along and 90 below it, and one
                     // 260 along on the leader's line.
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,90f), id, enemyId);
-                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(260f, 0f), id, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position+new Vector2(130f,90f), groupId, enemyId);
+                    Program.m_EnemyManager.Create(m_Type, m_Id, m_Position + new Vector2(260f, 0f), groupId, enemyId);
                     m_State = TRIGGER_STATE.COMPLETED;
                     }
                     break;
