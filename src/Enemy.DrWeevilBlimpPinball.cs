@@ -82,9 +82,7 @@ public partial class Enemy : Actor
 							Vector2 bvel = new Vector2(-1, 0);
 							bvel = Vector2.Transform(bvel, mm);
 							
-							// SHARK3_CURVE_RANGE is used here as a pixel offset ahead of the boss,
-							// not as a curve range.
-							Vector2 bpos = new Vector2(m_ScreenPos.X - SHARK3_CURVE_RANGE, m_ScreenPos.Y+100);
+							Vector2 bpos = new Vector2(m_ScreenPos.X - 200.0f, m_ScreenPos.Y+100);
 							bvel.X *= 0.6f;
 							bvel.Y *= 0.6f;
 							Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
@@ -110,14 +108,13 @@ public partial class Enemy : Actor
 		         	{
 		         		m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILSHIELD, -1, Vector2.Zero, -1, -1);
 		         		Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
-		         		m_NextFire = ctime+BEAM_ON_TIME;
+		         		m_NextFire = ctime+3000.0f;
 		         		CreateShieldStarEmitter();
 		         		Program.m_SoundManager.Play((int)SoundManager.SFX.LaserSound);
 		         	}
 		         	
 		         	// Missiles launch one per timer expiry until NUM_MISSILES are out. Each later
-		         	// missile comes sooner: the delay shrinks by m_WMissiles times
-		         	// SHARK3_CURVE_RANGE.
+		         	// missile comes sooner: the delay shrinks by m_WMissiles times 200 ms.
 		         	if (m_NextFire < ctime && !m_AllMissilesOut)
 		         	{
 		         		if (Program.m_EnemyManager.m_WMissiles < NUM_MISSILES)
@@ -136,7 +133,7 @@ public partial class Enemy : Actor
 							// Each missile sits half a unit nearer in depth than the previous one,
 							// so later missiles draw in front.
 							Program.m_EnemyManager.m_Enemy[_e].m_ZDistance -= (Program.m_EnemyManager.m_WMissiles*0.5f);
-		         			m_NextFire = ctime+BEAM_ON_TIME-(Program.m_EnemyManager.m_WMissiles*SHARK3_CURVE_RANGE);
+		         			m_NextFire = ctime+3000.0f-(Program.m_EnemyManager.m_WMissiles*200.0f);
 		         			Program.m_EnemyManager.m_WMissiles++;
 		         		}
 		         		
@@ -434,9 +431,9 @@ public partial class Enemy : Actor
 			svel *= 0.4f;
 
 		
-			m_Velocity.X = MathHelper.Lerp(m_Velocity.X, svel.X, JEEPBOSS_ACCEL);
+			m_Velocity.X = MathHelper.Lerp(m_Velocity.X, svel.X, 0.01f);
 			// Y is negated because screen Y grows down while world Y grows up.
-			m_Velocity.Y = MathHelper.Lerp(m_Velocity.Y, -svel.Y, JEEPBOSS_ACCEL);
+			m_Velocity.Y = MathHelper.Lerp(m_Velocity.Y, -svel.Y, 0.01f);
 		
 			
 			float fr = (float)Math.Atan2(svel.X, -svel.Y);
@@ -576,9 +573,9 @@ public partial class Enemy : Actor
 		
 		if (m_bHold1)
 		{
-			// m_bHold1 set elsewhere starts the ball's lifetime: it lives BEAM_OFF_TIME ms from
+			// m_bHold1 set elsewhere starts the ball's lifetime: it lives 10 s from
 			// then. Until that happens m_NextFire stays 0 and the ball neither bounces nor dies.
-			m_NextFire = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + BEAM_OFF_TIME;
+			m_NextFire = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 10000.0f;
 			m_bHold1 = false;
 		}
 		

@@ -46,7 +46,7 @@ namespace AppNamespace
         }
 
         /// <summary>
-        /// Builds a yellow smoke burst at the enemy's screen position, with NUM_MISSILES particles
+        /// Builds a yellow smoke burst at the enemy's screen position, with 15 particles
         /// scattered by a wide velocity variance of 50. It is the same setup as the third burst in
         /// CreateBombExplosion, apart from scale.
         /// </summary>
@@ -60,7 +60,7 @@ namespace AppNamespace
             Emitter.m_Friction = new Vector2(1.0f, 1.0f);
             Emitter.m_Image = Program.m_App.m_ToonSmokeYellowTexture;
             Emitter.m_NumFrames = Emitter.m_Image.Width / Emitter.m_Image.Height;
-            Emitter.m_NumParticles = NUM_MISSILES;
+            Emitter.m_NumParticles = 15;
             Emitter.m_Origin = new Vector2(Emitter.m_Image.Height * 0.5f, Emitter.m_Image.Height * 0.5f);
             Emitter.m_Position = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Emitter.m_Velocity = new Vector2(0.0f, -3);
@@ -105,9 +105,8 @@ namespace AppNamespace
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
             Emitter.m_Flags = 10;
-            // Random.Next excludes its upper bound, so X lies in [-10, WEEVIL_L2_END). This needs
-            // WEEVIL_L2_END to be greater than -10, or Next throws.
-            Emitter.m_Offset.X = Program.m_App.m_Rand.Next(-10, WEEVIL_L2_END);
+            // Random.Next excludes its upper bound, so X lies in [-10, 9].
+            Emitter.m_Offset.X = Program.m_App.m_Rand.Next(-10, 10);
             // Y lies in [-40, -1], so the word always starts above the emitter position.
             Emitter.m_Offset.Y = Program.m_App.m_Rand.Next(-40, 0);
             Emitter.m_fScale = 1.0f;
@@ -241,7 +240,7 @@ namespace AppNamespace
             Emitter.m_fRotation = 0.3f;
             Emitter.m_Track = null;
             Emitter.m_Flags = 0;
-            Emitter.m_Offset.X = Program.m_App.m_Rand.Next(-10, WEEVIL_L2_END);
+            Emitter.m_Offset.X = Program.m_App.m_Rand.Next(-10, 10);
             Emitter.m_Offset.Y = Program.m_App.m_Rand.Next(-40, 0);
             Emitter.m_fScale = 1.0f;
             Emitter.m_Font = null;
@@ -327,9 +326,7 @@ namespace AppNamespace
         public void CreateBoomLargeEmitter(Vector2 offset)
         {
             Program.m_CameraManager3D.Shake(500.0f, 0.5f);
-            // m_RumbleFrames is given the value of NUM_MISSILES, a count with a different name, so
-            // changing NUM_MISSILES also changes how long this rumble lasts.
-            Program.m_App.m_RumbleFrames = NUM_MISSILES;
+            Program.m_App.m_RumbleFrames = 15;
             EmitterDef Emitter = new EmitterDef();
             Emitter.m_Acceleration = new Vector2(0.0f, 0.0f);
             Emitter.m_fFrameRate = 0.0333f;
@@ -347,7 +344,7 @@ namespace AppNamespace
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
             Emitter.m_Flags = 24;
-            Emitter.m_Offset.X = offset.X + Program.m_App.m_Rand.Next(-10, WEEVIL_L2_END);
+            Emitter.m_Offset.X = offset.X + Program.m_App.m_Rand.Next(-10, 10);
             Emitter.m_Offset.Y = offset.Y + Program.m_App.m_Rand.Next(-40, 0);
             Emitter.m_fScale = 3.0f;
             Emitter.m_Font = Program.m_App.m_GameText;
@@ -414,7 +411,7 @@ namespace AppNamespace
             Emitter.m_Friction = new Vector2(1.0f, 1.0f);
             Emitter.m_Image = Program.m_App.m_ToonSmokeYellowTexture;
             Emitter.m_NumFrames = Emitter.m_Image.Width / Emitter.m_Image.Height;
-            Emitter.m_NumParticles = NUM_MISSILES;
+            Emitter.m_NumParticles = 15;
             Emitter.m_Origin = new Vector2(Emitter.m_Image.Height * 0.5f, Emitter.m_Image.Height * 0.5f);
             Emitter.m_Position = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Emitter.m_Velocity = new Vector2(0.0f, -1);
@@ -433,9 +430,7 @@ namespace AppNamespace
 
             Emitter.m_Acceleration = new Vector2(0.0f, 0.02f);
             Emitter.m_fFrameRate = 0.0333f;
-            // The sprite's lifetime comes from BEAM_ON_TIME, so retuning that constant also
-            // changes how long this sprite stays on screen.
-            Emitter.m_fLife = BEAM_ON_TIME;
+            Emitter.m_fLife = 3000.0f;
             Emitter.m_fRate = 0.0f;
             Emitter.m_Friction = new Vector2(1.0f, 1.0f);
             Emitter.m_Image = Program.m_App.m_KaBoomTexture;
@@ -467,9 +462,7 @@ namespace AppNamespace
         /// </summary>
         public int CreateBombExplosion()
         {
-            // The shake duration comes from BEAM_ON_TIME, the same constant used for lifetimes
-            // elsewhere, so it is tied to those effects.
-            Program.m_CameraManager3D.Shake(BEAM_ON_TIME, 0.75f);
+            Program.m_CameraManager3D.Shake(3000.0f, 0.75f);
             Program.m_App.m_RumbleFrames = 30;
             EmitterDef Emitter = new EmitterDef();
             Emitter.m_Acceleration = new Vector2(0.0f, 0.0f);
@@ -506,7 +499,7 @@ namespace AppNamespace
             Emitter.m_Friction = new Vector2(1.0f, 1.0f);
             Emitter.m_Image = Program.m_App.m_ToonSmokeYellowTexture;
             Emitter.m_NumFrames = Emitter.m_Image.Width / Emitter.m_Image.Height;
-            Emitter.m_NumParticles = NUM_MISSILES;
+            Emitter.m_NumParticles = 15;
             Emitter.m_Origin = new Vector2(Emitter.m_Image.Height * 0.5f, Emitter.m_Image.Height * 0.5f);
             Emitter.m_Position = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Emitter.m_Velocity = new Vector2(0.0f, -1);
@@ -611,23 +604,22 @@ namespace AppNamespace
         }
 
         /// <summary>
-        /// Builds a zig-zag emitter whose particle count is WEEVIL_L2_END and whose lifetime is
-        /// BEAM_ON_TIME, so both constants feed this effect. The particles start 100 units below
-        /// the enemy and rise at -6.
+        /// Builds a zig-zag emitter of 10 particles that live 3000 ms. The particles start 100 units
+        /// below the enemy and rise at -6.
         /// </summary>
         public int CreateMagnetiseEmitter(Vector2 offset)
         {
             EmitterDef Emitter = new EmitterDef();
             Emitter.m_Acceleration = new Vector2(0.0f, 0.08f);
             Emitter.m_fFrameRate = 0.0333f;
-            Emitter.m_fLife = BEAM_ON_TIME;
+            Emitter.m_fLife = 3000.0f;
             Emitter.m_Friction = new Vector2(1.0f, 1.0f);
             Emitter.m_Image = Program.m_App.m_ZigZagTexture;
             Emitter.m_fRate = 10.0f;
             // NumFrames is 0 here although an image is set, unlike the star emitters, which use 1
             // for a single-frame texture.
             Emitter.m_NumFrames = 0;
-            Emitter.m_NumParticles = WEEVIL_L2_END;
+            Emitter.m_NumParticles = 10;
             Emitter.m_Origin = new Vector2(Emitter.m_Image.Height * 0.5f, Emitter.m_Image.Height * 0.5f);
             Emitter.m_Position = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Emitter.m_Velocity = new Vector2(0.0f, -6);

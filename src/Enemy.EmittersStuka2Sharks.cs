@@ -24,8 +24,7 @@ namespace AppNamespace
             def.m_Position = pos2D;
             def.m_Velocity = new Vector2(-8, 0);
             def.m_VelocityVar = new Vector2(0, 0.2f);
-            // SCREEN_LEFT is used here as a colour byte, so it has to fit in 0..255.
-            def.m_Colour = new Color((byte)200, (byte)SCREEN_LEFT, (byte)100, (byte)255);
+            def.m_Colour = new Color((byte)200, (byte)150, (byte)100, (byte)255);
             def.m_fRotation = 0;
             def.m_Track = null;
             def.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
@@ -100,9 +99,8 @@ namespace AppNamespace
         }
         public int CreateGeneratorExplosion()
         {
-            // The shake lasts BEAM_ON_TIME. The rumble is set in frames: 30 frames is 0.5 s at 60
-            // fps.
-            Program.m_CameraManager3D.Shake(BEAM_ON_TIME, 0.75f);
+            // The rumble is set in frames: 30 frames is 0.5 s at 60 fps.
+            Program.m_CameraManager3D.Shake(3000.0f, 0.75f);
             Program.m_App.m_RumbleFrames = 30; // 0.5 seconds
             EmitterDef def = new EmitterDef();
             def.m_Acceleration = new Vector2(0, 0f);
@@ -300,9 +298,8 @@ namespace AppNamespace
             EmitterDef def = new EmitterDef();
             def.m_Acceleration = new Vector2(0, 0.08f);
             def.m_fFrameRate = 0.0333f;
-            // This emitter shares BEAM_ON_TIME with the beam, so the generator sparks stop at the
-            // same time as the beam. Its id is returned so the caller can stop it sooner.
-            def.m_fLife = BEAM_ON_TIME;
+            // Its id is returned so the caller can stop it.
+            def.m_fLife = 3000.0f;
             def.m_Friction = new Vector2(1, 1);
             def.m_Image = Program.m_App.m_ZigZagTexture;
             def.m_fRate = 50;
@@ -330,7 +327,7 @@ namespace AppNamespace
             EmitterDef def = new EmitterDef();
             def.m_Acceleration = new Vector2(0, 0.08f);
             def.m_fFrameRate = 0.0333f;
-            def.m_fLife = BEAM_ON_TIME;
+            def.m_fLife = 3000.0f;
             def.m_Friction = new Vector2(1, 1);
             def.m_Image = null;
             def.m_fRate = 50;
@@ -598,7 +595,7 @@ namespace AppNamespace
             m_Roll = (float)Program.m_App.m_Rand.NextDouble() * 3 - 1.5f;
             m_Health = 59;
             m_MaxHealth = 59;
-            m_ExitTimer = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + BEAM_OFF_TIME;
+            m_ExitTimer = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 10000.0f;
             m_BulletTimer = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 500;
             m_SmokeTrailId = CreateSmokeTrail();
         }
