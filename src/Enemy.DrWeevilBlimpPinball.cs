@@ -31,27 +31,27 @@ public partial class Enemy : Actor
 		{
 		    switch (m_Status)
 		    {
-		         case 0:
+		         case WEEVIL_L1_START:
 		         {
 		         	MediaPlayer.Play(Program.m_App.m_MountainMusic);
 		         	m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.JeepSound);
-		         	m_Status = 1;
+		         	m_Status = WEEVIL_L1_ENTRANCE;
 		         	break;
 		         }
-		         case 1:
+		         case WEEVIL_L1_ENTRANCE:
 		         {
 		         	if (m_ScreenPos.X < 1050)
 		         	{
 		         		m_Velocity.X = 0;
-		         		if (!Program.m_SpeechManager.m_ConvEnded[1])
+		         		if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L1_Weevil_Enter])
 		         		{
-		         			Program.m_SpeechManager.StartConversation(1);
+		         			Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L1_Weevil_Enter);
 		         		}
-		         		m_Status = 2;
+		         		m_Status = WEEVIL_L1_MOVE_VERT;
 		         	}
 		         	break;
 		         }
-		         case 2:
+		         case WEEVIL_L1_MOVE_VERT:
 		         {
 		         	// Bob amplitude is tiny: at most 0.05 units per frame, one full cycle every
 		         	// 2π/0.08, about 79 frames.
@@ -69,14 +69,14 @@ public partial class Enemy : Actor
 					if (m_Health < 30)
 					{
 						m_Health = 999;
-						m_Status = 3;
+						m_Status = WEEVIL_L1_MISSILES;
 						m_Velocity.Y = 0;
 						Program.m_BulletManager.DeleteAll();
 					}
 					else
 					{
 						// Fires only after conversation 1 has ended, at most once every 150 ms.
-						if (m_NextFire < ctime && Program.m_SpeechManager.m_ConvEnded[1])
+						if (m_NextFire < ctime && Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L1_Weevil_Enter])
 						{
 							Matrix mm = Matrix.CreateFromYawPitchRoll(0, 0, m_Rotation.X);
 							Vector2 bvel = new Vector2(-1, 0);
@@ -85,7 +85,7 @@ public partial class Enemy : Actor
 							Vector2 bpos = new Vector2(m_ScreenPos.X - 200.0f, m_ScreenPos.Y+100);
 							bvel.X *= 0.6f;
 							bvel.Y *= 0.6f;
-							Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
+							Program.m_BulletManager.Create((int)Trigger.OBJ.DRWEEVIL, Program.m_App.m_Bullet2Texture, bpos, bvel, -1);
 							
 							m_NextFire = ctime+150;
 							Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
@@ -95,16 +95,16 @@ public partial class Enemy : Actor
 					
 		         	break;
 		         }
-		         case 3:
+		         case WEEVIL_L1_MISSILES:
 		         {
 		         	// Returns early so nothing else in stage three runs until conversation 2 has
 		         	// ended.
-		         	if (!Program.m_SpeechManager.m_ConvEnded[2])
+		         	if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L1_Weevil_Missiles])
 		         	{
-		         		Program.m_SpeechManager.StartConversation(2);
+		         		Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L1_Weevil_Missiles);
 		         		return;
 		         	}
-		         	else if (Program.m_SpeechManager.m_ConvEnded[2] && m_ShieldId == -1)
+		         	else if (Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L1_Weevil_Missiles] && m_ShieldId == -1)
 		         	{
 		         		m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILSHIELD, -1, Vector2.Zero, -1, -1);
 		         		Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
@@ -149,15 +149,15 @@ public partial class Enemy : Actor
 		         	// counter is kept by the enemy manager, not here.
 		         	if (Program.m_EnemyManager.m_WMissilesDown >= NUM_MISSILES)
 		         	{
-		         		m_Status = 4;
+		         		m_Status = WEEVIL_L1_LEAVE;
 		         	}
 		         	break;
 		         }
-		         case 4: //stage 3: destroy all the weevils, weevil flies offscreen
+		         case WEEVIL_L1_LEAVE: //stage 3: destroy all the weevils, weevil flies offscreen
 		         {
-		         	if (!Program.m_SpeechManager.m_ConvEnded[3])
+		         	if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L1_Weevil_Leave])
 		         	{
-		         		Program.m_SpeechManager.StartConversation(3);
+		         		Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L1_Weevil_Leave);
 		         	}
 		         	else
 		         	{
@@ -166,7 +166,7 @@ public partial class Enemy : Actor
 			         		Program.m_EnemyManager.Delete(m_ShieldId);
 			         	}
 		         		m_Velocity.X = 0.1f;
-		         		m_Status = 5;
+		         		m_Status = WEEVIL_L1_END;
 		         		// Both counters are shared on the enemy manager and are reset here so a
 		         		// later boss fight starts its waves from zero.
 		         		Program.m_EnemyManager.m_WMissiles = 0;
@@ -175,7 +175,7 @@ public partial class Enemy : Actor
 		         	}
 		         	break;
 		         }
-		         case 5:
+		         case WEEVIL_L1_END:
 		         {
 		         	// Once off the right edge: stop the looped engine sound before deleting, or it
 		         	// keeps playing with no owner.
@@ -189,7 +189,7 @@ public partial class Enemy : Actor
 		         	
 		         	break;
 		         }
-		         case 6:
+		         case WEEVIL_FRONTEND:
 		         {
 		         	m_Velocity.X = 0f;
 		         	break;
@@ -252,7 +252,7 @@ public partial class Enemy : Actor
 	{
 		// Invulnerable from the shield stage onward; returns false so the caller can treat the hit
 		// as not taken.
-		if (m_Status >= 3) return false;
+		if (m_Status >= WEEVIL_L1_MISSILES) return false;
 		m_Health -= damage;
 
 
@@ -289,7 +289,7 @@ public partial class Enemy : Actor
 		m_Rotation.Y = MathHelper.PiOver2;
 		// Drifts left at 0.0175 units per frame; 399 health means a death at the 400th point of
 		// damage, since dying needs health below zero.
-		m_Velocity = new Vector2(-0.0175f*1f, 0);
+		m_Velocity = new Vector2(BLIMP_VELX, 0);
 		m_Roll = (float)Program.m_App.m_Rand.NextDouble()*3f-1.5f;
 		m_Health = 400-1;
 		m_MaxHealth = 400-1;
@@ -428,7 +428,7 @@ public partial class Enemy : Actor
 		{
 			Vector2 svel = gp - sp;
 			svel = Vector2.Normalize(svel);
-			svel *= 0.4f;
+			svel *= WMISSILE_MAXVEL;
 
 		
 			m_Velocity.X = MathHelper.Lerp(m_Velocity.X, svel.X, 0.01f);
@@ -555,7 +555,7 @@ public partial class Enemy : Actor
 	public void StartPinball_Ball()
 	{
 		m_Rotation.Y = MathHelper.PiOver2;
-		m_Velocity = new Vector2(0.4f, 0);
+		m_Velocity = new Vector2(PBALL_VEL, 0);
 		m_Roll = (float)Program.m_App.m_Rand.NextDouble()*3f-1.5f;
 		m_Health = 59;
 		m_MaxHealth = 59;
@@ -648,7 +648,7 @@ public partial class Enemy : Actor
 				
 				
 				m_Velocity = Vector2.Normalize(m_Velocity);
-				m_Velocity *= 0.4f;
+				m_Velocity *= PBALL_VEL;
 		}
 		
 		return false;
@@ -726,7 +726,7 @@ public partial class Enemy : Actor
 	public void StartDrWeevil2()
 	{
 		m_Rotation.Y = MathHelper.PiOver2;
-		m_Velocity = new Vector2(-0.07f, 0);
+		m_Velocity = new Vector2(DRWEEVIL2_VELX, 0);
 		m_Roll = (float)Program.m_App.m_Rand.NextDouble()*3f-1.5f;
 		m_Health = WEEVIL2_STAGE2_HEALTH;
 		m_MaxHealth = WEEVIL2_STAGE2_HEALTH;

@@ -407,7 +407,7 @@ namespace AppNamespace
                     }
                     Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                     Vector2 vel1 = new Vector2(dx1, dy1);
-                    Program.m_BulletManager.Create(67, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
+                    Program.m_BulletManager.Create((int)Trigger.OBJ.STUKA2, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
                     Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                     m_bBulletDone = true;
                 }
@@ -418,7 +418,7 @@ namespace AppNamespace
         public void StartShark3()
         {
             m_Rotation.Y = (float)Math.PI * 0.5f;
-            m_Velocity = new Vector2(-0.07f, 0);
+            m_Velocity = new Vector2(SHARK3_VELX, 0);
             m_Roll = (float)Program.m_App.m_Rand.NextDouble() * 3 - 1.5f;
             m_Health = 39;
             m_MaxHealth = 39;
@@ -434,11 +434,10 @@ namespace AppNamespace
             {
                 if (m_DoubleBack == 1 && m_ScreenPos.Y > 10 && m_ScreenPos.Y < 700)
                 {
-                    float DISTANCE = 200;
                     // Ramp over the 200 pixels leading to x = 1000, clamped to 0..1. Worked
                     // example: at x = 900, 1 - 100/200 = 0.5, so the sine peaks and wobble is 0.1;
                     // at x = 800 or below it is 0, and at 1000 it is 1.
-                    float dist = 1 - (1000 - m_ScreenPos.X) / DISTANCE;
+                    float dist = 1 - (SHARK3_CURVE_END - m_ScreenPos.X) / SHARK3_CURVE_RANGE;
                     if (dist > 1)
                     {
                         dist = 1;
@@ -456,7 +455,7 @@ namespace AppNamespace
                     // Once past x = 1000 the curve is finished. m_DoubleBack then goes to 0 rather
                     // than back to -1, so the straight-flight branch can never start the turn
                     // again.
-                    if (m_ScreenPos.X > 1000)
+                    if (m_ScreenPos.X > SHARK3_CURVE_END)
                     {
                         m_DoubleBack = 0;
                     }
@@ -466,7 +465,7 @@ namespace AppNamespace
                     {
                         Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                         Vector2 vel1 = new Vector2(-1, 0);
-                        Program.m_BulletManager.Create(62, Program.m_App.m_LaserTexture, spos1, vel1, -1);
+                        Program.m_BulletManager.Create((int)Trigger.OBJ.SHARK3, Program.m_App.m_LaserTexture, spos1, vel1, -1);
                         Program.m_SoundManager.Play((int)SoundManager.SFX.BeamSound);
                         m_bBulletDone = true;
                     }
@@ -474,7 +473,7 @@ namespace AppNamespace
                 else
                 {
                     m_Velocity.Y = 0;
-                    m_Velocity.X = -0.07f;
+                    m_Velocity.X = SHARK3_VELX;
                     // dive
                     if (m_ScreenPos.Y > 300)
                     {
@@ -560,7 +559,7 @@ namespace AppNamespace
                 // the Z rotation while dying.
                 m_fDeathRotation = Program.m_App.m_Rand.Next(-100, 100) * 0.001f;
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
         private void Shark3CheckDead()
@@ -649,7 +648,7 @@ namespace AppNamespace
                     {
                         Vector2 spos1 = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
                         Vector2 vel1 = new Vector2(-0.05f, m_Velocity.Y * 0.1f);
-                        Program.m_BulletManager.Create(15, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
+                        Program.m_BulletManager.Create((int)Trigger.OBJ.SHARK2, Program.m_App.m_Bullet2Texture, spos1, vel1, -1);
                         Program.m_SoundManager.Play((int)SoundManager.SFX.BulletSound);
                         m_bBulletDone = true;
                     }

@@ -140,8 +140,8 @@ namespace AppNamespace
 				m_DeathSmokeId = CreateDeathSmoke();
 				m_DeathSparksId = CreateDeathSparks(new Vector2(0, 0));
 				CreateBoomEmitter(new Vector2(0, -60));
-				Program.m_SoundManager.Play(WEEVIL_L2_END);
-				Program.m_SoundManager.Play(11);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.DiveSound);
 				m_bDiving = true;
 
                 // Owner -1 means no player gets credit; the slot must also still be live.
@@ -155,7 +155,7 @@ namespace AppNamespace
 
 			}
             // The flash runs on every hit, lethal or not, and the hit always counts as taken.
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return true;
 		}
 		private void SharkCheckDead()
@@ -170,7 +170,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch(new Vector2(-30, -70));
 				CreateSmallExplosionBranch(new Vector2(-30, -70));
 				CreateCrashEmitter();
-				Program.m_SoundManager.Play(9);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 				if (m_EnemySound != null)
 				{
 					m_EnemySound.Stop();
@@ -201,10 +201,10 @@ namespace AppNamespace
 
 			// State 0 is an idle slot, 1 is shaking before capture, 2 is held on the line, and
 			// MagDrop sets 4.
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
 				m_MagEnemy[i].m_EnemyId = -1;
-				m_MagEnemy[i].m_State = 0;
+				m_MagEnemy[i].m_State = MAG_NONE;
 				m_MagEnemy[i].m_Timer = 0;
 				m_MagEnemy[i].m_bInPosition = false;
 			}
@@ -338,7 +338,7 @@ namespace AppNamespace
 			Program.m_App.DrawLine(v2start, v2end, Color.White, 2);
 
 
-			for (int i = 0; i < 256; i++)
+			for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
 			{
 				if (	Program.m_EnemyManager.m_Enemy[i].m_Id != -1 &&
 						!Program.m_EnemyManager.m_Enemy[i].m_bDying)
@@ -349,18 +349,18 @@ namespace AppNamespace
 					if (dist < 5)
 					{
 						//	find an empty slot for this enemy
-						for (int j = 0; j < 4; j++)
+						for (int j = 0; j < MAX_MAG_ENEMIES; j++)
 						{
-							// An enemy is taken only if some magnet slot is free and no magnet of
-							// type 92 is already holding it.
+							// An enemy is taken only if some magnet slot is free and no magnet
+							// is already holding it.
 							if (	m_MagEnemy[j].m_EnemyId == -1 &&
 									this.IsMagEnemyTargeted(Program.m_EnemyManager.m_Enemy[i].m_Id) == -1 &&
 									Program.m_EnemyManager.m_Enemy[i].m_AttachedToMagnet == -1)
 							{
-								// Types other than 7 and 65 are only shaken and never captured;
+								// Types other than tanks and jeeps are only shaken and never captured;
 								// only these two types get pulled onto the line.
-								if (	Program.m_EnemyManager.m_Enemy[i].m_Type != 7 &&
-										Program.m_EnemyManager.m_Enemy[i].m_Type != 65)
+								if (	Program.m_EnemyManager.m_Enemy[i].m_Type != (int)Trigger.OBJ.TANK_LEFT &&
+										Program.m_EnemyManager.m_Enemy[i].m_Type != (int)Trigger.OBJ.JEEP)
 								{
 									Program.m_EnemyManager.m_Enemy[i].SetShake(0.25f, 1000);
 									// A new emitter is made only once the old one's slot has been
@@ -369,7 +369,7 @@ namespace AppNamespace
 											(m_MagEmitter != -1 && Program.m_ParticleManager.m_Emitter[m_MagEmitter].m_Id == -1))
 									{
 										m_MagEmitter = CreateMagnetiseEmitter(v2end);
-										Program.m_SoundManager.Play(33);
+										Program.m_SoundManager.Play((int)SoundManager.SFX.MagnetSound);
 									}
 								}
 								else
@@ -385,7 +385,7 @@ namespace AppNamespace
 									
 									// Capture happens 500 ms after the enemy first comes in range.
 									m_MagEnemy[j].m_Timer = (float)(Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds) + 500;
-									m_MagEnemy[j].m_State = 1;
+									m_MagEnemy[j].m_State = MAG_START;
 
 									m_MagEnemy[j].m_OrgY = Program.m_EnemyManager.m_Enemy[i].m_Position.Y;
 
@@ -403,11 +403,11 @@ namespace AppNamespace
 						if (index != -1)
 						{
 							//	reset this enemy y position
-							if (m_MagEnemy[index].m_State == 1)
+							if (m_MagEnemy[index].m_State == MAG_START)
 							{
 								Program.m_EnemyManager.m_Enemy[m_MagEnemy[index].m_EnemyId].m_Position.Y = m_MagEnemy[index].m_OrgY;
 								m_MagEnemy[index].m_Timer = 0;
-								m_MagEnemy[index].m_State = 0;
+								m_MagEnemy[index].m_State = MAG_NONE;
 								m_MagEnemy[index].m_EnemyId = -1;
 							}
 						}
@@ -417,18 +417,18 @@ namespace AppNamespace
 		}
 		private void UpdateMagnetEnemies()
 		{
-			for(int i = 0; i < 4; i++)
+			for(int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
-				if (	m_MagEnemy[i].m_State != 0 &&
+				if (	m_MagEnemy[i].m_State != MAG_NONE &&
 						m_MagEnemy[i].m_EnemyId != -1)
 				{
 					switch (m_MagEnemy[i].m_State)
 					{
-						case 1:
+						case MAG_START:
 						{
 							if (m_MagEnemy[i].m_Timer < (float)(Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds))
 							{
-								m_MagEnemy[i].m_State = 2;
+								m_MagEnemy[i].m_State = MAG_MOVE;
 								// Once attached, the enemy stores the player's id, not the
 								// magnet's.
 								Program.m_EnemyManager.m_Enemy[m_MagEnemy[i].m_EnemyId].m_AttachedToMagnet = m_LinkId;
@@ -445,12 +445,12 @@ namespace AppNamespace
 									(m_MagEmitter != -1 && Program.m_ParticleManager.m_Emitter[m_MagEmitter].m_Id == -1))
 							{
 								m_MagEmitter = CreateMagnetiseEmitter(new Vector2(Program.m_EnemyManager.m_Enemy[id2].m_ScreenPos.X, Program.m_EnemyManager.m_Enemy[id2].m_ScreenPos.Y));
-								Program.m_SoundManager.Play(33);
+								Program.m_SoundManager.Play((int)SoundManager.SFX.MagnetSound);
 							}
 							
 							break;
 						}
-						case 2:
+						case MAG_MOVE:
 						{
 							if (!m_MagEnemy[i].m_bInPosition)
 							{
@@ -460,7 +460,7 @@ namespace AppNamespace
 								if (dist < 25)
 								{
 									m_MagEnemy[i].m_bInPosition = true;
-									Program.m_SoundManager.Play(32);
+									Program.m_SoundManager.Play((int)SoundManager.SFX.MagnetClangSound);
 								}
 
 							}
@@ -473,7 +473,7 @@ namespace AppNamespace
 							line = Vector2.Normalize(line);
 
 							Vector2 end = m_LineEnd - (line * extend);
-							if (Program.m_EnemyManager.m_Enemy[id].m_Type == 65)
+							if (Program.m_EnemyManager.m_Enemy[id].m_Type == (int)Trigger.OBJ.JEEP)
 							{
 								end.X -= 0.5f; 
 							}
@@ -482,7 +482,7 @@ namespace AppNamespace
 							Program.m_EnemyManager.m_Enemy[id].m_bDying = true;
 							Program.m_EnemyManager.m_Enemy[id].m_Position = Vector2.Lerp(Program.m_EnemyManager.m_Enemy[id].m_Position, end, 0.25f);
 							Program.m_EnemyManager.m_Enemy[id].m_Rotation.X = m_Rotation.X + (float)System.Math.PI + m_MagEnemy[i].m_PitchOffset;
-							if (Program.m_EnemyManager.m_Enemy[id].m_Type == 65)
+							if (Program.m_EnemyManager.m_Enemy[id].m_Type == (int)Trigger.OBJ.JEEP)
 							{
 								Program.m_EnemyManager.m_Enemy[id].m_Rotation.X -= 0.7853981632f; 
 							}
@@ -502,11 +502,11 @@ namespace AppNamespace
 		/// </summary>
 		private int IsMagEnemyTargeted(int id)
 		{
-			for (int j = 0; j < 256; j++)
+			for (int j = 0; j < EnemyManager.MAX_ENEMIES; j++)
 			{
-				if (Program.m_EnemyManager.m_Enemy[j].m_Type == 92)
+				if (Program.m_EnemyManager.m_Enemy[j].m_Type == (int)Trigger.OBJ.MAGNET)
 				{
-					for (int k = 0; k < 4; k++)
+					for (int k = 0; k < MAX_MAG_ENEMIES; k++)
 					{
 						if (Program.m_EnemyManager.m_Enemy[j].m_MagEnemy[k].m_EnemyId == id)
 						{
@@ -523,7 +523,7 @@ namespace AppNamespace
 		/// </summary>
 		public void MagDrop()
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
 				int id = m_MagEnemy[i].m_EnemyId;
 				if (id != -1 && Program.m_EnemyManager.m_Enemy[id].m_Id != -1)
@@ -532,7 +532,7 @@ namespace AppNamespace
 					Program.m_EnemyManager.m_Enemy[id].m_bDying = false;
 					
 					m_MagEnemy[i].m_EnemyId = -1;
-					m_MagEnemy[i].m_State = 4;
+					m_MagEnemy[i].m_State = MAG_DROPPED;
 					m_MagEnemy[i].m_Timer = 0;
 					m_MagEnemy[i].m_bInPosition = false;
 					m_MagEnemy[i].m_OrgY = 0;
@@ -543,12 +543,12 @@ namespace AppNamespace
 		}
 		public void MagRemove(int id)
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
 				if( m_MagEnemy[i].m_EnemyId == id)
 				{
 					m_MagEnemy[i].m_EnemyId = -1;
-					m_MagEnemy[i].m_State = 0;
+					m_MagEnemy[i].m_State = MAG_NONE;
 					m_MagEnemy[i].m_Timer = 0;
 					m_MagEnemy[i].m_bInPosition = false;
 					m_MagEnemy[i].m_OrgY = 0f;
@@ -558,12 +558,12 @@ namespace AppNamespace
 		}
 		public void MagRemoveAll()
 		{
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
 				if (m_MagEnemy[i].m_EnemyId != -1)
 				{
 					m_MagEnemy[i].m_EnemyId = -1;
-					m_MagEnemy[i].m_State = 0;
+					m_MagEnemy[i].m_State = MAG_NONE;
 					m_MagEnemy[i].m_Timer = 0;
 					m_MagEnemy[i].m_bInPosition = false;
 					m_MagEnemy[i].m_OrgY = 0f;
@@ -577,7 +577,7 @@ namespace AppNamespace
 		public int MagEnemyCount()
 		{
 			int count = 0;
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < MAX_MAG_ENEMIES; i++)
 			{
 				if (m_MagEnemy[i].m_EnemyId != -1){ count++; }
 			}
@@ -592,7 +592,7 @@ namespace AppNamespace
 		public void StartHeliBoss()
 		{
 			m_Rotation.Y = (float)(Math.PI * 0.5);
-			m_Velocity = new Vector2(-0.07f, 0);
+			m_Velocity = new Vector2(HELIBOSS_VELX, 0);
 			// A random starting roll phase keeps copies from rocking in step.
 			m_Roll = (float)Program.m_App.m_Rand.NextDouble() * 3.0f - 1.5f;			//	range -1.5, 1.5
 			m_Health = 4500;
@@ -621,14 +621,14 @@ namespace AppNamespace
 				// 5 die.
 				switch (m_Status)
 				{
-					case 0:
+					case HELIBOSS_START:
 					{
 						MediaPlayer.Play(Program.m_App.m_MountainMusic);
-						m_EnemySound = Program.m_SoundManager.PlayLooped(19);
-						m_Status = 1;
+						m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.HeliSound);
+						m_Status = HELIBOSS_ENTRANCE;
 						break;
 					}
-					case 1:
+					case HELIBOSS_ENTRANCE:
 					{
 						if (m_ScreenPos.X < 1050)
 						{
@@ -642,14 +642,14 @@ namespace AppNamespace
 							}
 							else
 							{
-								m_Status = 2;
+								m_Status = HELIBOSS_SPINSHOOT;
 								MediaPlayer.Play(Program.m_App.m_DanceMusic);
 							}
 
 						}
 						break;
 					}
-					case 2:
+					case HELIBOSS_SPINSHOOT:
 					{
 						//	bob up and down
 						m_Velocity.Y = (float)System.Math.Sin(m_SinMotion) * 0.03f;
@@ -662,7 +662,7 @@ namespace AppNamespace
 						// Below 60% of max health it switches to corner roaming.
 						if (m_Health < (int)((float)m_MaxHealth * 0.6f))
 						{
-							m_Status = 3;
+							m_Status = HELIBOSS_PICK_TARGET_POS;
 							m_Velocity.Y = 0;
 							MediaPlayer.Play(Program.m_App.m_BumblebeeMusic);
 						}
@@ -679,7 +679,7 @@ namespace AppNamespace
 						}
 						break;
 					}
-					case 3:
+					case HELIBOSS_PICK_TARGET_POS:
 					{
 						int newSub = Program.m_App.m_Rand.Next(0, 4);
 						// Never picks the same corner twice in a row.
@@ -696,24 +696,24 @@ namespace AppNamespace
 						// starts.
 						if (m_Health < 0)
 						{
-							newSub = 1;
+							newSub = HELIBOSS_POS_TOP_RIGHT;
 						}
 
 						m_SubStatus = newSub;
-						m_Status = 4;
+						m_Status = HELIBOSS_MOVE_TO_TARGET;
 
 						break;
 					}
-					case 4:
+					case HELIBOSS_MOVE_TO_TARGET:
 					{
 						m_Velocity = Vector2.Zero;
 						Vector2 target = Vector2.Zero;
 						switch (m_SubStatus)
 						{
-							case 0: target = TOPLEFT; break;
-							case 2: target = BOTTOMLEFT; break;
-							case 1: target = TOPRIGHT; break;
-							case 3: target = BOTTOMRIGHT; break;
+							case HELIBOSS_POS_TOP_LEFT: target = TOPLEFT; break;
+							case HELIBOSS_POS_BOTTOM_LEFT: target = BOTTOMLEFT; break;
+							case HELIBOSS_POS_TOP_RIGHT: target = TOPRIGHT; break;
+							case HELIBOSS_POS_BOTTOM_RIGHT: target = BOTTOMRIGHT; break;
 						}
 						m_Position.X = MathHelper.SmoothStep(m_Position.X, target.X, 0.07f);
 						m_Position.Y = MathHelper.SmoothStep(m_Position.Y, target.Y, 0.07f);
@@ -722,14 +722,14 @@ namespace AppNamespace
 						if (dist < 1)
 						{
 							//	we've gotta check here for drweevil!
-							if (m_Health < 0 && m_SubStatus == 1)
+							if (m_Health < 0 && m_SubStatus == HELIBOSS_POS_TOP_RIGHT)
 							{
-								m_Status = 5;
+								m_Status = HELIBOSS_LEAVE;
 								break;
 							}
 							else
 							{
-								m_Status = 3;
+								m_Status = HELIBOSS_PICK_TARGET_POS;
 							}
 						}
 
@@ -751,7 +751,7 @@ namespace AppNamespace
 
 						break;
 					}
-					case 5:
+					case HELIBOSS_LEAVE:
 					{
 						// The speech call returns until the death talk ends, so the explosion and
 						// level end follow it.
@@ -764,7 +764,7 @@ namespace AppNamespace
 						CreateKABoomExplosion(Vector2.Zero);
 						CreateLargeExplosionBranches();
 						CreateLargeExplosion(Vector2.Zero);
-						Program.m_SoundManager.Play(36);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 
 						Program.m_App.m_Bloom.StartCaughtFlyEffect();
 
@@ -798,7 +798,7 @@ namespace AppNamespace
 
 			if (m_MissileSlots[0] == -1)
 			{
-				enemyid = Program.m_EnemyManager.Create(77, -1, Vector2.Zero, -1, -1);
+				enemyid = Program.m_EnemyManager.Create((int)Trigger.OBJ.HBMISSILE, -1, Vector2.Zero, -1, -1);
 
 				Program.m_EnemyManager.m_Enemy[enemyid].m_Position = this.m_Position;
 				Program.m_EnemyManager.m_Enemy[enemyid].m_LinkId = m_Id;
@@ -806,7 +806,7 @@ namespace AppNamespace
 			}
 			else if (m_MissileSlots[1] == -1)
 			{
-				enemyid = Program.m_EnemyManager.Create(77, -1, Vector2.Zero, -1, -1);
+				enemyid = Program.m_EnemyManager.Create((int)Trigger.OBJ.HBMISSILE, -1, Vector2.Zero, -1, -1);
 				
 				Program.m_EnemyManager.m_Enemy[enemyid].m_Position = this.m_Position;
 				Program.m_EnemyManager.m_Enemy[enemyid].m_LinkId = m_Id;
@@ -814,7 +814,7 @@ namespace AppNamespace
 			}
 			else if (m_MissileSlots[2] == -1)
 			{
-				enemyid = Program.m_EnemyManager.Create(77, -1, Vector2.Zero, -1, -1);
+				enemyid = Program.m_EnemyManager.Create((int)Trigger.OBJ.HBMISSILE, -1, Vector2.Zero, -1, -1);
 
 				Program.m_EnemyManager.m_Enemy[enemyid].m_Position = this.m_Position;
 				Program.m_EnemyManager.m_Enemy[enemyid].m_LinkId = m_Id;
@@ -822,7 +822,7 @@ namespace AppNamespace
 			}
 			else if (m_MissileSlots[3] == -1)
 			{
-				enemyid = Program.m_EnemyManager.Create(77, -1, Vector2.Zero, -1, -1);
+				enemyid = Program.m_EnemyManager.Create((int)Trigger.OBJ.HBMISSILE, -1, Vector2.Zero, -1, -1);
 
 				Program.m_EnemyManager.m_Enemy[enemyid].m_Position = this.m_Position;
 				Program.m_EnemyManager.m_Enemy[enemyid].m_LinkId = m_Id;
@@ -875,7 +875,7 @@ namespace AppNamespace
 		private bool HeliBossTakeDamage(int damage, int ownerId)
 		{
 			m_Health -= damage;
-			m_FlashModel = 3;
+			m_FlashModel = Actor.FLASH_ON;
             if (ownerId != -1 && Program.m_PlayerManager.m_Player[ownerId].m_Id != -1)
             {
                 Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += 100 * Program.m_App.DifficultyScoreMultiplier();
@@ -893,7 +893,7 @@ namespace AppNamespace
 				CreateSmallExplosionBranch(new Vector2(-30, -70));
 				CreateSmallExplosionBranch(new Vector2(-30, -70));
 				CreateCrashEmitter();
-				Program.m_SoundManager.Play(9);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 				m_bDead = true;
 			}
 		}
@@ -901,7 +901,7 @@ namespace AppNamespace
 		public void StartDrWeevil()
 		{
 			m_Rotation.Y = (float)(Math.PI * 0.5);
-			m_Velocity = new Vector2(-0.07f, 0);
+			m_Velocity = new Vector2(DRWEEVIL_VELX, 0);
 			m_Roll = (float)Program.m_App.m_Rand.NextDouble() * 3.0f - 1.5f;			//	range -1.5, 1.5
 			m_Health = 999;
 			m_MaxHealth = 999;
