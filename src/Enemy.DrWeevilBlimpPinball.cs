@@ -1,4 +1,3 @@
-// NOBINDREGION ENTITIES
 namespace AppNamespace
 {
 	using System;
@@ -119,20 +118,20 @@ public partial class Enemy : Actor
 		         	{
 		         		if (Program.m_EnemyManager.m_WMissiles < NUM_MISSILES)
 		         		{
-			         		Vector2 _sp = Vector2.Zero;
-			         		_sp.X = m_ScreenPos.X;
-			         		_sp.Y = m_ScreenPos.Y;
-			         		int _e = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, _sp, -1, -1);
+			         		Vector2 spawnPos = Vector2.Zero;
+			         		spawnPos.X = m_ScreenPos.X;
+			         		spawnPos.Y = m_ScreenPos.Y;
+			         		int missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, spawnPos, -1, -1);
 			         		
 			         		
 							
 			         		// The small offset keeps the missile from sharing the exact boss
 			         		// position.
-			         		Program.m_EnemyManager.m_Enemy[_e].m_Position = m_Position + new Vector2(-1, -1);
+			         		Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position + new Vector2(-1, -1);
 							CreateWhooshEmitter();
 							// Each missile sits half a unit nearer in depth than the previous one,
 							// so later missiles draw in front.
-							Program.m_EnemyManager.m_Enemy[_e].m_ZDistance -= (Program.m_EnemyManager.m_WMissiles*0.5f);
+							Program.m_EnemyManager.m_Enemy[missileId].m_ZDistance -= (Program.m_EnemyManager.m_WMissiles*0.5f);
 		         			m_NextFire = ctime+3000.0f-(Program.m_EnemyManager.m_WMissiles*200.0f);
 		         			Program.m_EnemyManager.m_WMissiles++;
 		         		}
@@ -206,19 +205,19 @@ public partial class Enemy : Actor
 	private void UpdateWeevilRotation()
 	{
 		//lets bank and roll
-		float ty = m_Position.Y - 0.9f;
+		float height = m_Position.Y - 0.9f;
 
 		
 		if (!m_bDying)
 		{
 			// Bank amplitude fades in over the last unit of height above 0.9; below that the
 			// factor goes negative and flips the bank.
-			float _f = Math.Min(1, ty);
+			float heightFactor = Math.Min(1, height);
 			
-			float _m = (float)Math.Sin(m_Roll)*0.3f*_f;
+			float roll = (float)Math.Sin(m_Roll)*0.3f*heightFactor;
 			m_Roll += 0.08335f;
 			
-			m_Rotation.Z = _m;
+			m_Rotation.Z = roll;
 		}
 		else
 		{
@@ -316,17 +315,17 @@ public partial class Enemy : Actor
 	private void UpdateBlimpRotation()
 	{
 		//lets bank and roll
-		float ty = m_Position.Y - 0.9f;
+		float height = m_Position.Y - 0.9f;
 
 		
 		if (!m_bDying)
 		{
-			float _f = Math.Min(1, ty);
+			float heightFactor = Math.Min(1, height);
 			
-			float _m = (float)Math.Sin(m_Roll)*0.3f*_f;
+			float roll = (float)Math.Sin(m_Roll)*0.3f*heightFactor;
 			m_Roll += 0.03334f;
 			
-			m_Rotation.Z = _m;
+			m_Rotation.Z = roll;
 		}
 		else
 		{
@@ -375,7 +374,7 @@ public partial class Enemy : Actor
 			}
 			
 			// Random spin between -0.1 and 0.099 radians per frame while falling.
-			m_fDeathRotation = (float)Program.m_App.m_Rand.Next(-100, 100)*0.001f;
+			m_fDeathRotation = Program.m_App.m_Rand.Next(-100, 100)*0.001f;
 		}
 		m_FlashModel = Actor.FLASH_ON;
 
@@ -485,7 +484,7 @@ public partial class Enemy : Actor
 				Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += 100*Program.m_App.DifficultyScoreMultiplier();
 			}
 			
-			m_fDeathRotation = (float)Program.m_App.m_Rand.Next(-100, 100)*0.001f;
+			m_fDeathRotation = Program.m_App.m_Rand.Next(-100, 100)*0.001f;
 		}
 		m_FlashModel = Actor.FLASH_ON;
 
@@ -613,27 +612,27 @@ public partial class Enemy : Actor
 			if (Program.m_EnemyManager.m_Enemy[i].m_bDying) continue;
 			
 			
-			int _t = Program.m_EnemyManager.m_Enemy[i].m_Type;
+			int type = Program.m_EnemyManager.m_Enemy[i].m_Type;
 			
 			// Ground units, other large or special enemies, and fruit are never targeted.
-			if (_t == (int)Trigger.OBJ.JEEP || _t == EnemyManager.TYPE.WOODMINE || 
-				_t == (int)Trigger.OBJ.BOMB || _t == EnemyManager.TYPE.LANDTURRET || 
-				_t == EnemyManager.TYPE.GUNTOWER || _t == EnemyManager.TYPE.JEEP2 || 
-				_t == EnemyManager.TYPE.BIKE1 || _t == EnemyManager.TYPE.BIKE2)
+			if (type == (int)Trigger.OBJ.JEEP || type == EnemyManager.TYPE.WOODMINE || 
+				type == (int)Trigger.OBJ.BOMB || type == EnemyManager.TYPE.LANDTURRET || 
+				type == EnemyManager.TYPE.GUNTOWER || type == EnemyManager.TYPE.JEEP2 || 
+				type == EnemyManager.TYPE.BIKE1 || type == EnemyManager.TYPE.BIKE2)
 			{
 				continue;
 			}
 			
-			if (_t == (int)Trigger.OBJ.WEEVILGENERATOR || _t == (int)Trigger.OBJ.DRWEEVIL2 ||
-				_t == EnemyManager.TYPE.FATBOMBER || _t == EnemyManager.TYPE.BOMBER || 
-				_t == EnemyManager.TYPE.JET1 || _t == EnemyManager.TYPE.JET2 || 
-				_t == EnemyManager.TYPE.JETTURRET ||
-				_t == (int)Trigger.OBJ.PINBALL || _t == EnemyManager.TYPE.PYLON)
+			if (type == (int)Trigger.OBJ.WEEVILGENERATOR || type == (int)Trigger.OBJ.DRWEEVIL2 ||
+				type == EnemyManager.TYPE.FATBOMBER || type == EnemyManager.TYPE.BOMBER || 
+				type == EnemyManager.TYPE.JET1 || type == EnemyManager.TYPE.JET2 || 
+				type == EnemyManager.TYPE.JETTURRET ||
+				type == (int)Trigger.OBJ.PINBALL || type == EnemyManager.TYPE.PYLON)
 			{
 				continue;
 			}
 			
-			if (_t == EnemyManager.TYPE.FRUIT)
+			if (type == EnemyManager.TYPE.FRUIT)
 			{
 				continue;
 			}
@@ -656,7 +655,7 @@ public partial class Enemy : Actor
 	
 	private bool CheckEdges()
 	{
-		bool _hit = false;
+		bool hit = false;
 		
 		// Bounces off a screen box; reflecting only when moving outward stops it sticking at an
 		// edge. Y checks are inverted because world Y and screen Y run opposite ways.
@@ -665,7 +664,7 @@ public partial class Enemy : Actor
 			if (m_Velocity.X > 0)
 			{
 				m_Velocity.X = -m_Velocity.X;
-				_hit = true;
+				hit = true;
 			}
 		}
 		
@@ -674,7 +673,7 @@ public partial class Enemy : Actor
 			if (m_Velocity.X < 0)
 			{
 				m_Velocity.X = -m_Velocity.X;
-				_hit = true;
+				hit = true;
 			}
 		}
 		
@@ -683,7 +682,7 @@ public partial class Enemy : Actor
 			if (m_Velocity.Y < 0)
 			{
 				m_Velocity.Y = -m_Velocity.Y;
-				_hit = true;
+				hit = true;
 			}
 		}
 		
@@ -692,11 +691,11 @@ public partial class Enemy : Actor
 			if (m_Velocity.Y > 0)
 			{
 				m_Velocity.Y = -m_Velocity.Y;
-				_hit = true;
+				hit = true;
 			}
 		}
 		
-		return _hit;
+		return hit;
 	}
 	
 	

@@ -385,7 +385,6 @@ namespace AppNamespace
                     m_bHold1 = true;
                 }
             }
-            // bullet 3
             if (!m_bDying)
             {
 
@@ -639,7 +638,6 @@ namespace AppNamespace
                 m_Velocity.Y = MathHelper.Clamp(m_Velocity.Y, -0.07f, 0.07f);
                 m_Velocity.X = MathHelper.Clamp(m_Velocity.X, -0.07f, 0.07f);
 
-                // bullet 4
                 if (m_Leader == -1)	// only one bullet per squadron
                 {
                     // The wingmen never shoot. The squadron leader fires once, at least 500 ms
