@@ -32,29 +32,29 @@ namespace AppNamespace
 		    {
 			    switch (m_Status)
 			    {
-			    case 0:
+			    case WEEVIL_L2_START:
 				    MediaPlayer.Play(Program.m_App.m_MountainMusic); // Start own music
-				    m_EnemySound = Program.m_SoundManager.PlayLooped(19);
-				    m_Status = 1;
+				    m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.HeliSound);
+				    m_Status = WEEVIL_L2_ENTRANCE;
 				    break;
     				
-			    case 1:
+			    case WEEVIL_L2_ENTRANCE:
 				    // Once the boss is 1050 px or less from the screen's left edge it stops and
 				    // starts conversation 31, once per game, then begins the corner loop.
 				    if (m_ScreenPos.X < 1050)
 				    {
 					    m_Velocity.X = 0;
-					    if (!Program.m_SpeechManager.m_ConvEnded[31])
+					    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L12_Weevil_Enter])
 					    {					
-						    Program.m_SpeechManager.StartConversation(31);
+						    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L12_Weevil_Enter);
 					    }
     					
-					    m_Status = 2;
+					    m_Status = WEEVIL_L2_UP;
 				    }
     				
 				    // The enemy of type 86 becomes the link whose health ends the corner loop in
 				    // statuses 2 to 5. Scrolling also freezes once that enemy is on screen.
-				    Enemy puffin = Program.m_EnemyManager.FindObjectByType(86);
+				    Enemy puffin = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.WEEVILGENERATOR);
 				    if (puffin != null)
 				    {
 					    if (puffin.m_ScreenPos.X < 1000)
@@ -70,16 +70,16 @@ namespace AppNamespace
 			    // then back to 2. Each one returns on arrival so the next target starts on a new
 			    // frame. In every status, a linked enemy with health below zero breaks out to
 			    // status 6.
-			    case 2:
+			    case WEEVIL_L2_UP:
 				    m_Velocity = Vector2.Zero;
 				    if (InterpMove(WEEVIL_TOPRIGHT))
 				    {
-					    m_Status = 3;
+					    m_Status = WEEVIL_L2_LEFT;
 					    return;
 				    }
 				    else if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Health < 0)
 				    {
-					    m_Status = 6;
+					    m_Status = WEEVIL_L2_RETURN;
 					    m_Velocity.Y = 0;
 					    Program.m_BulletManager.DeleteAll();
 					    return;
@@ -94,55 +94,55 @@ namespace AppNamespace
 						    Vector2 vel = new Vector2(-0.4f, 0);
 						    Vector2 pos = new Vector2(m_ScreenPos.X-SHARK3_CURVE_RANGE, m_ScreenPos.Y+100);
 						    Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, pos, vel, -1);
-						    Program.m_SoundManager.Play(22);
+						    Program.m_SoundManager.Play((int)SoundManager.SFX.MudBombSound);
 						    Program.m_BulletManager.CreateZapEmitter(pos);
 						    m_bBulletDone = true;
 					    }
 				    }
     				
 				    break;
-			    case 3:
+			    case WEEVIL_L2_LEFT:
 				    m_Velocity = Vector2.Zero;
 				    if (InterpMove(WEEVIL_TOPLEFT))
 				    {
-					    m_Status = 4;
+					    m_Status = WEEVIL_L2_DOWN;
 					    return;
 				    }
 				    else if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Health < 0)
 				    {
-					    m_Status = 6;
+					    m_Status = WEEVIL_L2_RETURN;
 					    m_Velocity.Y = 0;
 					    Program.m_BulletManager.DeleteAll();
 					    return;
 				    }
 				    break;
-			    case 4:
+			    case WEEVIL_L2_DOWN:
 				    m_Velocity = Vector2.Zero;
 				    if (InterpMove(WEEVIL_BOTTOMLEFT))
 				    {					
-					    m_Status = 5;
+					    m_Status = WEEVIL_L2_RIGHT;
 					    return;
 				    }
 				    else if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Health < 0)
 				    {
-					    m_Status = 6;
+					    m_Status = WEEVIL_L2_RETURN;
 					    m_Velocity.Y = 0;
 					    Program.m_BulletManager.DeleteAll();
 					    return;
 				    }
 				    break;
     				
-			    case 5:
+			    case WEEVIL_L2_RIGHT:
 				    m_Velocity = Vector2.Zero;
 				    if (InterpMove(WEEVIL_BOTTOMRIGHT))
 				    {					
-					    m_Status = 2;
+					    m_Status = WEEVIL_L2_UP;
 					    m_bBulletDone = false;
 					    return;
 				    }
 				    else if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Health < 0)
 				    {
-					    m_Status = 6;
+					    m_Status = WEEVIL_L2_RETURN;
 					    m_Velocity.Y = 0;
 					    Program.m_BulletManager.DeleteAll();
 					    return;
@@ -150,7 +150,7 @@ namespace AppNamespace
 				    break;
 			    // On reaching mid right, the boss removes the link and any shield, turns scrolling
 			    // back on and starts the first unshielded interval.
-			    case 6:
+			    case WEEVIL_L2_RETURN:
 				    m_Velocity = Vector2.Zero;
 				    if (InterpMove(WEEVIL_MIDRIGHT))
 				    {
@@ -164,17 +164,17 @@ namespace AppNamespace
 					    }
 					    m_NextFire = CurrentTime + BEAM_OFF_TIME;
 					    m_bBulletDone = false;
-					    m_Status = 7;
+					    m_Status = WEEVIL_L2_MISSILES;
 					    m_SubStatus = WEEVIL2_GO_UP;
 					    Program.m_App.m_bScroll = true;
 				    }
 				    break;
-			    case 7:
+			    case WEEVIL_L2_MISSILES:
 				    // Conversation 32 plays before the second phase. The boss holds still until it
 				    // has ended.
-				    if (!Program.m_SpeechManager.m_ConvEnded[32])
+				    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L12_Weevil_Missiles])
 				    {					
-					    Program.m_SpeechManager.StartConversation(32);
+					    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L12_Weevil_Missiles);
 					    return;
 				    }
 
@@ -199,7 +199,7 @@ namespace AppNamespace
 				    {
 					    if (m_ShieldId == -1)
 					    {
-						    m_ShieldId = Program.m_EnemyManager.Create(94, -1, Vector2.Zero, -1, -1);
+						    m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILBEAM, -1, Vector2.Zero, -1, -1);
 						    Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
 						    m_NextFire = CurrentTime + BEAM_ON_TIME;
 					    }
@@ -225,7 +225,7 @@ namespace AppNamespace
 						    if (m_NextFire-CurrentTime < 1750)
 						    {
 							    m_bBulletDone = true;
-							    m_DiveSoundInstance = Program.m_SoundManager.Play(48);
+							    m_DiveSoundInstance = Program.m_SoundManager.Play((int)SoundManager.SFX.BeamSound);
 						    }
 					    }		    		
 				    }
@@ -240,7 +240,7 @@ namespace AppNamespace
 				    // so it cannot keep playing.
 				    if (m_Health < 0)
 				    {
-					    m_Status = 9;
+					    m_Status = WEEVIL_L2_ZOOM;
 					    m_Health = WEEVIL2_STAGE3_HEALTH;
 					    m_MaxHealth = WEEVIL2_STAGE3_HEALTH;
 					    if (m_ShieldId != -1)
@@ -256,10 +256,10 @@ namespace AppNamespace
 				    }
 				    break;	
 
-			    case 9:
-				    if (!Program.m_SpeechManager.m_ConvEnded[33])
+			    case WEEVIL_L2_ZOOM:
+				    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L12_Weevil_Zoom])
 				    {					
-					    Program.m_SpeechManager.StartConversation(33);
+					    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L12_Weevil_Zoom);
 					    return;
 				    }
 				    // Phase three shakes the camera every frame and drops an explosion object at
@@ -282,7 +282,7 @@ namespace AppNamespace
 					    Vector2 pos = Vector2.Zero;
 					    pos.X = m_ScreenPos.X;
 					    pos.Y = m_ScreenPos.Y;
-					    int explobj = Program.m_EnemyManager.Create(11, -1, pos, -1, -1);
+					    int explobj = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, pos, -1, -1);
 					    Program.m_EnemyManager.m_Enemy[explobj].m_Position = m_Position + new Vector2(-1, -1);
 					    CreateWhooshEmitter();
 					    Program.m_EnemyManager.m_Enemy[explobj].m_ZDistance = m_ZDistance;
@@ -299,11 +299,11 @@ namespace AppNamespace
 					    m_DeathSmokeId = CreateExhaustSmoke();
 					    CreateBoomEmitter(new Vector2(0, -60));
 					    Program.m_SoundManager.Play(WEEVIL_L2_END);
-					    m_Status = 8;									    
+					    m_Status = WEEVIL_L2_LEAVE;									    
 				    }
 				    break;
 
-			    case 8:
+			    case WEEVIL_L2_LEAVE:
 				    m_Velocity.X = 0;
 				    m_Velocity.Y = -0.004f;
 				    // Scrolling slows by 2% per frame until it is 0.08 or less, then the maximum
@@ -324,16 +324,16 @@ namespace AppNamespace
 					    CreateKABoomExplosion(new Vector2(-100, 0));
 					    CreateKABoomExplosion(new Vector2(100, -200));
 					    CreateLargeExplosionBranches();
-					    Program.m_SoundManager.Play(36);
+					    Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 					    Program.m_App.m_Bloom.StartCaughtFlyEffect();
 					    m_Position.Y = -10;			    	
 					    Program.m_App.m_bDrawSpeechEnd = false;
 					    m_EnemySound.Stop();
-					    m_Status = 10;
+					    m_Status = WEEVIL_L2_END;
 				    }
 				    break;
 
-			    case 10:
+			    case WEEVIL_L2_END:
 				    if (m_NextFire < CurrentTime)
 				    {
 					    Program.m_EnemyManager.Delete(m_Id);
@@ -381,13 +381,13 @@ namespace AppNamespace
     		
 		    // In status 7 the weak spot is the only way to deal damage, since DrWeevil2TakeDamage
 		    // refuses hits in that status. Each hit removes the bullet and costs 20 health.
-		    if (m_Status == 7)
+		    if (m_Status == WEEVIL_L2_MISSILES)
 		    {
 			    int index = Program.m_BulletManager.TestBulletPos((int)tl.X, (int)tr.X, (int)tl.Y, (int)br.Y);
 			    if (index != -1)
 			    {
 				    m_Health -= 20;
-				    m_FlashModel = 3;
+				    m_FlashModel = Actor.FLASH_ON;
 				    
 				    Program.m_BulletManager.Delete(index);
 				    CreateWeakpointEmitter(App.TEXTID.POW, new Vector2(-70, 110));
@@ -475,14 +475,14 @@ namespace AppNamespace
 	    {
 		    // Ordinary hits are ignored during the corner loop and during status 7, so in status 7
 		    // only the weak spot counts.
-		    if (m_Status >= 2 && m_Status <= 5)
+		    if (m_Status >= WEEVIL_L2_UP && m_Status <= WEEVIL_L2_RIGHT)
 			    return false;
 
-		    if (m_Status == 7)
+		    if (m_Status == WEEVIL_L2_MISSILES)
 			    return false;		    
 		    
 		    m_Health -= damage;
-		    m_FlashModel = 3;
+		    m_FlashModel = Actor.FLASH_ON;
     		
 		    // A score bonus is granted only when the hit has an owner and that player slot is
 		    // live.
@@ -549,29 +549,29 @@ namespace AppNamespace
 		    {
 			    switch (m_Status)
 			    {
-			    case 0:
+			    case DIGGER_START:
 				    MediaPlayer.Play(Program.m_App.m_FirebirdMusic); // Start own music
-				    m_Status = 1;
+				    m_Status = DIGGER_ENTRANCE;
 				    break;
 
-			    case 1:
+			    case DIGGER_ENTRANCE:
 				    if (m_ScreenPos.X < 1050)
 				    {
 					    m_Velocity.X = 0;
-					    if (!Program.m_SpeechManager.m_ConvEnded[12])
+					    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L4_Digger_Enter])
 					    {					
-						    Program.m_SpeechManager.StartConversation(12);
+						    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L4_Digger_Enter);
 						    return;
 					    }
 
-					    m_Status = 2;
+					    m_Status = DIGGER_FIRE;
 					    m_NextFire = CurrentTime + 2000;
 					    m_Roll = MathHelper.Pi;
-					    Program.m_SoundManager.Play(34);
+					    Program.m_SoundManager.Play((int)SoundManager.SFX.DiggerSound);
 				    }
 				    break;
 
-			    case 2:
+			    case DIGGER_FIRE:
 				    SetShake(0.1f, 300);
 
 				    bool bSound = false;
@@ -583,7 +583,7 @@ namespace AppNamespace
 				    if (m_Roll > MathHelper.Pi)
 				    {
 					    m_Roll = 0;
-					    Program.m_SoundManager.Play(34);
+					    Program.m_SoundManager.Play((int)SoundManager.SFX.DiggerSound);
 					    bSound = true;
 				    }
 
@@ -594,7 +594,7 @@ namespace AppNamespace
 					    if (m_bHold1)
 					    {
 						    Program.m_EnemyManager.m_Enemy[m_Ice1Id].StartMud();
-						    Program.m_SoundManager.Play(22);
+						    Program.m_SoundManager.Play((int)SoundManager.SFX.MudBombSound);
 						    Vector3 pos = new Vector3(Program.m_App.m_BonePos.X, Program.m_App.m_BonePos.Y, m_ZDistance);
 						    Vector3 endpos = Program.m_CameraManager3D.WorldToScreen(pos);
 						    Vector2 vector = new Vector2(endpos.X, endpos.Y);
@@ -604,7 +604,7 @@ namespace AppNamespace
 					    if (m_bHold2)
 					    {
 						    Program.m_EnemyManager.m_Enemy[m_Ice2Id].StartMud();
-						    Program.m_SoundManager.Play(22);
+						    Program.m_SoundManager.Play((int)SoundManager.SFX.MudBombSound);
 						    Vector3 pos = new Vector3(Program.m_App.m_BonePos.X, Program.m_App.m_BonePos.Y, m_ZDistance);
 						    Vector3 endpos = Program.m_CameraManager3D.WorldToScreen(pos);
 						    Vector2 vector = new Vector2(endpos.X, endpos.Y);
@@ -645,7 +645,7 @@ namespace AppNamespace
 				    {
 					    if (bSound)
 					    {
-						    m_Ice1Id = Program.m_EnemyManager.Create(32, -1, icepos, -1, -1);
+						    m_Ice1Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.MUDBOMB, -1, icepos, -1, -1);
 						    Program.m_EnemyManager.m_Enemy[m_Ice1Id].m_ZDistance = m_ZDistance;
 						    m_bHold1 = true;
 						    bJustIce = true;
@@ -660,7 +660,7 @@ namespace AppNamespace
 					    // frame as the first, which staggers the two throws.
 					    if (bSound && m_NextFire < CurrentTime && !bJustIce)
 					    {
-						    m_Ice2Id = Program.m_EnemyManager.Create(32, -1, icepos, -1, -1);
+						    m_Ice2Id = Program.m_EnemyManager.Create((int)Trigger.OBJ.MUDBOMB, -1, icepos, -1, -1);
 						    Program.m_EnemyManager.m_Enemy[m_Ice2Id].m_ZDistance = m_ZDistance;
 						    m_bHold2 = true;
 					    }
@@ -697,26 +697,26 @@ namespace AppNamespace
 
 				    if (m_Health < 0)
 				    {
-					    m_Status = 3; 
+					    m_Status = DIGGER_LEAVE; 
 				    }
 				    break;
     				
-			    case 3:
-				    if (!Program.m_SpeechManager.m_ConvEnded[13])
+			    case DIGGER_LEAVE:
+				    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L4_Digger_Leave])
 				    {					
-					    Program.m_SpeechManager.StartConversation(13);
+					    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L4_Digger_Leave);
 					    return;
 				    }
     				
-				    m_Status = 4;
+				    m_Status = DIGGER_END;
 				    break;
 
-			    case 4:
+			    case DIGGER_END:
 				    Program.m_PlayerManager.AddScore(75000);
 				    Program.m_App.SetLevelEnd();
 				    CreateKABoomExplosion(Vector2.Zero);
 				    CreateLargeExplosionBranches();
-				    Program.m_SoundManager.Play(36);
+				    Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 				    Program.m_App.m_Bloom.StartCaughtFlyEffect();
 				    Program.m_EnemyManager.Delete(m_Id);
 				    break;
@@ -750,7 +750,7 @@ namespace AppNamespace
 			    CreateSmallExplosionBranch(new Vector2(-30, -70));
 			    CreateSmallExplosionBranch(new Vector2(-30, -70));
 			    CreateSmallExplosionBranch(new Vector2(-30, -70));
-			    Program.m_SoundManager.Play(9);
+			    Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 			    m_bDead = true;
 		    }
 	    }
@@ -774,7 +774,7 @@ namespace AppNamespace
 	    
 	    bool WeevilBeamTakeDamage(int damage, int ownerId)
 	    {
-		    m_FlashModel = 3;
+		    m_FlashModel = Actor.FLASH_ON;
 		    return true;
 	    }
 
@@ -790,7 +790,7 @@ namespace AppNamespace
 		    m_Position.Y = 0.1f;
 		    m_Accel = Vector2.Zero;
 		    m_SmokeTrailId = CreateExhaustSmoke();
-		    m_EnemySound = Program.m_SoundManager.PlayLooped(46);
+		    m_EnemySound = Program.m_SoundManager.PlayLooped((int)SoundManager.SFX.JeepSound);
 	    }
 
 	    public void UpdateJeepBoss()
@@ -820,27 +820,27 @@ namespace AppNamespace
 		    {
 			    switch (m_Status)
 			    {
-			    case 0:
+			    case JEEPBOSS_START:
 				    MediaPlayer.Play(Program.m_App.m_FirebirdMusic); // Start own music
-				    m_Status = 1;
+				    m_Status = JEEPBOSS_ENTRANCE;
 				    break;
 
-			    case 1:
+			    case JEEPBOSS_ENTRANCE:
 				    if (m_ScreenPos.X < SHARK3_CURVE_START)
 				    {
 					    m_Velocity.X = 0;
-					    if (!Program.m_SpeechManager.m_ConvEnded[21])
+					    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L8_JeepBoss_Enter])
 					    {					
-						    Program.m_SpeechManager.StartConversation(21);
+						    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L8_JeepBoss_Enter);
 						    return;
 					    }
 
-					    m_Status = 2;
+					    m_Status = JEEPBOSS_HOLD;
 					    m_NextFire = CurrentTime + 1000;
 				    }
 				    break;
 
-			    case 2:
+			    case JEEPBOSS_HOLD:
 				    // The shake grows as health drops. At full health it is 0.1; at half health it
 				    // is 0.35, the point where status 3 begins.
 				    float shake = 0.5f-(float)m_Health/(float)m_MaxHealth*0.5f;
@@ -848,19 +848,19 @@ namespace AppNamespace
 
 				    if (m_NextFire < CurrentTime)
 				    {
-					    Program.m_EnemyManager.Create(64, -1, Vector2.Zero, -1, -1);
+					    Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEPBOSS_MISSILE, -1, Vector2.Zero, -1, -1);
 					    m_NextFire = CurrentTime + BEAM_ON_TIME;
 				    }
 
 				    if (m_Health < m_MaxHealth*0.5f)
 				    {
-					    m_Status = 3; 
+					    m_Status = JEEPBOSS_FIRE; 
 					    m_Accel.X = WEEVIL_L2_SPEED;
 					    m_NextFire = CurrentTime + 2000;
 				    }
 				    break;
     				
-			    case 3:
+			    case JEEPBOSS_FIRE:
 				    SetShake(0.1f, 300);
 
 				    // Below screen X 550 the jeep accelerates, and above 810 it decelerates, so it
@@ -872,34 +872,34 @@ namespace AppNamespace
 
 				    if (m_NextFire < CurrentTime)
 				    {
-					    Program.m_EnemyManager.Create(64, -1, Vector2.Zero, -1, -1);
+					    Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEPBOSS_MISSILE, -1, Vector2.Zero, -1, -1);
 					    m_NextFire = CurrentTime + BEAM_ON_TIME;
 				    }
 
 				    if (m_Health < 0)
 				    {
-					    m_Status = 4; 
+					    m_Status = JEEPBOSS_LEAVE; 
 				    }
 				    break;
 
-			    case 4:
-				    if (!Program.m_SpeechManager.m_ConvEnded[22])
+			    case JEEPBOSS_LEAVE:
+				    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L8_JeepBoss_Leave])
 				    {					
-					    Program.m_SpeechManager.StartConversation(22);
+					    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L8_JeepBoss_Leave);
 					    return;
 				    }
     				
-				    m_Status = 5;
+				    m_Status = JEEPBOSS_END;
 				    break;
 
 			    // The looped engine sound must be stopped before the jeep is deleted.
-			    case 5:
+			    case JEEPBOSS_END:
 				    m_EnemySound.Stop();
 				    Program.m_PlayerManager.AddScore(75000);
 				    Program.m_App.SetLevelEnd();
 				    CreateKABoomExplosion(Vector2.Zero);
 				    CreateLargeExplosionBranches();
-				    Program.m_SoundManager.Play(36);
+				    Program.m_SoundManager.Play((int)SoundManager.SFX.LargeExplosionSound);
 				    Program.m_App.m_Bloom.StartCaughtFlyEffect();
 				    Program.m_EnemyManager.Delete(m_Id);
 				    break;

@@ -19,7 +19,7 @@ namespace AppNamespace
             // This handler never kills. It scores 100 times the difficulty multiplier on every
             // hit, and death comes only from leaving Y 0..10.
             m_Health -= damage;
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
 
 
             // An ownerId of -1 means the damage came from no player. An empty player slot also
@@ -44,7 +44,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 m_bDead = true;
             }
         }
@@ -56,7 +56,7 @@ namespace AppNamespace
             m_Position.Y = 0;
             m_ZDistance = -14;
             m_Rotation.Y = ZERO_ROT_Y;
-            m_Velocity = new Vector2(-0.0175f, 0);
+            m_Velocity = new Vector2(JEEP_VELX, 0);
             m_Roll = 0;
             m_Health = 199;
             m_MaxHealth = 199;
@@ -145,7 +145,7 @@ namespace AppNamespace
                 m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * JEEPBOSS_ACCEL);
 
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
 
@@ -158,7 +158,7 @@ namespace AppNamespace
                 CreateCrashEmitter();
                 CreateLargeExplosionBranches();
                 CreateLargeExplosion(Vector2.Zero);
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 m_bDead = true;
             }
         }
@@ -177,7 +177,7 @@ namespace AppNamespace
             m_TurnRate = 0.04f + (float)Program.m_App.m_Rand.NextDouble() * 0.04f;
             // The missile cannot be damaged for 1000 ms after spawning.
             m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 1000;
-            m_Status = 1;
+            m_Status = MISSILE_WAITING;
             m_Velocity = Vector2.Zero;
 
             m_SmokeTrailId = CreateMissileTrail();
@@ -199,11 +199,11 @@ namespace AppNamespace
             // flight). State 1 only waits 500-999 ms before moving to 2.
             switch (m_Status)
             {
-                case 1:
-                    m_Status = 2;
+                case MISSILE_WAITING:
+                    m_Status = MISSILE_WARMUP;
                     m_NextFire = anim + 500 + Program.m_App.m_Rand.Next(0, 500);
                     break;
-                case 2:
+                case MISSILE_WARMUP:
                     if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
                     {
 
@@ -246,7 +246,7 @@ namespace AppNamespace
                         // While the parent is in status 2, launch only when its yaw is within 0.2
                         // rad of ZERO_ROT_Y. Otherwise the launch is pushed back 100 ms each
                         // frame.
-                        if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Status == 2)
+                        if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Status == HELIBOSS_SPINSHOOT)
                         {
                             m_Rotation.Y = Maths.Fn.NormRot(m_Rotation.Y);
 
@@ -263,7 +263,7 @@ namespace AppNamespace
 
                         // In parent status 4, either facing (+ZERO_ROT_Y or -ZERO_ROT_Y, ±0.2)
                         // allows launch.
-                        if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Status == 4)
+                        if (Program.m_EnemyManager.m_Enemy[m_LinkId].m_Status == HELIBOSS_MOVE_TO_TARGET)
                         {
                             m_Rotation.Y = Maths.Fn.NormRot(m_Rotation.Y);
 
@@ -332,12 +332,12 @@ namespace AppNamespace
 
                         }
 
-                        m_Status = 4;
+                        m_Status = MISSILE_LAUNCH;
                         SetShake(0.25f, 1000);
                         Program.m_SoundManager.Play((int)SoundManager.SFX.MissileLaunchSound);
                     }
                     break;
-                case 4:
+                case MISSILE_LAUNCH:
                     CheckEnemyCollision();
                     HeliBossMissileUpdateRotation();
                     break;
@@ -386,7 +386,7 @@ namespace AppNamespace
                 }
                 m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
 
@@ -402,7 +402,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 m_bDead = true;
                 if (m_SmokeTrailId != -1)
                 {
@@ -583,7 +583,7 @@ namespace AppNamespace
                 }
                 m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
 
@@ -599,7 +599,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateSmallExplosionBranch(new Vector2(-30, -70));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
 
                 if (m_EnemySound != null)
                 {
@@ -692,7 +692,7 @@ namespace AppNamespace
                 m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * JEEPBOSS_ACCEL);
 
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
 
@@ -705,7 +705,7 @@ namespace AppNamespace
                 CreateCrashEmitter();
                 CreateLargeExplosionBranches();
                 CreateLargeExplosion(Vector2.Zero);
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 m_bDead = true;
             }
         }
@@ -717,7 +717,7 @@ namespace AppNamespace
         {
             // The medal starts with an upward speed of 0.04 and then falls under BOMB_ACCEL each
             // frame.
-            m_Velocity = new Vector2(0, 0.04f);
+            m_Velocity = new Vector2(MEDAL_VELX, MEDAL_VELY);
             m_fScale = 0.1f;
 
         }
@@ -770,7 +770,7 @@ namespace AppNamespace
             m_MaxHealth = 19;
             m_TurnRate = 0.04f + (float)Program.m_App.m_Rand.NextDouble() * 0.04f;
             m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 1000;
-            m_Status = 1;
+            m_Status = MISSILE_WAITING;
             m_Velocity = Vector2.Zero;
 
             m_SmokeTrailId = CreateMissileTrail();
@@ -790,12 +790,12 @@ namespace AppNamespace
 
             switch (m_Status)
             {
-                case 1:
-                    m_Status = 2;
+                case MISSILE_WAITING:
+                    m_Status = MISSILE_WARMUP;
                     // The jeep missile waits a fixed 1000 ms on the launcher.
                     m_NextFire = anim + 1000;
                     break;
-                case 2:
+                case MISSILE_WARMUP:
                     if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
                     {
                         // The missile follows the launcher's pitch. The mount offset is rotated
@@ -849,14 +849,14 @@ namespace AppNamespace
                             m_Velocity = new Vector2(0f, 0.2f);
                         }
 
-                        m_Status = 4;
+                        m_Status = MISSILE_LAUNCH;
                         SetShake(0.25f, 1000);
                         Program.m_SoundManager.Play((int)SoundManager.SFX.MissileLaunchSound);
                         CreateTextEmitterUp(App.TEXTID.WHOOSH_SMALL);
 
                     }
                     break;
-                case 4:
+                case MISSILE_LAUNCH:
                     CheckEnemyCollision();
                     JeepMissileUpdateRotation();
                     break;
@@ -903,7 +903,7 @@ namespace AppNamespace
                 }
                 m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
             }
-            m_FlashModel = 3;
+            m_FlashModel = Actor.FLASH_ON;
             return (true);
         }
 
@@ -917,7 +917,7 @@ namespace AppNamespace
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateSmallExplosionBranch(new Vector2(0, -70));
                 CreateCrashEmitter();
-                Program.m_SoundManager.Play(9);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.GroundExplodeSound);
                 m_bDead = true;
                 if (m_SmokeTrailId != -1)
                 {
@@ -932,7 +932,7 @@ namespace AppNamespace
             m_Rotation.Y = ZERO_ROT_Y;
 
             int count = 0;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < PlayerManager.MAX_PLAYERS; i++)
             {
                 if (Program.m_PlayerManager.m_Player[i].m_Id != -1)
                 {

@@ -97,7 +97,7 @@ namespace AppNamespace
 				m_fDeathRotation = Program.m_App.m_Rand.Next( -100, 100 ) * 0.001f;
 			}
 
-			m_FlashModel = 3;
+			m_FlashModel = Actor.FLASH_ON;
 
 			return true;
 		}
@@ -185,7 +185,7 @@ namespace AppNamespace
 		private bool Theli2TakeDamage(int damage, int ownerId)
 		{
 			Program.m_EnemyManager.m_Enemy[m_LinkId].TakeDamage( damage, ownerId );
-			m_FlashModel = 3;
+			m_FlashModel = Actor.FLASH_ON;
 
 			return true;
 		}
@@ -222,7 +222,7 @@ namespace AppNamespace
 			// The missile cannot be hurt for 3 seconds after launch, the same span the beam phase
 			// lasts before boosting.
 			m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 3000;
-			m_Status = 1;
+			m_Status = MISSILE_WAITING;
 			m_Velocity = Vector2.Zero;
 			m_Velocity.Y = 0.2f;
 			m_SmokeTrailId = CreateMissileTrail();
@@ -236,7 +236,7 @@ namespace AppNamespace
 			else
 				m_ZDistance += 0.5f;
 
-			// Launch offset from the type-63 enemy; its Y climbs by 0.1 per update to at most 5.0
+			// Launch offset from the jeep boss; its Y climbs by 0.1 per update to at most 5.0
 			// while on the beam.
 			m_TriggerPos = new Vector2( 2.9f, 2.0f );
 		}
@@ -252,12 +252,12 @@ namespace AppNamespace
 			float ticks = (float) Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
 			switch( m_Status )
 			{
-				case 1:							// Firing missile with beam
+				case MISSILE_WAITING:							// Firing missile with beam
 					SetShake(0.2f, 3000);
 
-					// While riding the beam the missile stays fixed to the type-63 enemy; with
+					// While riding the beam the missile stays fixed to the jeep boss; with
 					// none found it stays in state 1 without moving further.
-					Enemy enemy = Program.m_EnemyManager.FindObjectByType( 63 );
+					Enemy enemy = Program.m_EnemyManager.FindObjectByType( (int)Trigger.OBJ.JEEPBOSS );
 					if( enemy != null )
 					{
 						if( m_NextFire > ticks )
@@ -268,14 +268,14 @@ namespace AppNamespace
 							m_Position = enemy.m_Position + m_TriggerPos;
 						}
 						else
-							m_Status = 2;
+							m_Status = MISSILE_WARMUP;
 					}
 
 					break;
-				case 2:							// Switching from beam to boost
+				case MISSILE_WARMUP:							// Switching from beam to boost
 					m_Velocity.X = 0.0f;
 					m_Velocity.Y = 0.2f;
-					m_Status = 4;
+					m_Status = MISSILE_LAUNCH;
 					SetShake( JEEPBOSS_VELX, 1000 );
 					Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 					CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
@@ -284,7 +284,7 @@ namespace AppNamespace
 					m_NextFire = ticks + 2000;
 
 					break;
-				case 4:							// Flying free
+				case MISSILE_LAUNCH:							// Flying free
 					if( m_bDying == false )
 					{
 						if( m_NextFire > ticks )
@@ -355,7 +355,7 @@ namespace AppNamespace
 				m_fDeathRotation = Program.m_App.m_Rand.Next( -100, 100 ) * 0.001f;
 			}
 
-			m_FlashModel = 3;
+			m_FlashModel = Actor.FLASH_ON;
 
 			return true;
 		}
@@ -392,7 +392,7 @@ namespace AppNamespace
 			m_MaxHealth = 4999;
 			m_TurnRate = 0.04f + (float)Program.m_App.m_Rand.NextDouble() * 0.04f;
 			m_InvulnerableTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 1000;
-			m_Status = 1;
+			m_Status = MISSILE_WAITING;
 			m_Velocity = Vector2.Zero;
 			m_SmokeTrailId = CreateMissileTrail();
 		}
@@ -407,7 +407,7 @@ namespace AppNamespace
 
 			switch( m_Status )
 			{
-				case 1:						// Entering screen
+				case MISSILE_WAITING:						// Entering screen
 					{
 						// In states 1 and 2 the launcher moves left at scroll speed so it looks
 						// fixed to the ground.
@@ -418,27 +418,27 @@ namespace AppNamespace
 						// then waits a random 0 to 2 seconds before firing.
 						if ( playerPos.X > m_ScreenPos.X )
 						{
-							m_Status = 2;
+							m_Status = MISSILE_WARMUP;
 							m_NextFire = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
 							m_NextFire += (float) (Program.m_App.m_Rand.NextDouble() * 2000);
 						}
 					}
 					break;
-				case 2:						// Firing
+				case MISSILE_WARMUP:						// Firing
 					{
 						m_Position.X -= Program.m_App.m_ScrollSpeed;
 						if( m_NextFire < (float) Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds )
 						{
 							m_Velocity.X = 0.5f;
 							m_Velocity.Y = 0.5f;
-							m_Status = 4;
+							m_Status = MISSILE_LAUNCH;
 							SetShake( JEEPBOSS_VELX, 1000 );
 							Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 							CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
 						}
 					}
 					break;
-				case 4:						// Boost
+				case MISSILE_LAUNCH:						// Boost
 					// Unlike the boss missile, this one keeps homing for its whole life and only
 					// stops once dying.
 					if( m_bDying == false )
@@ -492,7 +492,7 @@ namespace AppNamespace
 				m_fDeathRotation = Program.m_App.m_Rand.Next( -100, 100 ) * 0.001f;
 			}
 
-			m_FlashModel = 3;
+			m_FlashModel = Actor.FLASH_ON;
 
 			return true;
 		}
@@ -527,7 +527,7 @@ namespace AppNamespace
 			m_Velocity.X = Program.m_App.m_ScrollSpeed;
 			m_Velocity.Y = 0;
 			m_Health = 4999;
-			m_SubStatus = 1;
+			m_SubStatus = BOMB_LIFTING;
 			m_LinkId = -1;
 			m_LineStart = Vector2.Zero;
 			m_LineEnd = Vector2.Zero;
@@ -598,7 +598,7 @@ namespace AppNamespace
 					// Being lifted above 2.0 arms the bomb, and only an armed bomb explodes when
 					// it drops below 1.0.
 					if( m_Position.Y > 2.0f )
-						m_SubStatus = 2;
+						m_SubStatus = BOMB_LIFTED;
 				}
 				else
 				{
@@ -680,7 +680,7 @@ namespace AppNamespace
 
 		private void BombCheckDead()
 		{
-			if (m_Position.Y < 1.0f && m_SubStatus == 2)
+			if (m_Position.Y < 1.0f && m_SubStatus == BOMB_LIFTED)
 			{
 				m_bDying = true;
 
