@@ -92,8 +92,8 @@ namespace AppNamespace
 					    if (m_ScreenPos.Y < 360) // Target must be higher than weevil
 					    {
 						    Vector2 vel = new Vector2(-0.4f, 0);
-						    Vector2 pos = new Vector2(m_ScreenPos.X-SHARK3_CURVE_RANGE, m_ScreenPos.Y+100);
-						    Program.m_BulletManager.Create(Enemy.WEEVIL_L2_END, Program.m_App.m_Bullet2Texture, pos, vel, -1);
+						    Vector2 pos = new Vector2(m_ScreenPos.X-200.0f, m_ScreenPos.Y+100);
+						    Program.m_BulletManager.Create((int)Trigger.OBJ.DRWEEVIL, Program.m_App.m_Bullet2Texture, pos, vel, -1);
 						    Program.m_SoundManager.Play((int)SoundManager.SFX.MudBombSound);
 						    Program.m_BulletManager.CreateZapEmitter(pos);
 						    m_bBulletDone = true;
@@ -215,9 +215,9 @@ namespace AppNamespace
 				    if (m_ShieldId == -1)
 				    {
 					    // The shake grows from 0 to 1 across the unshielded interval. Example:
-					    // with half of BEAM_OFF_TIME left, shake is 0.5 times JEEPBOSS_VELX.
+					    // with half of BEAM_OFF_TIME left, shake is 0.5 times 0.25.
 					    float shake = 1.0f-((m_NextFire-CurrentTime)/BEAM_OFF_TIME);
-					    SetShake(shake*JEEPBOSS_VELX, 100);
+					    SetShake(shake*0.25f, 100);
 					    if (!m_bBulletDone)
 					    {
 						    // The dive sound plays once, when 1750 ms or less remain before the
@@ -298,7 +298,7 @@ namespace AppNamespace
 					    m_NextFire = CurrentTime + 25900;
 					    m_DeathSmokeId = CreateExhaustSmoke();
 					    CreateBoomEmitter(new Vector2(0, -60));
-					    Program.m_SoundManager.Play(WEEVIL_L2_END);
+					    Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
 					    m_Status = WEEVIL_L2_LEAVE;									    
 				    }
 				    break;
@@ -391,7 +391,7 @@ namespace AppNamespace
 				    
 				    Program.m_BulletManager.Delete(index);
 				    CreateWeakpointEmitter(App.TEXTID.POW, new Vector2(-70, 110));
-				    Program.m_SoundManager.Play(WEEVIL_L2_END);
+				    Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
 			    }
 		    }
     		
@@ -826,7 +826,7 @@ namespace AppNamespace
 				    break;
 
 			    case JEEPBOSS_ENTRANCE:
-				    if (m_ScreenPos.X < SHARK3_CURVE_START)
+				    if (m_ScreenPos.X < 800.0f)
 				    {
 					    m_Velocity.X = 0;
 					    if (!Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L8_JeepBoss_Enter])
@@ -849,13 +849,13 @@ namespace AppNamespace
 				    if (m_NextFire < CurrentTime)
 				    {
 					    Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEPBOSS_MISSILE, -1, Vector2.Zero, -1, -1);
-					    m_NextFire = CurrentTime + BEAM_ON_TIME;
+					    m_NextFire = CurrentTime + 3000.0f;
 				    }
 
 				    if (m_Health < m_MaxHealth*0.5f)
 				    {
 					    m_Status = JEEPBOSS_FIRE; 
-					    m_Accel.X = WEEVIL_L2_SPEED;
+					    m_Accel.X = 0.06f;
 					    m_NextFire = CurrentTime + 2000;
 				    }
 				    break;
@@ -873,7 +873,7 @@ namespace AppNamespace
 				    if (m_NextFire < CurrentTime)
 				    {
 					    Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEPBOSS_MISSILE, -1, Vector2.Zero, -1, -1);
-					    m_NextFire = CurrentTime + BEAM_ON_TIME;
+					    m_NextFire = CurrentTime + 3000.0f;
 				    }
 
 				    if (m_Health < 0)

@@ -126,7 +126,7 @@ namespace AppNamespace
                 CreateUpExplosion();
                 CreateSmallExplosion2();
 
-                Program.m_SoundManager.Play(WEEVIL_L2_END);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
 
@@ -137,12 +137,12 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += (750 * Program.m_App.DifficultyScoreMultiplier());
                     }
                 }
-                // Death spin is a random integer in -100..99 times BOMB_ACCEL, and can be either
+                // Death spin is a random integer in -100..99 times 0.001, and can be either
                 // sign.
-                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
+                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
 
-                // The wreck's yaw is knocked by a random integer in -30..29 times JEEPBOSS_ACCEL.
-                m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * JEEPBOSS_ACCEL);
+                // The wreck's yaw is knocked by a random integer in -30..29 times 0.01.
+                m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * 0.01f);
 
             }
             m_FlashModel = Actor.FLASH_ON;
@@ -308,9 +308,9 @@ namespace AppNamespace
 
 
                             // The missile and its parent are both immune to enemy collisions for
-                            // BEAM_ON_TIME, so the launch does not hit its own carrier.
-                            m_InvulnerableEnemyTime = anim + BEAM_ON_TIME;
-                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + BEAM_ON_TIME;
+                            // 3000 ms, so the launch does not hit its own carrier.
+                            m_InvulnerableEnemyTime = anim + 3000.0f;
+                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + 3000.0f;
                         }
                         else
                         {
@@ -368,13 +368,13 @@ namespace AppNamespace
             if (m_Health < 0 && m_bDying == false)
             {
                 SetDying();
-                m_Velocity.X = STUKA_VELX;
-                // The wreck falls at 0.025-0.065 per frame while drifting at the plane's speed.
+                m_Velocity.X = -0.07f;
+                // The wreck falls at 0.025-0.065 per frame while drifting back at 0.07.
                 m_Velocity.Y = -0.025f - ((float)Program.m_App.m_Rand.NextDouble() * 0.04f);
                 m_DeathSmokeId = CreateDeathSmoke();
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
                 CreateBoomEmitter(new Vector2(0, -60));
-                Program.m_SoundManager.Play(WEEVIL_L2_END);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
                 if (ownerId != -1)
@@ -384,7 +384,7 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += (500 * Program.m_App.DifficultyScoreMultiplier());
                     }
                 }
-                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
+                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
             }
             m_FlashModel = Actor.FLASH_ON;
             return (true);
@@ -434,12 +434,12 @@ namespace AppNamespace
             m_Position.Y += m_Velocity.Y;
             if (!m_bDying)
             {
-                if (m_ScreenPos.X < SCREEN_X_LEFT && m_ScreenPos.X > SCREEN_X_RIGHT && m_ScreenPos.Y > 10 && m_ScreenPos.Y < SCREEN_BOTTOM)
+                if (m_ScreenPos.X < CURVE_START && m_ScreenPos.X > CURVE_END && m_ScreenPos.Y > 10 && m_ScreenPos.Y < SCREEN_BOTTOM)
                 {
 
                     // Maps screen X onto 0..1 across the dive window: X=1000 gives 0, X=280 gives
                     // 1. For example, X=640 gives 1 - 360/720 = 0.5.
-                    float move = 1.0f - ((m_ScreenPos.X - SCREEN_X_RIGHT) / (SCREEN_X_LEFT - SCREEN_X_RIGHT));
+                    float move = 1.0f - ((m_ScreenPos.X - CURVE_END) / CURVE_RANGE);
                     if (move > 1.0f) { move = 1.0f; }
                     if (move < 0.0f) { move = 0.0f; }
 
@@ -461,14 +461,14 @@ namespace AppNamespace
                     if (m_bBulletDone == false)
                     {
                         // The shot triggers once the plane passes a random point left of
-                        // SCREEN_X_LEFT, so shots from several planes are staggered.
-                        if (m_ScreenPos.X < SCREEN_X_LEFT - (float)Program.m_App.m_Rand.Next(SCREEN_TOP))
+                        // CURVE_START, so shots from several planes are staggered.
+                        if (m_ScreenPos.X < CURVE_START - Program.m_App.m_Rand.Next(50))
                         {
                             // Next(100)*0.005 spans 0..0.495, and that is scaled by the bullet
                             // constants before the fixed offset is added. The sign is then flipped
                             // at random on each axis.
-                            float BoatDirx = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X + JEEPBOSS_ACCEL;
-                            float BoatDiry = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X2 + JEEPBOSS_ACCEL;
+                            float BoatDirx = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X + 0.01f;
+                            float BoatDiry = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X2 + 0.01f;
                             if (Program.m_App.m_Rand.NextDouble() > 0.5) BoatDirx = -BoatDirx;
                             if (Program.m_App.m_Rand.NextDouble() > 0.5) BoatDiry = -BoatDiry;
 
@@ -570,7 +570,7 @@ namespace AppNamespace
                 m_DeathSmokeId = CreateDeathSmoke();
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
                 CreateBoomEmitter(new Vector2(0, -60));
-                Program.m_SoundManager.Play(WEEVIL_L2_END);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
@@ -581,7 +581,7 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += (1000 * Program.m_App.DifficultyScoreMultiplier());
                     }
                 }
-                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
+                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
             }
             m_FlashModel = Actor.FLASH_ON;
             return (true);
@@ -678,7 +678,7 @@ namespace AppNamespace
                 CreateUpExplosion();
                 CreateSmallExplosion2();
 
-                Program.m_SoundManager.Play(WEEVIL_L2_END);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
 
                 if (ownerId != -1)
                 {
@@ -687,9 +687,9 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += (5000 * Program.m_App.DifficultyScoreMultiplier());
                     }
                 }
-                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
+                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
 
-                m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * JEEPBOSS_ACCEL);
+                m_Rotation.Y = ZERO_ROT_Y + (Program.m_App.m_Rand.Next(-30, 30) * 0.01f);
 
             }
             m_FlashModel = Actor.FLASH_ON;
@@ -715,7 +715,7 @@ namespace AppNamespace
 
         public void StartMedal()
         {
-            // The medal starts with an upward speed of 0.04 and then falls under BOMB_ACCEL each
+            // The medal starts with an upward speed of 0.04 and then falls by 0.001 each
             // frame.
             m_Velocity = new Vector2(MEDAL_VELX, MEDAL_VELY);
             m_fScale = 0.1f;
@@ -724,7 +724,7 @@ namespace AppNamespace
 
         public void UpdateMedal()
         {
-            m_Velocity.Y -= BOMB_ACCEL;
+            m_Velocity.Y -= 0.001f;
             m_Position.X += m_Velocity.X;
             m_Position.Y += m_Velocity.Y;
             CalcBounds2D(false, false);
@@ -802,7 +802,7 @@ namespace AppNamespace
                         // about Z by the negated pitch.
                         m_Rotation.X = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X + ZERO_ROT_Y;
                         Matrix rotMat = Matrix.CreateFromYawPitchRoll(0, 0, -Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X);
-                        Vector2 pitch = new Vector2(LASER_SPEED, 2.3f);
+                        Vector2 pitch = new Vector2(1.2f, 2.3f);
                         pitch = Vector2.Transform(pitch, rotMat);
                         m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position + pitch;
                         m_ZDistance = Program.m_EnemyManager.m_Enemy[m_LinkId].m_ZDistance + 0.375f;
@@ -831,10 +831,10 @@ namespace AppNamespace
                             m_Velocity = Vector2.Transform(pitch, rot);
                             m_Velocity *= 0.2f;
 
-                            // Launcher and missile ignore enemy collisions for SHARK3_CURVE_RANGE
-                            // after launch.
-                            m_InvulnerableEnemyTime = anim + SHARK3_CURVE_RANGE;
-                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + SHARK3_CURVE_RANGE;
+                            // Launcher and missile ignore enemy collisions for 200 ms after
+                            // launch.
+                            m_InvulnerableEnemyTime = anim + 200.0f;
+                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + 200.0f;
 
                             if (m_LinkId != -1)
                             {
@@ -886,12 +886,12 @@ namespace AppNamespace
             if (m_Health < 0 && m_bDying == false)
             {
                 SetDying();
-                m_Velocity.X = STUKA_VELX;
+                m_Velocity.X = -0.07f;
                 m_Velocity.Y = -0.025f - ((float)Program.m_App.m_Rand.NextDouble() * 0.04f);
                 m_DeathSmokeId = CreateDeathSmoke();
                 m_DeathSparksId = CreateDeathSparks(Vector2.Zero);
                 CreateBoomEmitter(new Vector2(0, -60));
-                Program.m_SoundManager.Play(WEEVIL_L2_END);
+                Program.m_SoundManager.Play((int)SoundManager.SFX.ExplodeSound);
                 m_bDiving = true;
 
                 if (ownerId != -1)
@@ -901,7 +901,7 @@ namespace AppNamespace
                         Program.m_PlayerManager.m_Player[ownerId].m_ScoreTally += (500 * Program.m_App.DifficultyScoreMultiplier());
                     }
                 }
-                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * BOMB_ACCEL);
+                m_fDeathRotation = ((Program.m_App.m_Rand.Next(-100, 100)) * 0.001f);
             }
             m_FlashModel = Actor.FLASH_ON;
             return (true);

@@ -276,7 +276,7 @@ namespace AppNamespace
 					m_Velocity.X = 0.0f;
 					m_Velocity.Y = 0.2f;
 					m_Status = MISSILE_LAUNCH;
-					SetShake( JEEPBOSS_VELX, 1000 );
+					SetShake( 0.25f, 1000 );
 					Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 					CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
 					// Homing lasts 2 seconds after the boost; after that velocity and heading stay
@@ -432,7 +432,7 @@ namespace AppNamespace
 							m_Velocity.X = 0.5f;
 							m_Velocity.Y = 0.5f;
 							m_Status = MISSILE_LAUNCH;
-							SetShake( JEEPBOSS_VELX, 1000 );
+							SetShake( 0.25f, 1000 );
 							Program.m_SoundManager.Play( (int)SoundManager.SFX.MissileLaunchSound );
 							CreateTextEmitterUp( App.TEXTID.WHOOSH_SMALL );
 						}
@@ -627,7 +627,7 @@ namespace AppNamespace
 			else
 			{
 				// Dive as balloon popped
-				m_Velocity.Y -= ICECREAM_GRAVITY;
+				m_Velocity.Y -= 0.002f;
 
 				Vector2 vecMove = new Vector2( 0.0f, -1.0f );
 				Matrix rotMat = Matrix.CreateFromYawPitchRoll( 0.0f, 0.0f, -m_Rotation.X );
