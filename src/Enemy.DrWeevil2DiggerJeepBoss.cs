@@ -52,14 +52,14 @@ namespace AppNamespace
 					    m_Status = WEEVIL_L2_UP;
 				    }
     				
-				    // The enemy of type 86 becomes the link whose health ends the corner loop in
+				    // The weevil generator becomes the link whose health ends the corner loop in
 				    // statuses 2 to 5. Scrolling also freezes once that enemy is on screen.
-				    Enemy puffin = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.WEEVILGENERATOR);
-				    if (puffin != null)
+				    Enemy generator = Program.m_EnemyManager.FindObjectByType((int)Trigger.OBJ.WEEVILGENERATOR);
+				    if (generator != null)
 				    {
-					    if (puffin.m_ScreenPos.X < 1000)
+					    if (generator.m_ScreenPos.X < 1000)
 					    {
-						    m_LinkId = puffin.m_Id;
+						    m_LinkId = generator.m_Id;
 						    Program.m_App.m_ScrollSpeed = 0f;
 						    Program.m_App.m_bScroll = false;
 					    }
@@ -262,7 +262,7 @@ namespace AppNamespace
 					    Program.m_SpeechManager.StartConversation((int)SpeechManager.ConvName.Conv_L12_Weevil_Zoom);
 					    return;
 				    }
-				    // Phase three shakes the camera every frame and drops an explosion object at
+				    // Phase three shakes the camera every frame and drops a weevil missile at
 				    // the boss every 1500 ms.
 				    Program.m_CameraManager3D.Shake(1000, 0.1f);
     				
@@ -282,10 +282,10 @@ namespace AppNamespace
 					    Vector2 pos = Vector2.Zero;
 					    pos.X = m_ScreenPos.X;
 					    pos.Y = m_ScreenPos.Y;
-					    int explobj = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, pos, -1, -1);
-					    Program.m_EnemyManager.m_Enemy[explobj].m_Position = m_Position + new Vector2(-1, -1);
+					    int missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WMISSILE, -1, pos, -1, -1);
+					    Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position + new Vector2(-1, -1);
 					    CreateWhooshEmitter();
-					    Program.m_EnemyManager.m_Enemy[explobj].m_ZDistance = m_ZDistance;
+					    Program.m_EnemyManager.m_Enemy[missileId].m_ZDistance = m_ZDistance;
 					    m_NextFire = CurrentTime + 1500;
 				    }
 
@@ -438,10 +438,10 @@ namespace AppNamespace
 		    if (!m_bDying)
 		    {
     			
-			    float height1 = (float)Math.Min(1, height);
-			    float height2 = (float)Math.Sin(m_Roll) * 0.3f * height1;
+			    float clampedHeight = Math.Min(1, height);
+			    float sway = (float)Math.Sin(m_Roll) * 0.3f * clampedHeight;
 			    m_Roll += 0.08335f;
-			    m_Rotation.Z = height2;
+			    m_Rotation.Z = sway;
 		    }
 		    else
 		    {
@@ -812,9 +812,9 @@ namespace AppNamespace
 
 		    // Engine pitch follows speed. Example: a velocity of -0.25 gives pitch 0.75. The
 		    // clamp's lower bound never applies, since the value is already non-negative.
-		    float vol = (float)Math.Abs(m_Velocity.X*3);
-		    vol = MathHelper.Clamp(vol, -1.0f, 1.0f);
-		    m_EnemySound.Pitch = vol;
+		    float pitch = Math.Abs(m_Velocity.X*3);
+		    pitch = MathHelper.Clamp(pitch, -1.0f, 1.0f);
+		    m_EnemySound.Pitch = pitch;
 
 		    if (!m_bDying)
 		    {

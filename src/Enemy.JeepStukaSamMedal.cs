@@ -94,13 +94,13 @@ namespace AppNamespace
                     // every 5500 ms.
                     if (m_ScreenPos.X < 900)
                     {
-                        int _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEP_MISSILE, -1, Vector2.Zero, -1, -1);
-                        if (_ClassId != -1)
+                        int missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.JEEP_MISSILE, -1, Vector2.Zero, -1, -1);
+                        if (missileId != -1)
                         {
                             // The SAM starts at the jeep's position and is linked back to the jeep
                             // by id.
-                            Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position;
-                            Program.m_EnemyManager.m_Enemy[_ClassId].m_LinkId = m_Id;
+                            Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position;
+                            Program.m_EnemyManager.m_Enemy[missileId].m_LinkId = m_Id;
                         }
                         m_NextFire = time + 5500;
                     }
@@ -193,7 +193,7 @@ namespace AppNamespace
 
             Vector2 pos = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Program.m_PlayerManager.FindNearestScreenPos(pos);
-            float anim = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
+            float currentTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
 
             // Missile states are 1 (just created), 2 (held on the parent until launch) and 4 (in
             // flight). State 1 only waits 500-999 ms before moving to 2.
@@ -201,7 +201,7 @@ namespace AppNamespace
             {
                 case MISSILE_WAITING:
                     m_Status = MISSILE_WARMUP;
-                    m_NextFire = anim + 500 + Program.m_App.m_Rand.Next(0, 500);
+                    m_NextFire = currentTime + 500 + Program.m_App.m_Rand.Next(0, 500);
                     break;
                 case MISSILE_WARMUP:
                     if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
@@ -212,21 +212,22 @@ namespace AppNamespace
                         Matrix rotMat = Matrix.CreateFromYawPitchRoll(Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.Y, Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X, Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.Z);
 
 
-                        Vector3 pitch = Vector3.Zero;
+                        Vector3 mountOffset = Vector3.Zero;
 
 
                         // The missile's slot index selects its mount offset on the parent. If its
-                        // id is in no slot, pitch stays zero and it sits at the parent's origin.
+                        // id is in no slot, the offset stays zero and it sits at the parent's
+                        // origin.
                         for (int i = 0; i < 4; i++)
                         {
                             if (m_MissileSlots[i] == m_Id)
                             {
                                 switch (i)
                                 {
-                                    case 0: pitch = new Vector3(-2.4f, -0.3f, 0.0f); break;
-                                    case 1: pitch = new Vector3(-1.5f, 0.0f, 0.0f); break;
-                                    case 2: pitch = new Vector3(2.4f, -0.3f, 0.0f); break;
-                                    case 3: pitch = new Vector3(1.5f, 0.0f, 0.0f); break;
+                                    case 0: mountOffset = new Vector3(-2.4f, -0.3f, 0.0f); break;
+                                    case 1: mountOffset = new Vector3(-1.5f, 0.0f, 0.0f); break;
+                                    case 2: mountOffset = new Vector3(2.4f, -0.3f, 0.0f); break;
+                                    case 3: mountOffset = new Vector3(1.5f, 0.0f, 0.0f); break;
                                 }
                             }
                         }
@@ -234,9 +235,9 @@ namespace AppNamespace
 
                         // The mount offset is rotated by the parent's full yaw/pitch/roll, so the
                         // missile stays attached as the parent turns.
-                        pitch = Vector3.Transform(pitch, rotMat);
-                        m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position + new Vector2(pitch.X, pitch.Y);
-                        m_ZDistance = Program.m_EnemyManager.m_Enemy[m_LinkId].m_ZDistance + pitch.Z;
+                        mountOffset = Vector3.Transform(mountOffset, rotMat);
+                        m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position + new Vector2(mountOffset.X, mountOffset.Y);
+                        m_ZDistance = Program.m_EnemyManager.m_Enemy[m_LinkId].m_ZDistance + mountOffset.Z;
 
 
                         Program.m_EnemyManager.m_Enemy[m_LinkId].SetShake(0.1f, 1000);
@@ -253,7 +254,7 @@ namespace AppNamespace
 
                             if (m_Rotation.Y < ZERO_ROT_Y - 0.2f || m_Rotation.Y > ZERO_ROT_Y + 0.2f)
                             {
-                                m_NextFire = anim + 100;
+                                m_NextFire = currentTime + 100;
                             }
                             else
                             {
@@ -273,7 +274,7 @@ namespace AppNamespace
                             }
                             else
                             {
-                                m_NextFire = anim + 100;
+                                m_NextFire = currentTime + 100;
                             }
                         }
 
@@ -292,16 +293,16 @@ namespace AppNamespace
 
 
                     // ROCKET FIRING CODE
-                    if (m_NextFire < anim)
+                    if (m_NextFire < currentTime)
                     {
                         if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
                         {
                             Matrix rot = Matrix.CreateFromYawPitchRoll(Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.Y, Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X, Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.Z);
-                            Vector3 pitch = new Vector3(0, 0, 1);
+                            Vector3 localZ = new Vector3(0, 0, 1);
                             // Launch direction is the parent's local +Z axis after rotation,
                             // reversed and scaled to a speed of 0.2. X is then jittered by
                             // 0.9-1.1.
-                            Vector3 result = Vector3.Transform(pitch, rot);
+                            Vector3 result = Vector3.Transform(localZ, rot);
 
                             m_Velocity = new Vector2(result.X, result.Y) * -0.2f;
                             m_Velocity.X *= 0.9f + ((float)Program.m_App.m_Rand.NextDouble() * 0.2f);
@@ -309,8 +310,8 @@ namespace AppNamespace
 
                             // The missile and its parent are both immune to enemy collisions for
                             // 3000 ms, so the launch does not hit its own carrier.
-                            m_InvulnerableEnemyTime = anim + 3000.0f;
-                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + 3000.0f;
+                            m_InvulnerableEnemyTime = currentTime + 3000.0f;
+                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = currentTime + 3000.0f;
                         }
                         else
                         {
@@ -467,15 +468,15 @@ namespace AppNamespace
                             // Next(100)*0.005 spans 0..0.495, and that is scaled by the bullet
                             // constants before the fixed offset is added. The sign is then flipped
                             // at random on each axis.
-                            float BoatDirx = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X + 0.01f;
-                            float BoatDiry = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X2 + 0.01f;
-                            if (Program.m_App.m_Rand.NextDouble() > 0.5) BoatDirx = -BoatDirx;
-                            if (Program.m_App.m_Rand.NextDouble() > 0.5) BoatDiry = -BoatDiry;
+                            float bulletDirX = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X + 0.01f;
+                            float bulletDirY = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X2 + 0.01f;
+                            if (Program.m_App.m_Rand.NextDouble() > 0.5) bulletDirX = -bulletDirX;
+                            if (Program.m_App.m_Rand.NextDouble() > 0.5) bulletDirY = -bulletDirY;
 
                             // The bullet is created in screen space, offset down and left from the
                             // plane's screen position.
                             Vector2 StartPos = new Vector2(m_ScreenPos.X - 30, m_ScreenPos.Y + 30);
-                            Vector2 Dir = new Vector2(BoatDirx, BoatDiry);
+                            Vector2 Dir = new Vector2(bulletDirX, bulletDirY);
 
 
                             Program.m_BulletManager.Create((int)Trigger.OBJ.STUKA, Program.m_App.m_Bullet2Texture, StartPos, Dir, -1);
@@ -520,7 +521,7 @@ namespace AppNamespace
             {
                 float val = Math.Min(1, ty);
 
-                m_Rotation.Z = (float)Math.Sin((double)m_Roll) * 0.3f * val;
+                m_Rotation.Z = (float)Math.Sin(m_Roll) * 0.3f * val;
                 // This advances the rocking phase by a fixed step each frame.
                 m_Roll += 0.08335f;
             }
@@ -631,25 +632,25 @@ namespace AppNamespace
             // -0.5.
             Vector2 newPos = new Vector2(0, 1.8f);
 
-            int _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
-            if (_ClassId != -1)
+            int missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
+            if (missileId != -1)
             {
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance;
+                Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position + newPos;
+                Program.m_EnemyManager.m_Enemy[missileId].m_ZDistance = m_ZDistance;
             }
 
-            _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
-            if (_ClassId != -1)
+            missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
+            if (missileId != -1)
             {
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos;
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance + 0.5f;
+                Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position + newPos;
+                Program.m_EnemyManager.m_Enemy[missileId].m_ZDistance = m_ZDistance + 0.5f;
             }
 
-            _ClassId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
-            if (_ClassId != -1)
+            missileId = Program.m_EnemyManager.Create((int)Trigger.OBJ.BASE_MISSILE, -1, Vector2.Zero, -1, -1);
+            if (missileId != -1)
             {
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_Position = m_Position + newPos; ;
-                Program.m_EnemyManager.m_Enemy[_ClassId].m_ZDistance = m_ZDistance - 0.5f;
+                Program.m_EnemyManager.m_Enemy[missileId].m_Position = m_Position + newPos; ;
+                Program.m_EnemyManager.m_Enemy[missileId].m_ZDistance = m_ZDistance - 0.5f;
             }
 
         }
@@ -786,14 +787,14 @@ namespace AppNamespace
 
             Vector2 pos = new Vector2(m_ScreenPos.X, m_ScreenPos.Y);
             Program.m_PlayerManager.FindNearestScreenPos(pos);
-            float anim = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
+            float currentTime = (float)Program.m_App.m_GameTime.TotalGameTime.TotalMilliseconds;
 
             switch (m_Status)
             {
                 case MISSILE_WAITING:
                     m_Status = MISSILE_WARMUP;
                     // The jeep missile waits a fixed 1000 ms on the launcher.
-                    m_NextFire = anim + 1000;
+                    m_NextFire = currentTime + 1000;
                     break;
                 case MISSILE_WARMUP:
                     if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
@@ -802,9 +803,9 @@ namespace AppNamespace
                         // about Z by the negated pitch.
                         m_Rotation.X = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X + ZERO_ROT_Y;
                         Matrix rotMat = Matrix.CreateFromYawPitchRoll(0, 0, -Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X);
-                        Vector2 pitch = new Vector2(1.2f, 2.3f);
-                        pitch = Vector2.Transform(pitch, rotMat);
-                        m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position + pitch;
+                        Vector2 mountOffset = new Vector2(1.2f, 2.3f);
+                        mountOffset = Vector2.Transform(mountOffset, rotMat);
+                        m_Position = Program.m_EnemyManager.m_Enemy[m_LinkId].m_Position + mountOffset;
                         m_ZDistance = Program.m_EnemyManager.m_Enemy[m_LinkId].m_ZDistance + 0.375f;
 
 
@@ -820,21 +821,21 @@ namespace AppNamespace
 
 
 
-                    if (m_NextFire < anim)
+                    if (m_NextFire < currentTime)
                     {
                         if (m_LinkId != -1 && Program.m_EnemyManager.m_Enemy[m_LinkId].m_Id != -1)
                         {
                             Matrix rot = Matrix.CreateFromYawPitchRoll(0, 0, -Program.m_EnemyManager.m_Enemy[m_LinkId].m_Rotation.X);
-                            Vector2 pitch = new Vector2(0, 1);
+                            Vector2 up = new Vector2(0, 1);
                             // The launch direction is the launcher's up axis at the same rotation,
                             // at a speed of 0.2.
-                            m_Velocity = Vector2.Transform(pitch, rot);
+                            m_Velocity = Vector2.Transform(up, rot);
                             m_Velocity *= 0.2f;
 
                             // Launcher and missile ignore enemy collisions for 200 ms after
                             // launch.
-                            m_InvulnerableEnemyTime = anim + 200.0f;
-                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = anim + 200.0f;
+                            m_InvulnerableEnemyTime = currentTime + 200.0f;
+                            Program.m_EnemyManager.m_Enemy[m_LinkId].m_InvulnerableEnemyTime = currentTime + 200.0f;
 
                             if (m_LinkId != -1)
                             {

@@ -154,7 +154,7 @@ namespace AppNamespace
 			{
 				// Height is capped at 1, so above 1.9 the sway keeps its full size of plus or
 				// minus 0.3 radians.
-				float clampHeight = (float) Math.Min( 1.0f, height );
+				float clampHeight = Math.Min( 1.0f, height );
 				float sinHeight = (float) Math.Sin( m_Roll ) * 0.3f * clampHeight;
 				// m_Roll advances 0.08335 per update, one full sway cycle in about 75 updates.
 				m_Roll += 0.08335f;
