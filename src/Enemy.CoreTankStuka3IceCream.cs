@@ -406,9 +406,9 @@ namespace AppNamespace
             {
                 m_EnemySound.Stop();
             }
-            if(m_DiveSoundInstance != null)
+            if(m_BeamSoundInstance != null)
             {
-                m_DiveSoundInstance.Stop();
+                m_BeamSoundInstance.Stop();
             }
         }
 

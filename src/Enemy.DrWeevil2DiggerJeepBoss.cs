@@ -225,7 +225,7 @@ namespace AppNamespace
 						    if (m_NextFire-CurrentTime < 1750)
 						    {
 							    m_bBulletDone = true;
-							    m_DiveSoundInstance = Program.m_SoundManager.Play((int)SoundManager.SFX.BeamSound);
+							    m_BeamSoundInstance = Program.m_SoundManager.Play((int)SoundManager.SFX.BeamSound);
 						    }
 					    }		    		
 				    }
@@ -248,8 +248,8 @@ namespace AppNamespace
 						    Program.m_EnemyManager.Delete(m_ShieldId);
 						    m_ShieldId = -1;
 					    }
-					    if (m_DiveSoundInstance != null)
-						    m_DiveSoundInstance.Stop();
+					    if (m_BeamSoundInstance != null)
+						    m_BeamSoundInstance.Stop();
 					    Program.m_App.m_MaxScrollSpeed = 3f;
 					    m_NextFire = CurrentTime + BEAM_ON_TIME;
 					    return;

@@ -12,7 +12,7 @@ namespace AppNamespace
 
         private const float STUKA_VELX = -0.07f;
         private const float STUKA_BULLET_X = -1.75f;
-        private const float STUKA_BULLET_X2 = -0.5f;
+        private const float STUKA_BULLET_Y = -0.5f;
 
         private bool JeepBossTakeDamage(int damage, int ownerId)
         {
@@ -469,7 +469,7 @@ namespace AppNamespace
                             // constants before the fixed offset is added. The sign is then flipped
                             // at random on each axis.
                             float bulletDirX = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X + 0.01f;
-                            float bulletDirY = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_X2 + 0.01f;
+                            float bulletDirY = Program.m_App.m_Rand.Next(100) * 0.005f * STUKA_BULLET_Y + 0.01f;
                             if (Program.m_App.m_Rand.NextDouble() > 0.5) bulletDirX = -bulletDirX;
                             if (Program.m_App.m_Rand.NextDouble() > 0.5) bulletDirY = -bulletDirY;
 

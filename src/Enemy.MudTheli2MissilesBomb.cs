@@ -12,7 +12,7 @@ namespace AppNamespace
 	//     Represents an enemy.
 	public partial class Enemy : Actor
 	{
-		public static SoundEffectInstance m_DiveSoundInstance = null;
+		public static SoundEffectInstance m_BeamSoundInstance = null;
 
 		private static Vector2 WEEVIL_TOPLEFT = new Vector2(-5.5f, 8.0f);
 		private static Vector2 WEEVIL_TOPRIGHT = new Vector2(5.5f, 8.0f);
