@@ -194,7 +194,7 @@ namespace AppNamespace
 				    }
 				    
 				    // The shield toggles on a timer. It stays present for BEAM_ON_TIME and absent
-				    // for BEAM_OFF_TIME, and each removal re-arms the one-shot dive sound.
+				    // for BEAM_OFF_TIME, and each removal re-arms the one-shot beam sound.
 				    if (m_NextFire < CurrentTime)
 				    {
 					    if (m_ShieldId == -1)
@@ -220,7 +220,7 @@ namespace AppNamespace
 					    SetShake(shake*0.25f, 100);
 					    if (!m_bBulletDone)
 					    {
-						    // The dive sound plays once, when 1750 ms or less remain before the
+						    // The beam sound plays once, when 1750 ms or less remain before the
 						    // shield returns.
 						    if (m_NextFire-CurrentTime < 1750)
 						    {
@@ -236,7 +236,7 @@ namespace AppNamespace
 					    Program.m_App.m_RumbleFrames = 3;
 				    }
     				    				
-				    // Phase three starts with a fresh health pool. The dive sound is stopped here
+				    // Phase three starts with a fresh health pool. The beam sound is stopped here
 				    // so it cannot keep playing.
 				    if (m_Health < 0)
 				    {

@@ -106,13 +106,13 @@ namespace AppNamespace
 			{
 				if (player.Debounce(Buttons.A))
 				{
-					Program.m_SoundManager.Play(2);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 					StartNewGame();
 				}
 				else if (player.Debounce(Buttons.B))
 				{
 					m_bAreYouSure = false;
-					Program.m_SoundManager.Play(3);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
 				}
 				return;
 			}
@@ -134,7 +134,7 @@ namespace AppNamespace
 					{
 						m_SubMenuState = t;
 						m_MenuMoveTime = (float)m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 250;
-						Program.m_SoundManager.Play(1);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 					}
 				}
 				if (UDMotion > 0.9f)
@@ -144,7 +144,7 @@ namespace AppNamespace
 					{
 						m_SubMenuState = t;
 						m_MenuMoveTime = (float)m_App.m_GameTime.TotalGameTime.TotalMilliseconds + 250;
-						Program.m_SoundManager.Play(0);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
 					}
 				}
 			}
@@ -152,7 +152,7 @@ namespace AppNamespace
 
 		private void OnSelectPressed()
 		{
-			Program.m_SoundManager.Play(2);
+			Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 			switch (m_SubMenuState)
 			{
 				case App.TEXTID.CONTINUE:

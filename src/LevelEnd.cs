@@ -53,7 +53,7 @@ namespace AppNamespace
 			player.m_GamepadState = GamePad.GetState(m_App.m_PlayerOnePadId);
 			if (!m_App.Fading() && player.Debounce(Buttons.A))
 			{
-				Program.m_SoundManager.Play(2);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 				m_App.IncrementLevel();
 				Program.m_LoadSaveManager.SaveGame();
 				m_bSaving = true;

@@ -66,7 +66,7 @@ namespace AppNamespace
 			if (player.Debounce(Buttons.A))
 			{
 				// A level played before continues, a new one starts; both load it and go in game.
-				Program.m_SoundManager.Play(2);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 				m_App.m_Level = m_Selected;
 				m_App.m_NextState = (m_App.m_LevelsVisited[m_Selected] != 0) ? App.STATE.CONTINUEGAME : App.STATE.NEWGAME;
 				m_App.m_bFadeMusic = true;
@@ -75,7 +75,7 @@ namespace AppNamespace
 			}
 			if (player.Debounce(Buttons.B))
 			{
-				Program.m_SoundManager.Play(3);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
 				m_App.m_NextState = App.STATE.MAINMENU;
 				m_App.StartFade(false);
 				return;
@@ -97,7 +97,7 @@ namespace AppNamespace
 				{
 					m_Selected += dir;
 					m_MenuMoveTime = now + 250;
-					Program.m_SoundManager.Play(4);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MapMoveSound);
 				}
 			}
 		}

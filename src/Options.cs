@@ -75,7 +75,7 @@ namespace AppNamespace
 
 			if (player.Debounce(Buttons.A))
 			{
-				Program.m_SoundManager.Play(2);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 				Program.m_LoadSaveManager.SaveGame();
 				m_bSaving = true;
 				m_App.m_NextState = App.STATE.MAINMENU;
@@ -91,7 +91,7 @@ namespace AppNamespace
 				m_Difficulty = m_DifficultyCopy;
 				MediaPlayer.Volume = (m_MusicVol / 100.0f);
 				SoundEffect.MasterVolume = (m_SFXVol / 100.0f);
-				Program.m_SoundManager.Play(3);
+				Program.m_SoundManager.Play((int)SoundManager.SFX.MenuBackSound);
 				m_App.m_NextState = App.STATE.MAINMENU;
 				m_App.StartFade(false);
 				return;
@@ -107,13 +107,13 @@ namespace AppNamespace
 				{
 					m_SubMenuState++;
 					m_MenuMoveTime = now + 250;
-					Program.m_SoundManager.Play(1);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 				}
 				if (UDMotion > 0.9f && m_SubMenuState > App.TEXTID.MUSIC_VOL)
 				{
 					m_SubMenuState--;
 					m_MenuMoveTime = now + 250;
-					Program.m_SoundManager.Play(0);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
 				}
 			}
 
@@ -132,7 +132,7 @@ namespace AppNamespace
 						if (m_SFXVol + dir >= 0 && m_SFXVol + dir <= 100)
 						{
 							m_SFXVol += dir;
-							Program.m_SoundManager.Play(1);
+							Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						}
 						m_ValueRepeatTime = now + 40;
 						SoundEffect.MasterVolume = (m_SFXVol / 100.0f);
@@ -140,17 +140,17 @@ namespace AppNamespace
 					case App.TEXTID.SPEECH:
 						Program.m_SpeechManager.m_DoSpeech = !Program.m_SpeechManager.m_DoSpeech;
 						m_ValueRepeatTime = now + 500;
-						Program.m_SoundManager.Play(1);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						break;
 					case App.TEXTID.DIFFICULTY:
 						m_Difficulty = MathHelper.Clamp(m_Difficulty + dir, DIFFICULTY_EASY, DIFFICULTY_HARDEST);
 						m_ValueRepeatTime = now + 500;
-						Program.m_SoundManager.Play(0);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.MenuUpSound);
 						break;
 					case App.TEXTID.VIBRATION:
 						m_bVibration = !m_bVibration;
 						m_ValueRepeatTime = now + 500;
-						Program.m_SoundManager.Play(1);
+						Program.m_SoundManager.Play((int)SoundManager.SFX.MenuDownSound);
 						break;
 				}
 			}

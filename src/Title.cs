@@ -51,7 +51,7 @@ namespace AppNamespace
 					player.m_OldGamepadState = state;
 
 					Program.m_LoadSaveManager.LoadGame();
-					Program.m_SoundManager.Play(2);
+					Program.m_SoundManager.Play((int)SoundManager.SFX.MenuSelectSound);
 					m_App.m_NextState = App.STATE.MAINMENU;
 					m_App.StartFade(false);
 				}
