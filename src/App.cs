@@ -2925,7 +2925,7 @@ namespace AppNamespace
             shockwaveEmitter.m_Colour = Color.White;
             shockwaveEmitter.m_fRotation = 0;
             shockwaveEmitter.m_Track = null;
-            shockwaveEmitter.m_Flags = 8;// steering behaviour
+            shockwaveEmitter.m_Flags = (uint)ParticleFlag.TEXT;
             shockwaveEmitter.m_Offset.X = m_Rand.Next(-10, 10);
 			shockwaveEmitter.m_Offset.Y = m_Rand.Next(-40, 0);
             shockwaveEmitter.m_fScale = 1.0f;
@@ -2952,7 +2952,7 @@ namespace AppNamespace
             shockwaveEmitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             shockwaveEmitter.m_fRotation = 0.01f;
             shockwaveEmitter.m_Track = null;
-            shockwaveEmitter.m_Flags = 1;       // cast away the cloud the frame after its created
+            shockwaveEmitter.m_Flags = (uint)ParticleFlag.RANDOM_VELOCITY;       // cast away the cloud the frame after its created
             shockwaveEmitter.m_Offset = Vector2.Zero;
             shockwaveEmitter.m_fScale = 1.0f;
             shockwaveEmitter.m_Font = null;

@@ -334,7 +334,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(0.9f, 0.9f, 0.9f, 1.0f);
 		    emitter.m_fRotation = 0.01f;
 		    emitter.m_Track = this;
-		    emitter.m_Flags = 4u;
+		    emitter.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
 		    // Offset places the smoke behind the enemy, at 80 to the left.
 		    emitter.m_Offset = new Vector2(-80, 0);
 		    emitter.m_fScale = 0.5f;
@@ -365,7 +365,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 		    emitter.m_fRotation = 0.01f;
 		    emitter.m_Track = this;
-		    emitter.m_Flags = 4u;
+		    emitter.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
 		    emitter.m_Offset = new Vector2(0, 0);
 		    emitter.m_fScale = 0.6f;
 		    emitter.m_Font = null;
@@ -399,7 +399,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(1, 1, 1, 1);
 		    emitter.m_fRotation = 0.01f;
 		    emitter.m_Track = this;
-		    emitter.m_Flags = 5u;
+		    emitter.m_Flags = ((uint)ParticleFlag.TRACK_MODEL + (uint)ParticleFlag.RANDOM_VELOCITY);
 		    emitter.m_Offset = offset;
 		    emitter.m_fScale = 1;
 		    emitter.m_Font = null;
@@ -507,7 +507,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(1.0f, 1.0f, 0.0f, 1.0f);
 		    emitter.m_fRotation = 0;
 		    emitter.m_Track = null;
-		    emitter.m_Flags = 24u;
+		    emitter.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
 		    // Random.Next excludes its upper bound, so X jitter is -10 to 9 and Y is -40 to -1,
 		    // which keeps the text at or above the offset.
 		    emitter.m_Offset.X = offset.X + Program.m_App.m_Rand.Next(-10, 10);
@@ -547,7 +547,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(1.0f, 1.0f, 0.0f, 1.0f);
 		    emitter.m_fRotation = 0;
 		    emitter.m_Track = null;
-		    emitter.m_Flags = 24u;
+		    emitter.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
 		    emitter.m_Offset.X = Program.m_App.m_Rand.Next(-10, 10);
 		    // The text always lands between 100 and 61 units above the enemy.
 		    emitter.m_Offset.Y = Program.m_App.m_Rand.Next(-100, -60);
@@ -584,7 +584,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 		    emitter.m_fRotation = 0.01f;
 		    emitter.m_Track = this;
-		    emitter.m_Flags = 4u;
+		    emitter.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
 		    // Offset places the smoke far behind the enemy, at 200 to the left, to suit a larger
 		    // body.
 		    emitter.m_Offset = new Vector2(-200, 0);
@@ -724,7 +724,7 @@ namespace AppNamespace
 		    emitter.m_Colour = new Color(0.5f, 0.5f, 0.5f, 1.0f);
 		    emitter.m_fRotation = 0.01f;
 		    emitter.m_Track = this;
-		    emitter.m_Flags = 4u;
+		    emitter.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
 		    emitter.m_Offset = offset;
 		    emitter.m_fScale = 0.4f;
 		    emitter.m_Font = null;

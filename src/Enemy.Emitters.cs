@@ -138,7 +138,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             Emitter.m_fRotation = 0.01f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 1;
+            Emitter.m_Flags = (uint)ParticleFlag.RANDOM_VELOCITY;
             Emitter.m_Offset = Vector2.Zero;
             Emitter.m_fScale = 1.0f;
             Emitter.m_Font = null;
@@ -205,7 +205,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             Emitter.m_fRotation = 0.01f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 1;
+            Emitter.m_Flags = (uint)ParticleFlag.RANDOM_VELOCITY;
             Emitter.m_Offset = Vector2.Zero;
             Emitter.m_fScale = 1.0f;
             Emitter.m_Font = null;
@@ -274,7 +274,7 @@ namespace AppNamespace
             Emitter.m_Colour =  new Color(255, 255, 255, 192);
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 24;
+            Emitter.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
             Emitter.m_Offset.X = -450;
             Emitter.m_Offset.Y = 0;
             Emitter.m_fScale = 1.0f;
@@ -343,7 +343,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(1.0f, 1.0f, 0.0f, 1.0f);
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 24;
+            Emitter.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
             Emitter.m_Offset.X = offset.X + Program.m_App.m_Rand.Next(-10, 10);
             Emitter.m_Offset.Y = offset.Y + Program.m_App.m_Rand.Next(-40, 0);
             Emitter.m_fScale = 3.0f;
@@ -384,7 +384,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(255, 255, 50, 255);
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 24;
+            Emitter.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
             Emitter.m_Offset.X = -450;
             Emitter.m_Offset.Y = 0;
             Emitter.m_fScale = 1.0f;
@@ -592,7 +592,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(1.0f, 1.0f, 0.0f, 1.0f);
             Emitter.m_fRotation = 0.0f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 8;
+            Emitter.m_Flags = (uint)ParticleFlag.TEXT;
             Emitter.m_Offset.X = offset.X;
             Emitter.m_Offset.Y = offset.Y;
             Emitter.m_fScale = 1.0f;
@@ -627,7 +627,7 @@ namespace AppNamespace
             Emitter.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             Emitter.m_fRotation = 0.5f;
             Emitter.m_Track = null;
-            Emitter.m_Flags = 288;
+            Emitter.m_Flags = ((uint)ParticleFlag.RANDOM_OFFSET_RADIUS + (uint)ParticleFlag.RANDOM_ROTATION);
             Emitter.m_Offset.X = 0;
             Emitter.m_Offset.Y = 100;
             Emitter.m_fScale = 1.0f;

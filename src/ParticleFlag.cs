@@ -1,14 +1,9 @@
 namespace AppNamespace
 {
 	/// <summary>
-	/// The bits of EmitterDef.m_Flags. Many callers set them as plain numbers (4u, 24u, 528u...); the
-	/// values are read from emitters written both ways: CreateSparks (1) and the second emitter of
-	/// CreateWeakpointEmitter (RANDOM_VELOCITY); CreateSmokeTrail (4) and CreateExhaustSmoke
-	/// (TRACK_MODEL); the words of CreateTextEmitter (10) and CreateTankFireEmitter (8); the BOOM words
-	/// (24) and CreateBlimpFireEmitter (SCREEN + TEXT); CreateMagnetiseEmitter (288) and
-	/// CreateGeneratorEmitter (TRACK_MODEL + RANDOM_OFFSET_RADIUS + RANDOM_ROTATION); the smoke and
-	/// KaBoom of CreateBombExplosion (3632, 1552) and of CreateGeneratorExplosion. The bits 2, 64, 128,
-	/// 512 and 4096 turn up only as numbers, with no name; ParticleManager gives them no meaning.
+	/// The bits of EmitterDef.m_Flags. A value that holds one of the bits 2, 64, 128, 512 or 4096 is
+	/// written as a plain number (10, 528u, 1552u...): those bits have no name, and ParticleManager
+	/// gives them no meaning.
 	/// </summary>
 	public enum ParticleFlag
 	{

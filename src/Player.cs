@@ -1263,7 +1263,7 @@ namespace AppNamespace
             def.m_Colour = new Color(0.9f,0.9f,0.9f, 1.0f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
-            def.m_Flags = 4;
+            def.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
             def.m_Offset = new Vector2(-70, 0);
             def.m_fScale = 0.5f;
             def.m_Font = null;
@@ -1290,7 +1290,7 @@ namespace AppNamespace
             def.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
-            def.m_Flags = 4;
+            def.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
             def.m_Offset = new Vector2(10, 60);
             def.m_fScale = 0.5f;
             def.m_Font = null;
@@ -1317,7 +1317,7 @@ namespace AppNamespace
             def.m_Colour = new Color(1.0f, 1.0f, 1.0f, 0.5f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
-            def.m_Flags = 5;
+            def.m_Flags = ((uint)ParticleFlag.TRACK_MODEL + (uint)ParticleFlag.RANDOM_VELOCITY);
             def.m_Offset = new Vector2(25, 65);
             def.m_fScale = 1;
             def.m_Font = null;
@@ -1346,7 +1346,7 @@ namespace AppNamespace
             def.m_Colour = new Color((byte)255,(byte)255,(byte)0,(byte)255);
             def.m_fRotation = 0.0f;
             def.m_Track = null;
-            def.m_Flags = 24;
+            def.m_Flags = ((uint)ParticleFlag.SCREEN + (uint)ParticleFlag.TEXT);
             // Random.Next excludes its upper bound, so the X offset is −10 to 9 and the Y offset
             // is −100 to −61.
             def.m_Offset.X = Program.m_App.m_Rand.Next(-10,10);
@@ -1406,7 +1406,7 @@ namespace AppNamespace
             def.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
-            def.m_Flags = 4;
+            def.m_Flags = (uint)ParticleFlag.TRACK_MODEL;
             def.m_Offset = new Vector2(0,0);
             def.m_fScale = 0.6f;
             def.m_Font = null;
@@ -1433,7 +1433,7 @@ namespace AppNamespace
             def.m_Colour = new Color(1.0f, 1.0f, 1.0f, 1.0f);
             def.m_fRotation = 0.01f;
             def.m_Track = this;
-            def.m_Flags = 5;
+            def.m_Flags = ((uint)ParticleFlag.TRACK_MODEL + (uint)ParticleFlag.RANDOM_VELOCITY);
             def.m_Offset = offset;
             def.m_fScale = 1f;
             def.m_Font = null;
@@ -1490,7 +1490,7 @@ namespace AppNamespace
             def.m_Colour = Color.White;
             def.m_fRotation = 0;
             def.m_Track = null;
-            def.m_Flags = 8;
+            def.m_Flags = (uint)ParticleFlag.TEXT;
             def.m_Offset.X = Program.m_App.m_Rand.Next(-10, 10);
             def.m_Offset.Y = Program.m_App.m_Rand.Next(-40, 0);
             def.m_fScale = 1;
