@@ -738,7 +738,7 @@ public partial class Enemy : Actor
 		m_ShieldId = Program.m_EnemyManager.Create((int)Trigger.OBJ.WEEVILSHIELD, -1, Vector2.Zero, -1, -1);
 		Program.m_EnemyManager.m_Enemy[m_ShieldId].m_Position = m_Position;
 		
-		m_Status = 0;
+		m_Status = WEEVIL_L2_START;
 	}
 }
 }
