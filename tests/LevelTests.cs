@@ -193,13 +193,13 @@ public class LevelTests
 			EnemyManager em = Program.m_EnemyManager;
 			em.DeleteAll();
 			Enemy boss = em.m_Enemy[em.Create((int)Trigger.OBJ.DRWEEVIL2, -1, new Vector2(900, 300), -1, -1)];
-			int shield = em.Create(94, -1, Vector2.Zero, -1, -1);
+			int shield = em.Create((int)Trigger.OBJ.WEEVILBEAM, -1, Vector2.Zero, -1, -1);
 			boss.m_ShieldId = shield;
 			boss.m_Status = 7;
 			boss.m_NextFire = float.MaxValue;
 			boss.m_Health = -1;
-			Program.m_SpeechManager.m_ConvEnded[32] = true;
-			Program.m_SpeechManager.m_ConvEnded[33] = true;
+			Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L12_Weevil_Missiles] = true;
+			Program.m_SpeechManager.m_ConvEnded[(int)SpeechManager.ConvName.Conv_L12_Weevil_Zoom] = true;
 			boss.Update();
 			Assert.Equal(-1, em.m_Enemy[shield].m_Id);
 
